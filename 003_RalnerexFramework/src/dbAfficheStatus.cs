@@ -1,0 +1,16 @@
+namespace Ralnerex.Framework
+{
+    public class dbAfficheStatus
+    {
+        [SQLite.Net.Attributes.PrimaryKey, SQLite.Net.Attributes.AutoIncrement, SQLite.Net.Attributes.Column("_id")]
+        public int Id { get; set; }
+        public string CreateTime { get; set; }
+
+        public dbAfficheStatus() { }
+
+        public dbAfficheStatus(ApiAffiche entity)
+        {
+            this.CreateTime = entity.CreateTime.Value.ToString("F");
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using SQLite.Net.Attributes;
+
+namespace Ralnerex.Framework
+{
+    public class dbContactGroup 
+    {
+        [ColumnAttribute("_id")]
+        [PrimaryKey,AutoIncrement]
+        public int Id { get; set; }
+
+        public string group_name { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Ralnerex.Framework
+{
+    public class dbPatientMemo
+    {
+        [SQLite.Net.Attributes.PrimaryKey, SQLite.Net.Attributes.AutoIncrement, SQLite.Net.Attributes.Column("_id")]
+        public int Id { get; set; }
+
+        public string Title { get; set; }
+
+        public string Content { get; set; }
+
+        public string CreateTime { get; set; }
+
+        public string PatId { get; set; }
+
+    }
+}

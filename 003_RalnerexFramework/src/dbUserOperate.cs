@@ -1,0 +1,17 @@
+/*
+ * SQLite row pairing a doctor code and a department code, keyed by an auto-increment _id.
+ */
+using SQLite.Net.Attributes;
+
+namespace Ralnerex.Framework
+{
+    public class dbUserOperate
+    {
+        [PrimaryKey, Column("_id"), AutoIncrement]
+        public int Id { get; set; }
+
+		public string DoctorCode { get; set; }
+
+        public string DeptCode { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace PocketDoctor
+{
+    public class BasePage : ContentPage
+    {
+        public BasePage()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace PocketDoctor
+{
+    public interface ILockScreenService
+    {
+        bool HasPassCode();
+        void Enable();
+        void Disable();
+        void Active();
+        bool NeedLock();
+    }
+}

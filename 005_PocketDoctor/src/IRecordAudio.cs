@@ -1,0 +1,8 @@
+namespace PocketDoctor
+{
+    public interface IRecordAudio
+    {
+        void StartRecordAudio();
+        void StopRecordAudio();
+    }
+}

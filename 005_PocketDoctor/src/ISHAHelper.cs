@@ -1,0 +1,7 @@
+namespace PocketDoctor
+{
+    public interface ISHAHelper
+    {
+        string HMACSHA256Helper(string input, string secret);
+    }
+}

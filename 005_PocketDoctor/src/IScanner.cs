@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace PocketDoctor
+{
+    public interface IScanner
+    {
+        Task<string> Scan();
+    }
+}

@@ -1,0 +1,7 @@
+namespace PocketDoctor
+{
+    public interface ISystemSms
+    {
+        void SendSms(string num, string context);
+    }
+}

@@ -1,0 +1,7 @@
+namespace PocketDoctor
+{
+    public interface IUpdateVersionApp
+    {
+        void UpdateAPPVersion();
+    }
+}

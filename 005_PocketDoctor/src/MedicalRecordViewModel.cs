@@ -1,0 +1,76 @@
+using Acr.UserDialogs;
+using Ralnerex.Framework;
+using System;
+using System.Collections.ObjectModel;
+using System.Net;
+
+namespace PocketDoctor
+{
+    public class MedicalRecordViewModel
+    {
+        public delegate void RefreshDataDelegate();
+        public event RefreshDataDelegate RefreshDataEvent;
+
+        PatientCenterApiService api = new PatientCenterApiService();
+
+        public ObservableCollection<EmrElement> listEmrElement;
+
+        public MedicalRecordViewModel()
+        {
+            listEmrElement = new ObservableCollection<EmrElement>();
+        }
+
+        /// <summary>
+        /// 返回值标记位 0-成功
+        /// </summary>
+        public int resultFlag { get; set; }
+
+
+        public async void GetListEmrElementByPatId(string patid)
+        {
+            try
+            {
+                resultFlag = 0;
+
+                using (var loadIndicator = UserDialogs.Instance.Loading("加载中"))
+                {
+                    var result = await api.GetEmrElement(patid);
+
+                    if (result != null && result.Result != null)
+                    {
+                        foreach (var item in result.Result)
+                        {
+                            listEmrElement.Add(item);
+                        }
+                    }
+                }
+            }
+            catch (Refit.ApiException ex)
+            {
+                if (ex.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                {
+                    resultFlag = 1;
+                }
+                else if (ex.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
+                {
+                    resultFlag = 2;
+                }
+            }
+            catch (WebException exWeb)
+            {
+                if (exWeb.Status == WebExceptionStatus.ConnectFailure)
+                {
+                    resultFlag = 3;
+                }
+            }
+            catch (Exception ex)
+            {
+                resultFlag = 4;
+            }
+            finally
+            {
+                RefreshDataEvent.Invoke();
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace PocketDoctor
+{
+	/// <summary>
+	/// 急诊病人
+	/// </summary>
+	public class PatientInAppoint
+	{
+		public PatientInAppoint()
+		{
+		}
+	}
+}

@@ -1,0 +1,39 @@
+using Android.App;
+using Android.OS;
+using Android.Content;
+
+using Xamarin.Forms;
+using Android.Webkit;
+using Android.Widget;
+
+
+namespace PocketDoctor.TDroid
+{
+    [Activity(Label = "医院员工", NoHistory = true)]
+    public class PushNotificationActivity : Activity
+    {
+        private string Host = "http://test4.hospital.example";
+        private string person_url = "/ProfessionalWeb/Message/Index";
+        TextView titleTv;
+        WebView wv;
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            SetContentView(Resource.Layout.activity_pushnotification);
+            titleTv = (TextView)FindViewById(Resource.Id.text_view1);
+            wv = (WebView)FindViewById(Resource.Id.webview);
+
+            wv.SetWebViewClient(new MyWebClientt());
+            wv.Settings.JavaScriptEnabled = true;
+            wv.LoadUrl(Host + person_url);
+        }
+
+        public override void OnBackPressed()
+        {
+            Intent it = new Intent(this, typeof(MainActivity));
+            this.StartActivity(it);
+            Finish();
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using Android.App;
+using Xamarin.Forms;
+using Android.Content;
+using Android.Net;
+using System.IO;
+
+namespace PocketDoctor.TDroid
+{
+    public class SystemDownloadFilee:Java.Lang.Object,ISystemDownloadFile
+    {
+        DownloadManager downloadManager;
+        long downloadId;
+        string filename;
+        public SystemDownloadFilee()
+        {
+            initData();
+        }
+
+        public void DownloadThread(string strUrl, string str1)
+        {
+            getFilename(strUrl);
+            string s1 =System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+            if (!Directory.Exists(s1))
+            {
+                Directory.CreateDirectory(s1);
+            }
+            var request = new DownloadManager.Request(Android.Net.Uri.Parse(strUrl));
+            request.SetDestinationInExternalPublicDir(s1, filename);
+            request.SetTitle(filename);
+            request.SetDescription(filename);
+            request.SetNotificationVisibility(DownloadVisibility.VisibleNotifyCompleted);
+            request.SetVisibleInDownloadsUi(false);
+            downloadId = downloadManager.Enqueue(request);
+        }
+
+      
+
+        private void getFilename(string strUrl)
+        {
+            filename = strUrl.Substring(strUrl.LastIndexOf("/") + 1);
+        }
+        private void initData()
+        {
+            downloadManager = (DownloadManager)((Activity)Forms.Context).GetSystemService(Android.Content.Context.DownloadService);
+        }
+    }
+}
