@@ -12,6 +12,8 @@ namespace DaldeTec.Controls
     using DaldeTec;
     using System.Linq.Expressions;
     using global::Xamarin.Forms;
+    using Brush = DaldeTec.Brush;
+    using DoubleCollection = DaldeTec.DoubleCollection;
 
     /// <summary>
     /// Implementation of proxy that forwards StackedFragmentSeries class

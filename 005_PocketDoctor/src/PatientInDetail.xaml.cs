@@ -180,8 +180,14 @@ namespace PocketDoctor
 
         }
 
-        private void CirclrTagGesture_Tapped(object sender, EventArgs e)
+        private async void CirclrTagGesture_Tapped(object sender, EventArgs e)
         {
+            string type = sender == tempCircle ? "体温" : sender == pluseCircle ? "脉搏" : sender == breathCircle ? "呼吸"
+                : sender == pressureCircle ? "血压" : sender == weightCircle ? "体重" : null;
+            if (type != null)
+            {
+                await this.Navigation.PushAsync(new PatientInSign(type, TagPatient));
+            }
         }
 
 
