@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace PocketDoctor
+{
+    public partial class AddContactCellView : ViewCell
+    {
+        public AddContactCellView()
+        {
+            InitializeComponent();
+        }
+    }
+}

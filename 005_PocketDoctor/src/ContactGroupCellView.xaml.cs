@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace PocketDoctor
+{
+    public partial class ContactGroupCellView : ViewCell
+    {
+        public ContactGroupCellView()
+        {
+            InitializeComponent();
+        }
+    }
+}

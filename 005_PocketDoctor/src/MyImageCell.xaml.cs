@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace PocketDoctor
+{
+    public partial class MyImageCell : ViewCell
+    {
+        public MyImageCell()
+        {
+            InitializeComponent();
+        }
+    }
+}

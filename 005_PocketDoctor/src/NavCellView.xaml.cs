@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace PocketDoctor
+{
+    public partial class NavCellView : ViewCell
+    {
+        public NavCellView()
+        {
+            InitializeComponent();
+        }
+    }
+}

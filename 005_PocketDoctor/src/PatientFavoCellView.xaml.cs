@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace PocketDoctor
+{
+    public partial class PatientFavoCellView : ViewCell
+    {
+        public PatientFavoCellView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace PocketDoctor
+{
+    public partial class PatientOutCellView : ViewCell
+    {
+        public PatientOutCellView()
+        {
+            InitializeComponent();
+        }
+    }
+}
