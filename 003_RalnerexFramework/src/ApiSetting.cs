@@ -8,9 +8,9 @@ namespace Ralnerex.Framework
 
     public enum StatusType
     {
-        New = 1,
-        Old = 2,
-        OutWill = 3
+        Incoming = 1,
+        Inhospital = 2,
+        Outbound = 3
     }
 
     public enum TodoStatus
@@ -22,10 +22,10 @@ namespace Ralnerex.Framework
 
     public enum ApiClinicType
     {
-        Medical = 1,
-        Advice = 2,
-        Check = 3,
-        Register = 4,
-        Appointments = 5
+        AClinicDrug = 1,
+        AClinicRecipe = 2,
+        AClinicTest = 3,
+        AClinicReg = 4,
+        AClinicOrder = 5
     }
 }

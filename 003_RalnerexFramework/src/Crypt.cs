@@ -8,7 +8,7 @@
 using System;
 using System.Security.Cryptography;
 using Ralnerex.Core;
-using SQLite.Net.Attributes;
+using SQLite;
 
 namespace Ralnerex.Framework
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
-using SQLite.Net;
+using SQLite;
 using Ralnerex.Core;
 using System.Collections.ObjectModel;
 using System.Collections;

@@ -6,7 +6,7 @@
  * can be called any number of times, each call giving a new object.
  */
 using System;
-using SQLite.Net.Attributes;
+using SQLite;
 
 namespace Ralnerex.Framework
 {

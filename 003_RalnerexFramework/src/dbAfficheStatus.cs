@@ -2,7 +2,7 @@ namespace Ralnerex.Framework
 {
     public class dbAfficheStatus
     {
-        [SQLite.Net.Attributes.PrimaryKey, SQLite.Net.Attributes.AutoIncrement, SQLite.Net.Attributes.Column("_id")]
+        [SQLite.PrimaryKey, SQLite.AutoIncrement, SQLite.Column("_id")]
         public int Id { get; set; }
         public string CreateTime { get; set; }
 

@@ -5,7 +5,7 @@ namespace Ralnerex.Framework
 	/// </summary>
 	public class dbClinicPatient
 	{
-		[SQLite.Net.Attributes.PrimaryKey, SQLite.Net.Attributes.AutoIncrement, SQLite.Net.Attributes.Column("_id")]
+		[SQLite.PrimaryKey, SQLite.AutoIncrement, SQLite.Column("_id")]
 		public int Id { get; set; }
 		public string Serial { get; set; }
 		public string Name { get; set; }

@@ -1,5 +1,5 @@
 using System;
-using SQLite.Net.Attributes;
+using SQLite;
 namespace Ralnerex.Framework
 {
     /// <summary>
@@ -8,6 +8,7 @@ namespace Ralnerex.Framework
     [TableAttribute("dbContacts")]
     public class dbContacts
     {
+        [PrimaryKey]
         public int Id { get; set; }
 
         public int Spe_Id { get; set; }

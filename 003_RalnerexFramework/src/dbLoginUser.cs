@@ -1,9 +1,9 @@
-using SQLite.Net.Attributes;
+using SQLite;
 namespace Ralnerex.Framework
 {
     public class dbLoginUser
     {
-        [SQLite.Net.Attributes.Column("_id"), SQLite.Net.Attributes.AutoIncrement, SQLite.Net.Attributes.PrimaryKey]
+        [SQLite.Column("_id"), SQLite.AutoIncrement, SQLite.PrimaryKey]
         public int Id { get; set; }
         public string UserName { get; set; }
         public string Password { get; set; }

@@ -4,7 +4,7 @@ namespace Ralnerex.Framework
 {
     public class dbModuleDisplay
     {
-        [SQLite.Net.Attributes.PrimaryKey, SQLite.Net.Attributes.Column("_id"), SQLite.Net.Attributes.AutoIncrement]
+        [SQLite.PrimaryKey, SQLite.Column("_id"), SQLite.AutoIncrement]
         public int Id { get; set; }
 
         public string ModuleName { get; set; }

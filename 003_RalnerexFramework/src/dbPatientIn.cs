@@ -1,11 +1,11 @@
-using SQLite.Net.Attributes;
+using SQLite;
 
 namespace Ralnerex.Framework
 {
 	public class dbPatientIn
 	{
 
-        [SQLite.Net.Attributes.Column("_id"), SQLite.Net.Attributes.PrimaryKey, SQLite.Net.Attributes.AutoIncrement]
+        [SQLite.Column("_id"), SQLite.PrimaryKey, SQLite.AutoIncrement]
 		public int Id { get; set; }
 		public StatusType CurrentStatus
         {

@@ -2,7 +2,7 @@ namespace Ralnerex.Framework
 {
     public class dbPatientMemoImage
     {
-        [SQLite.Net.Attributes.PrimaryKey, SQLite.Net.Attributes.AutoIncrement, SQLite.Net.Attributes.Column("_id")]
+        [SQLite.PrimaryKey, SQLite.AutoIncrement, SQLite.Column("_id")]
         public int Id { get; set; }
 
         public int MemoId { get; set; }

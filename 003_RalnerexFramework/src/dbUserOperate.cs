@@ -1,7 +1,7 @@
 /*
  * SQLite row pairing a doctor code and a department code, keyed by an auto-increment _id.
  */
-using SQLite.Net.Attributes;
+using SQLite;
 
 namespace Ralnerex.Framework
 {

@@ -288,7 +288,7 @@ namespace PocketDoctor
                         App.Database.ClearUserDept();
                         foreach (UserDeptPermissions item in lists)
                         {
-                        UserDeptPermissions obj = item.ParseUserDeptPermissions();
+                        dbUserDeptPermissions obj = item.ParseUserDeptPermissions();
                         
                         App.Database.SaveUserDept(obj);
                     }

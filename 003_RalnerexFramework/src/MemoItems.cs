@@ -1,0 +1,9 @@
+namespace Ralnerex.Framework
+{
+    /// <summary>
+    /// 备忘录项
+    /// </summary>
+    public class MemoItems
+    {
+    }
+}
