@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Ralnerex.Core;
+using Ralnerex.Framework;
+using SQLite;
+using Xamarin.Forms;
+using Xunit;
+
+namespace PocketDoctor.Tests.Framework
+{
+    public class FGDatabaseTests : IDisposable
+    {
+        class TempSQLite : ISQLite
+        {
+            public readonly string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".db3");
+            public SQLiteConnection Connection;
+
+            public SQLiteConnection GetConnection() => Connection = new SQLiteConnection(Path);
+        }
+
+        readonly TempSQLite sqlite = new TempSQLite();
+        readonly FGDatabase db;
+
+        public FGDatabaseTests()
+        {
+            TestPlatformServices.Init();
+            DependencyService.RegisterSingleton<ISQLite>(sqlite);
+            db = new FGDatabase();
+        }
+
+        public void Dispose()
+        {
+            sqlite.Connection.Dispose();
+            File.Delete(sqlite.Path);
+        }
+
+        [Fact]
+        public void LoginKeepsOneTokenAndClearAuthorityDropsUserModulesAndMenus()
+        {
+            db.SaveToken(new TokenModel { access_token = "old" });
+            db.SaveToken(new TokenModel { access_token = "new" });
+            Assert.Equal("new", Assert.Single(db.GetToken()).access_token);
+
+            db.SaveUserInfo(new dbUserInfo { Name = "张医生" });
+            db.SaveUserModule(new dbUserModule { Id = "1" });
+            db.SaveAllUserMenu(new List<dbUserMenu> { new dbUserMenu { Name = "住院病人" }, new dbUserMenu { Name = "门诊病人" } });
+            Assert.Equal(2, db.GetUserMenu().Count);
+            db.ClearAuthority();
+            Assert.Empty(db.GetUserInfo());
+            Assert.Empty(db.GetUserModule());
+            Assert.Empty(db.GetUserMenu());
+            Assert.Single(db.GetToken());
+        }
+
+        [Fact]
+        public void ModuleDisplaysAreUniqueByNameAndCountTheirUse()
+        {
+            db.SaveModDisplay(new dbModuleDisplay { ModuleName = "住院病人" });
+            db.SaveModDisplay(new dbModuleDisplay { ModuleName = "住院病人" });
+            db.SaveModDisplay(new dbModuleDisplay { ModuleName = "门诊病人" });
+            Assert.Equal(2, db.GetModDisplays().Count);
+
+            Assert.Equal(1, db.UpdateModRate("住院病人"));
+            Assert.Equal(2, db.UpdateModRate("住院病人"));
+            Assert.Equal(0, db.UpdateModRate("检验报告"));
+            Assert.Equal(2, db.GetModDisplays().Single(m => m.ModuleName == "住院病人").RateCount);
+
+            Assert.Equal(1, db.RemoveModDisplay(new dbModuleDisplay { ModuleName = "门诊病人" }));
+            db.InsertAllModDisplay(new List<dbModuleDisplay> { new dbModuleDisplay { ModuleName = "检验报告" } });
+            Assert.Equal("检验报告", Assert.Single(db.GetModDisplays()).ModuleName);
+        }
+
+        [Fact]
+        public void ContactsKeepTheirServerIdsAndCanBeRemovedGroupsAndStarsAreNotRepeated()
+        {
+            db.SaveAllContact(new List<dbContacts>
+            {
+                new dbContacts { Id = 7, Name = "李四", MemberId = "12" },
+                new dbContacts { Id = 9, Name = "王五", MemberId = "0" }
+            });
+            Assert.Equal("王五", db.GetContacts(9).Name);
+            Assert.Equal(1, db.RemoveContact(db.GetContacts(7)));
+            Assert.Equal(9, Assert.Single(db.GetContacts()).Id);
+
+            Assert.Equal(1, db.SaveContactGroup(new dbContactGroup { group_name = "科室" }));
+            Assert.Equal(0, db.SaveContactGroup(new dbContactGroup { group_name = "科室" }));
+            Assert.Equal(1, db.SaveCommonContact(new dbCommonContact { ContactId = "9" }));
+            Assert.Equal(0, db.SaveCommonContact(new dbCommonContact { ContactId = "9" }));
+
+            db.clearContactAllData();
+            Assert.Empty(db.GetContacts());
+            Assert.Empty(db.GetContactGroup());
+            Assert.Empty(db.GetCommonContact());
+        }
+
+        [Fact]
+        public void MemoIsFoundByItsCreateTimeAndItsImagesPointToIt()
+        {
+            db.SavePatientMemo(new dbPatientMemo { Title = "查房", Content = "复查血常规", CreateTime = "2016-05-01 08:00:00", PatId = "123" });
+            db.SavePatientMemo(new dbPatientMemo { Title = "交班", Content = "夜间观察", CreateTime = "2016-05-01 20:00:00", PatId = "123" });
+            var memo = db.GetPatientMemo().Where(c => c.CreateTime == "2016-05-01 08:00:00").ToList()[0];
+            Assert.Equal("复查血常规", memo.Content);
+
+            db.SavePatientMemoImage(new dbPatientMemoImage { MemoId = memo.Id, ImagePath = "a.jpg", ImagePathShink = "a_s.jpg" });
+            Assert.Equal(memo.Id, Assert.Single(db.GetPatientMemoImage()).MemoId);
+
+            db.RemovePatientMemo(memo);
+            Assert.Equal("交班", Assert.Single(db.GetPatientMemo()).Title);
+        }
+    }
+}
