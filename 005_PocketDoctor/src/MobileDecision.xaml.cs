@@ -42,7 +42,7 @@ namespace PocketDoctor
             UserDialogs.Instance.ShowLoading("加载中");
             ContentWebView webcontentview = new ContentWebView() { VerticalOptions = LayoutOptions.FillAndExpand, FakeWeChat = true, Token = AppGlobal.Token };
             webcontentview.HeightRequest = 200;
-            ImageButton btn = ((ImageButton)sender);
+            var btn = ((XLabs.Forms.Controls.ImageButton)sender);
             string _txt = btn.Text;
             await applicationService.PostModuleUseLog("移动决策", _txt, "", "");
             if (_txt == "态势")

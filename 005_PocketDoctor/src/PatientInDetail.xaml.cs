@@ -188,7 +188,7 @@ namespace PocketDoctor
         private async void grid_Click(object sender, EventArgs args)
         {
 
-            var text = (((ImageButton)sender).Text);
+            var text = (((XLabs.Forms.Controls.ImageButton)sender).Text);
 
             PatientOutEntity TagPatientout = new PatientOutEntity
             {
