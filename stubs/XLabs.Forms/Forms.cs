@@ -63,6 +63,8 @@ namespace XLabs.Forms.Controls
     /// <summary>A button; PocketDoctor uses only its text and click.</summary>
     public class ImageButton : Button
     {
+        public int ImageHeightRequest { get; set; }
+        public int ImageWidthRequest { get; set; }
     }
 }
 
