@@ -27,7 +27,12 @@ namespace Java.Lang
         protected virtual Type ThresholdType { get { return GetType(); } }
         public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject { return null; }
         public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject { return null; }
-        public void Dispose() { }
+        public void Dispose() { Dispose(true); }
+        protected virtual void Dispose(bool disposing) { }
+    }
+
+    public class Boolean : Object
+    {
     }
 }
 
@@ -38,8 +43,10 @@ namespace Android.OS
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public void PutString(string key, string value) { values[key] = value; }
         public void PutInt(string key, int value) { values[key] = value; }
+        public void PutBoolean(string key, bool value) { values[key] = value; }
         public string GetString(string key) { return values.TryGetValue(key, out var v) ? v as string : null; }
         public int GetInt(string key) { return values.TryGetValue(key, out var v) && v is int i ? i : 0; }
+        public bool GetBoolean(string key, bool defaultValue) { return values.TryGetValue(key, out var v) && v is bool b ? b : defaultValue; }
         public ICollection<string> KeySet() { return values.Keys; }
     }
 }
@@ -57,6 +64,21 @@ namespace Android.Content
         public static event Action<Context, Intent> ActivityStarted;
 
         public virtual void StartActivity(Intent intent) { ActivityStarted?.Invoke(this, intent); }
+
+        public const string DownloadService = "download";
+        public virtual Java.Lang.Object GetSystemService(string name) { return name == DownloadService ? Android.App.DownloadManager.Instance : null; }
+        public Android.Content.Res.Resources Resources { get; } = new Android.Content.Res.Resources();
+    }
+
+    /// <summary>Receives broadcasts; the device program delivers one by calling OnReceive with an Intent.</summary>
+    public abstract class BroadcastReceiver : Java.Lang.Object
+    {
+        public abstract void OnReceive(Context context, Intent intent);
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class BroadcastReceiverAttribute : Attribute
+    {
     }
 
     public class Intent : Java.Lang.Object
@@ -69,7 +91,13 @@ namespace Android.Content
         public Android.Net.Uri Data { get; set; }
         public Type Component { get; }
         public Bundle Extras { get; } = new Bundle();
+        public const string ActionCall = "android.intent.action.CALL";
+        public const string ActionSendto = "android.intent.action.SENDTO";
         public Intent PutExtra(string name, string value) { Extras.PutString(name, value); return this; }
+        public Intent PutExtra(string name, int value) { Extras.PutInt(name, value); return this; }
+        public Intent PutExtra(string name, bool value) { Extras.PutBoolean(name, value); return this; }
+        public string GetStringExtra(string name) { return Extras.GetString(name); }
+        public bool GetBooleanExtra(string name, bool defaultValue) { return Extras.GetBoolean(name, defaultValue); }
         public override string ToString() { return "Intent " + (Action ?? Component?.Name) + (Data != null ? " " + Data : ""); }
     }
 }
@@ -103,6 +131,9 @@ namespace Android.App
 
     public class Application : Context
     {
+        static Context context;
+        /// <summary>The application's context, one per process.</summary>
+        public static Context Context { get { return context ?? (context = new Application()); } }
     }
 
     /// <summary>An activity whose lifecycle methods the device program calls in Android's order.</summary>
@@ -119,6 +150,13 @@ namespace Android.App
         protected virtual void OnDestroy() { }
         public virtual void OnBackPressed() { Finish(); }
         public virtual void Finish() { IsFinishing = true; }
+
+        public Android.Views.LayoutInflater LayoutInflater { get { return new Android.Views.LayoutInflater(this); } }
+        /// <summary>The view tree set by SetContentView, for the device program to show.</summary>
+        public Android.Views.View ContentView { get; private set; }
+        public void SetContentView(int layoutResID) { ContentView = LayoutInflater.Inflate(layoutResID, null); }
+        public Android.Views.View FindViewById(int id) { return ContentView?.FindViewById(id); }
+        public T FindViewById<T>(int id) where T : Android.Views.View { return FindViewById(id) as T; }
 
         // Android's hidden perform* entry points, through which the device program drives the lifecycle.
         public void PerformCreate(Bundle savedInstanceState) { OnCreate(savedInstanceState); }
