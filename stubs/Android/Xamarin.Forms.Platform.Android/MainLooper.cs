@@ -1,0 +1,155 @@
+// Stand-in for Android's main looper (the UI thread's message queue) that Xamarin.Forms' Android platform posts to:
+// actions, timers and await continuations run in order on the thread that pumps it (the device program's UI thread).
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.Tracing;
+using System.Threading;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public static class MainLooper
+    {
+        static readonly object gate = new object();
+        static readonly Queue<Action> queue = new Queue<Action>();
+        static readonly List<Timer> timers = new List<Timer>();
+        static readonly LooperContext context = new LooperContext();
+        static readonly HttpRequests requests = new HttpRequests();
+        static Thread thread;
+        static int operations;
+
+        class Timer { public DateTime Due; public TimeSpan Interval; public Func<bool> Callback; }
+
+        /// <summary>True while a dialog waits for the user: async work that awaits it then does not keep the loop busy.</summary>
+        public static Func<bool> WaitingForUser = () => false;
+
+        public static bool IsMainThread { get { return Thread.CurrentThread == thread; } }
+
+        public static void Post(Action action)
+        {
+            lock (gate) { queue.Enqueue(action); Monitor.PulseAll(gate); }
+        }
+
+        public static void StartTimer(TimeSpan interval, Func<bool> callback)
+        {
+            lock (gate) { timers.Add(new Timer { Due = DateTime.UtcNow + interval, Interval = interval, Callback = callback }); Monitor.PulseAll(gate); }
+        }
+
+        /// <summary>
+        /// Runs posted actions and due timers on the calling thread until nothing is queued, no async void method
+        /// started on this loop is still running (unless it waits for a dialog), no HTTP request is in flight, and
+        /// nothing more arrives for a short while. Returns false when the timeout ran out first.
+        /// </summary>
+        public static bool RunUntilIdle(TimeSpan timeout)
+        {
+            var previousContext = SynchronizationContext.Current;
+            var previousThread = thread;
+            thread = Thread.CurrentThread;
+            SynchronizationContext.SetSynchronizationContext(context);
+            try
+            {
+                var deadline = DateTime.UtcNow + timeout;
+                while (true)
+                {
+                    var action = Next();
+                    if (action != null)
+                    {
+                        action();
+                        continue;
+                    }
+                    lock (gate)
+                    {
+                        if (queue.Count > 0 || AnyTimerDue())
+                            continue;
+                        bool busy = requests.InFlight > 0 || (Volatile.Read(ref operations) > 0 && !WaitingForUser());
+                        var now = DateTime.UtcNow;
+                        if (busy && now >= deadline)
+                            return false;
+                        var wait = busy ? deadline - now : TimeSpan.FromMilliseconds(30);
+                        foreach (var t in timers)
+                            if (t.Due - now < wait)
+                                wait = t.Due - now;
+                        if (!Monitor.Wait(gate, wait) && !busy && queue.Count == 0 && !AnyTimerDue())
+                            return true;
+                    }
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previousContext);
+                thread = previousThread;
+            }
+        }
+
+        static bool AnyTimerDue()
+        {
+            var now = DateTime.UtcNow;
+            foreach (var t in timers)
+                if (t.Due <= now)
+                    return true;
+            return false;
+        }
+
+        static Action Next()
+        {
+            lock (gate)
+            {
+                if (queue.Count > 0)
+                    return queue.Dequeue();
+                var now = DateTime.UtcNow;
+                var timer = timers.Find(t => t.Due <= now);
+                if (timer == null)
+                    return null;
+                timers.Remove(timer);
+                return () =>
+                {
+                    if (timer.Callback())
+                        lock (gate) { timer.Due = DateTime.UtcNow + timer.Interval; timers.Add(timer); }
+                };
+            }
+        }
+
+        class LooperContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) { MainLooper.Post(() => d(state)); }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                if (IsMainThread) { d(state); return; }
+                using (var done = new ManualResetEventSlim())
+                {
+                    MainLooper.Post(() => { try { d(state); } finally { done.Set(); } });
+                    done.Wait();
+                }
+            }
+
+            // Called by every async void method (event handlers, OnAppearing overrides) started on the loop.
+            public override void OperationStarted() { Interlocked.Increment(ref operations); }
+            public override void OperationCompleted() { Interlocked.Decrement(ref operations); lock (gate) Monitor.PulseAll(gate); }
+            public override SynchronizationContext CreateCopy() { return this; }
+        }
+
+        // Counts HttpClient requests in flight from the runtime's own System.Net.Http events.
+        class HttpRequests : EventListener
+        {
+            int inFlight;
+            public int InFlight { get { return Volatile.Read(ref inFlight); } }
+
+            protected override void OnEventSourceCreated(EventSource source)
+            {
+                if (source.Name == "System.Net.Http")
+                    EnableEvents(source, EventLevel.Informational);
+            }
+
+            protected override void OnEventWritten(EventWrittenEventArgs e)
+            {
+                if (e.EventName == "RequestStart")
+                    Interlocked.Increment(ref inFlight);
+                else if (e.EventName == "RequestStop")
+                {
+                    Interlocked.Decrement(ref inFlight);
+                    lock (gate) Monitor.PulseAll(gate);
+                }
+            }
+        }
+    }
+}
