@@ -49,8 +49,8 @@ namespace PocketDoctor.StandIn
             Environment.SetEnvironmentVariable("HOME", Path.GetFullPath(dataFolder));
             if (!string.IsNullOrEmpty(this.server))
                 HttpClient.DefaultProxy = new WebProxy(this.server);
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, a) => dialogs.Add(Dialog.Alert(a)));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, a) => dialogs.Add(Dialog.Sheet(a)));
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, a) => MainLooper.Post(() => dialogs.Add(Dialog.Alert(a))));
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, a) => MainLooper.Post(() => dialogs.Add(Dialog.Sheet(a))));
             AlertDialog.Shown += OnNativeDialog;
             Toast.Shown += OnToast;
             Context.ActivityStarted += OnActivityStarted;
@@ -168,7 +168,7 @@ namespace PocketDoctor.StandIn
         {
             Run(() =>
             {
-                var item = toolbar[n - 1];
+                var item = toolbar.ElementAtOrDefault(n - 1) ?? throw new ArgumentException("no toolbar item T" + n);
                 if (item.IsEnabled)
                     ((IMenuItemController)item).Activate();
             });
@@ -191,7 +191,7 @@ namespace PocketDoctor.StandIn
         {
             Run(() =>
             {
-                var dialog = dialogs.Last();
+                var dialog = dialogs.LastOrDefault() ?? throw new ArgumentException("no open dialog");
                 int index = dialog.Buttons.IndexOf(button);
                 if (index < 0 && !int.TryParse(button, out index))
                     throw new ArgumentException("no button " + button);
@@ -204,7 +204,7 @@ namespace PocketDoctor.StandIn
         {
             Run(() =>
             {
-                var flyout = PageChain(TopRoot()).OfType<FlyoutPage>().First();
+                var flyout = PageChain(TopRoot()).OfType<FlyoutPage>().FirstOrDefault() ?? throw new ArgumentException("no slide-out menu");
                 flyout.IsPresented = true;
             });
         }
@@ -285,6 +285,7 @@ namespace PocketDoctor.StandIn
             Forms.ApplicationCreating -= PointAppAtServer;
             AppDomain.CurrentDomain.AssemblyLoad -= OnAssemblyLoad;
             userDialogs?.GetEvent("Toasted")?.RemoveEventHandler(null, dialogToast);
+            web?.Dispose();
         }
 
         void CloseActivity()
