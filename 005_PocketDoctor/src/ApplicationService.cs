@@ -16,7 +16,7 @@ namespace PocketDoctor
         /// <summary>
         /// 模块程序使用日志
         /// </summary>
-        public async Task PostModuleUseLog(string operate, string operatecontent, string remark, string query)
+        public async Task PostModuleUseLog(string operate, string operatecontent, string remark, string query = "")
         {
             ApiModuleUseLog entity = new ApiModuleUseLog();
             entity.Operate = operate;

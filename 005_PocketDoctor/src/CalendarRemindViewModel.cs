@@ -35,6 +35,7 @@ namespace PocketDoctor
             dayplan_entity = new ObservableCollection<DayPlanEntity>();
             dayselect_plan = new ObservableCollection<DayPlanEntity>();
             list_dayplan = new List<DayPlanEntity>();
+            GetDayPlanRemind(st, et);
         }
 
         private async void GetDayPlanRemind(DateTime st, DateTime et)

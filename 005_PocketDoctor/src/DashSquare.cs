@@ -79,7 +79,7 @@ namespace PocketDoctor
         /// <param name="column">列</param>
         /// <param name="row">行</param>
         /// <param name="navigatetype">页的类型</param>
-        public DashSquare(string iconimage, string backgroundimage, string tinyimage, string text, int column, int row, Type navigatetype)
+        public DashSquare(string iconimage, string backgroundimage, string tinyimage, string text, int column, int row, Type navigatetype = null)
         {
             this.IconImage = iconimage;
             this.BackgroundImage = backgroundimage;

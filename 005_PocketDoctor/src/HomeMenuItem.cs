@@ -4,15 +4,6 @@
  */
 namespace PocketDoctor
 {
-    public enum MenuType
-    {
-        Home,
-        Person,
-        Tool,
-        Setting,
-        Contact
-    }
-
     public class HomeMenuItem : BaseModel
     {
         public HomeMenuItem()

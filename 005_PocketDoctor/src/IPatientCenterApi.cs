@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Refit;
 using Ralnerex.Framework;
+using MedRecord = Ralnerex.Framework.MedRecord;
 
 namespace PocketDoctor
 {

@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Ralnerex.Core;
 using Ralnerex.Framework;
 using XLabs.Forms.Controls;
+using ImageButton = XLabs.Forms.Controls.ImageButton;
 using Acr.UserDialogs;
 
 namespace PocketDoctor

@@ -5,6 +5,7 @@ using System.Net.Http;
 using Refit;
 using Xamarin.Forms;
 using XLabs.Forms.Controls;
+using ImageButton = XLabs.Forms.Controls.ImageButton;
 using Ralnerex.Core.Json;
 using Ralnerex.Framework;
 using Acr.UserDialogs;
