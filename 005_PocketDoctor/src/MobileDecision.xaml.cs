@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Ralnerex.Core;
 using Ralnerex.Framework;
 using XLabs.Forms.Controls;
+using ImageButton = XLabs.Forms.Controls.ImageButton;
 using Acr.UserDialogs;
 
 namespace PocketDoctor
@@ -42,7 +43,7 @@ namespace PocketDoctor
             UserDialogs.Instance.ShowLoading("加载中");
             ContentWebView webcontentview = new ContentWebView() { VerticalOptions = LayoutOptions.FillAndExpand, FakeWeChat = true, Token = AppGlobal.Token };
             webcontentview.HeightRequest = 200;
-            var btn = ((XLabs.Forms.Controls.ImageButton)sender);
+            ImageButton btn = ((ImageButton)sender);
             string _txt = btn.Text;
             await applicationService.PostModuleUseLog("移动决策", _txt, "", "");
             if (_txt == "态势")

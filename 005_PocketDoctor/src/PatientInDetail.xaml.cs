@@ -5,6 +5,7 @@ using System.Net.Http;
 using Refit;
 using Xamarin.Forms;
 using XLabs.Forms.Controls;
+using ImageButton = XLabs.Forms.Controls.ImageButton;
 using Ralnerex.Core.Json;
 using Ralnerex.Framework;
 using Acr.UserDialogs;
@@ -194,7 +195,7 @@ namespace PocketDoctor
         private async void grid_Click(object sender, EventArgs args)
         {
 
-            var text = (((XLabs.Forms.Controls.ImageButton)sender).Text);
+            var text = (((ImageButton)sender).Text);
 
             PatientOutEntity TagPatientout = new PatientOutEntity
             {
