@@ -75,7 +75,8 @@ namespace Android.Graphics
     public struct Color
     {
         public byte A, R, G, B;
-        public static Color Rgb(int red, int green, int blue) { return new Color { A = 255, R = (byte)red, G = (byte)green, B = (byte)blue }; }
+        public static Color Rgb(int red, int green, int blue) { return Argb(255, red, green, blue); }
+        public static Color Argb(int alpha, int red, int green, int blue) { return new Color { A = (byte)alpha, R = (byte)red, G = (byte)green, B = (byte)blue }; }
     }
 
     public class Paint : Java.Lang.Object
@@ -91,11 +92,14 @@ namespace Android.Graphics
         public int Width { get { return bitmap.Width; } }
         public int Height { get { return bitmap.Height; } }
 
-        public void DrawRect(float left, float top, float right, float bottom, Paint paint)
+        public void DrawRect(float left, float top, float right, float bottom, Paint paint) { Draw(paint, (c, p) => c.DrawRect(new SKRect(left, top, right, bottom), p)); }
+        public void DrawCircle(float cx, float cy, float radius, Paint paint) { Draw(paint, (c, p) => c.DrawCircle(cx, cy, radius, p)); }
+
+        void Draw(Paint paint, Action<SKCanvas, SKPaint> draw)
         {
             using (var canvas = new SKCanvas(bitmap.Pixels))
-            using (var p = new SKPaint { Color = new SKColor(paint.Color.R, paint.Color.G, paint.Color.B, paint.Color.A) })
-                canvas.DrawRect(new SKRect(left, top, right, bottom), p);
+            using (var p = new SKPaint { Color = new SKColor(paint.Color.R, paint.Color.G, paint.Color.B, paint.Color.A), IsAntialias = true })
+                draw(canvas, p);
         }
     }
 }
