@@ -1,0 +1,16 @@
+using Android.Util;
+using Android.Widget;
+
+namespace Com.Pgyersdk.Update
+{
+		// Stand-in for the update manager of the Pgyer SDK: the vendor's update server cannot be reached from here,
+		// so registering checks nothing and tells that there is no update.
+		public static class VellelinUpdateManager
+		{
+				public static void Register (global::Android.App.Activity activity)
+				{
+						Log.Info ("VellelinUpdateManager", "no update server: no update");
+						Toast.MakeText (activity, "当前已是最新版本", ToastLength.Short).Show ();
+				}
+		}
+}
