@@ -4,6 +4,7 @@ using Android.Content;
 
 using Xamarin.Forms;
 using Android.Webkit;
+using WebView = Android.Webkit.WebView;
 using Android.Widget;
 
 

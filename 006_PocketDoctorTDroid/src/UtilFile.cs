@@ -74,9 +74,9 @@ namespace PocketDoctor.TDroid
         {
 
             List<string> filelist = new List<string>();
-            string oripath = Android.OS.Environment.ExternalStorageDirectory + "/" + "RENNETRO/OriImages";
+            string oripath = Android.OS.Environment.ExternalStorageDirectory + "/" + "FDEKYYYG/OriImages";
 
-            string thumpath = Android.OS.Environment.ExternalStorageDirectory + "/" + "RENNETRO/ThumImages";
+            string thumpath = Android.OS.Environment.ExternalStorageDirectory + "/" + "FDEKYYYG/ThumImages";
             System.IO.FileInfo[] orifiles = new DirectoryInfo(oripath).GetFiles();
             System.IO.FileInfo[] thumfiles = new DirectoryInfo(thumpath).GetFiles();
 
