@@ -47,9 +47,16 @@ namespace PocketDoctor.StandIn
             if (page == null)
                 return Enumerable.Empty<Page>();
             var inner = page is FlyoutPage flyout ? PageChain(flyout.Flyout).Concat(PageChain(flyout.Detail))
-                : page is IPageContainer<Page> container ? PageChain(container.CurrentPage)
+                : page is IPageContainer<Page> container ? PageChain(Current(container))
                 : Enumerable.Empty<Page>();
             return new[] { page }.Concat(inner);
+        }
+
+        // A navigation page shows the top of its stack, as Android's renderer does: a push queued before the page had
+        // its navigation lands on the stack without becoming CurrentPage.
+        static Page Current(IPageContainer<Page> container)
+        {
+            return container is NavigationPage nav ? nav.Navigation.NavigationStack.LastOrDefault() : container.CurrentPage;
         }
 
         // The pages the user sees: like PageChain, but a flyout shows its menu only while presented.
@@ -60,7 +67,7 @@ namespace PocketDoctor.StandIn
             {
                 chain.Add(page);
                 page = page is FlyoutPage flyout ? (flyout.IsPresented ? flyout.Flyout : flyout.Detail)
-                    : page is IPageContainer<Page> container ? container.CurrentPage
+                    : page is IPageContainer<Page> container ? Current(container)
                     : null;
             }
             return chain;

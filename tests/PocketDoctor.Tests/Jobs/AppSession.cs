@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using PocketDoctor.StandIn;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PocketDoctor.Tests.Jobs
+{
+    /// <summary>
+    /// The program as a user runs it: the stand-in hospital server and the stand-in device in this process, the device
+    /// starting MainActivity with a fresh data folder. Elements are addressed by the text the screen shows.
+    /// </summary>
+    public sealed class AppSession : IDisposable
+    {
+        public HospitalServer.Server Server { get; }
+        public AndroidDevice Device { get; }
+        public string DataFolder { get; }
+
+        public AppSession(HospitalServer.Server server = null, string dataFolder = null)
+        {
+            Server = server ?? HospitalServer.Server.Start(0, null, TextWriter.Null);
+            DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "pd-device-" + Guid.NewGuid().ToString("N"));
+            Device = new AndroidDevice(Server.BaseAddress, DataFolder);
+            Device.Start();
+        }
+
+        /// <summary>A session that has logged in on the login page the app opens at its first start.</summary>
+        public static AppSession LoggedIn(string user = "zhangsan", string password = "Test@1234")
+        {
+            var s = new AppSession();
+            s.Type("用户名", user);
+            s.Type("密码", password);
+            s.Tap("登录");
+            return s;
+        }
+
+        public string Screen { get { return Device.Screen; } }
+
+        /// <summary>The number of the first screen element whose line contains the text.</summary>
+        public int Find(string text)
+        {
+            foreach (var line in Screen.Split('\n'))
+            {
+                var m = Regex.Match(line, @"^\s*\[(\d+)\] (.*)$");
+                if (m.Success && m.Groups[2].Value.Contains(text))
+                    return int.Parse(m.Groups[1].Value);
+            }
+            throw new InvalidOperationException("no element shows \"" + text + "\" on\n" + Screen);
+        }
+
+        public string Do(string command) { return Device.Execute(command); }
+        public string Tap(string text) { return Do("tap " + Find(text)); }
+        public string Type(string text, string value) { return Do("type " + Find(text) + " " + value); }
+
+        public void Dispose()
+        {
+            Device.Dispose();
+            Server.Dispose();
+            try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+        }
+    }
+}
