@@ -83,7 +83,8 @@ namespace Ralnerex.Core
             {
                 html = "<html><body>网页加载失败：" + WebUtility.HtmlEncode(ex.Message) + "</body></html>";
             }
-            Device.BeginInvokeOnMainThread(() => Source = new HtmlWebViewSource { Html = html, BaseUrl = address });
+            if (address == url) // a later Url has its own load; drop this stale page
+                Device.BeginInvokeOnMainThread(() => Source = new HtmlWebViewSource { Html = html, BaseUrl = address });
         }
     }
 }

@@ -153,8 +153,8 @@ namespace PocketDoctor
                         MinValue = MinValue + -5;
                         MaxValue = MaxValue + 5;
 
-                        yAxis1.MaximumValue = (double)MinValue;
-                        yAxis1.MinimumValue = (double)MaxValue;
+                        yAxis1.MaximumValue = (double)MaxValue;
+                        yAxis1.MinimumValue = (double)MinValue;
 
                     }
                 }
@@ -270,8 +270,8 @@ namespace PocketDoctor
                         MinValue = MinValue + -5;
                         MaxValue = MaxValue + 5;
 
-                        yAxis1.MaximumValue = (double)MinValue;
-                        yAxis1.MinimumValue = (double)MaxValue;
+                        yAxis1.MaximumValue = (double)MaxValue;
+                        yAxis1.MinimumValue = (double)MinValue;
 
                     }
                 }
@@ -387,8 +387,8 @@ namespace PocketDoctor
                         MinValue = MinValue + -5;
                         MaxValue = MaxValue + 5;
 
-                        yAxis1.MaximumValue =(double)MinValue;
-                        yAxis1.MinimumValue = (double)MaxValue;
+                        yAxis1.MaximumValue =(double)MaxValue;
+                        yAxis1.MinimumValue = (double)MinValue;
 
                     }
                 }
@@ -562,8 +562,8 @@ namespace PocketDoctor
                 MinValue = MinValue + -5;
                 MaxValue = MaxValue + 5;
 
-                yAxis1.MaximumValue = (double)MinValue;
-                yAxis1.MinimumValue = (double)MaxValue;
+                yAxis1.MaximumValue = (double)MaxValue;
+                yAxis1.MinimumValue = (double)MinValue;
 
                 chartSign.Axes.Add(yAxis1);
 
@@ -680,8 +680,8 @@ namespace PocketDoctor
                         MinValue = MinValue + -10;
                         MaxValue = MaxValue + 10;
 
-                        yAxis.MaximumValue = (double)MinValue;
-                        yAxis.MinimumValue = (double)MaxValue;
+                        yAxis.MaximumValue = (double)MaxValue;
+                        yAxis.MinimumValue = (double)MinValue;
 
                         lineOne.ValueMemberPath = "Value";
                         lineOne.ItemsSource = sevenSign[index];

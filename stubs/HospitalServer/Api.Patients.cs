@@ -191,7 +191,9 @@ namespace HospitalServer
                 double age;
                 double.TryParse(Q(c, "age"), NumberStyles.Float, Inv, out age);
                 var signs = Signs(s, Q(c, "patid")).Where(x => S(x, "VitalSignId") == sign && string.CompareOrdinal(D8(S(x, "OperateDate")), Day(-6)) >= 0)
-                    .OrderBy(x => S(x, "OperateDate"));
+                    .OrderBy(x => S(x, "OperateDate")).ToList();
+                // this chart reads blood pressure as "systolic/diastolic"
+                signs.ForEach(x => x["VitalSignValue"] = S(x, "VitalSignValue").Replace(',', '/'));
                 var ranges = s.T("signRanges").Where(r => S(r, "VitalSign") == sign
                     && double.Parse(S(r, "ageFrom"), Inv) <= age && age <= double.Parse(S(r, "ageTo"), Inv)).Select(Clone);
                 return Ok(new JsonObject { ["Signs"] = Arr(signs), ["Ranges"] = Arr(ranges) });
