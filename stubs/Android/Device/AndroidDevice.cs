@@ -30,6 +30,7 @@ namespace PocketDoctor.StandIn
         Type[] appTypes = new Type[0];
         Activity activity;
         Life life;
+        readonly IWebProxy previousProxy;
 
         /// <summary>How long a command may wait for the app to become idle (pending requests, timers, async work).</summary>
         public TimeSpan IdleTimeout { get; set; } = TimeSpan.FromSeconds(15);
@@ -47,6 +48,7 @@ namespace PocketDoctor.StandIn
             // The app's data folder, Environment.SpecialFolder.Personal, is $HOME/Documents on .NET (and "" while it is missing).
             Directory.CreateDirectory(Path.Combine(dataFolder, "Documents"));
             Environment.SetEnvironmentVariable("HOME", Path.GetFullPath(dataFolder));
+            previousProxy = HttpClient.DefaultProxy;
             if (!string.IsNullOrEmpty(this.server))
                 HttpClient.DefaultProxy = new WebProxy(this.server);
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, a) => MainLooper.Post(() => dialogs.Add(Dialog.Alert(a))));
@@ -286,6 +288,7 @@ namespace PocketDoctor.StandIn
             AppDomain.CurrentDomain.AssemblyLoad -= OnAssemblyLoad;
             userDialogs?.GetEvent("Toasted")?.RemoveEventHandler(null, dialogToast);
             web?.Dispose();
+            HttpClient.DefaultProxy = previousProxy;
         }
 
         void CloseActivity()

@@ -10,7 +10,7 @@ namespace PocketDoctor.Tests.Framework
 {
     /// <summary>
     /// Test-only Xamarin.Forms platform for DependencyService and Device.BeginInvokeOnMainThread,
-    /// used when nothing (the stand-in device's Forms.Init) has set one.
+    /// set by each test that uses it (a device that ran before leaves its own, whose main loop runs only with the device).
     /// </summary>
     class TestPlatformServices : IPlatformServices
     {
@@ -20,8 +20,7 @@ namespace PocketDoctor.Tests.Framework
         {
             lock (gate)
             {
-                try { _ = Device.PlatformServices; }
-                catch (InvalidOperationException) { Device.PlatformServices = new TestPlatformServices(); }
+                Device.PlatformServices = new TestPlatformServices();
             }
         }
 
