@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Text.Json;
 using Android.App;
 using Android.Content;
+using Xamarin.Controls.LockScreen.Android;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
@@ -27,9 +28,11 @@ namespace PocketDoctor.StandIn
         readonly string appAssembly;
         readonly List<Dialog> dialogs = new List<Dialog>();
         readonly List<string> events = new List<string>();
+        readonly IWebProxy proxy = HttpClient.DefaultProxy;
         Type[] appTypes = new Type[0];
         Activity activity;
         Life life;
+        bool asleep;
 
         /// <summary>How long a command may wait for the app to become idle (pending requests, timers, async work).</summary>
         public TimeSpan IdleTimeout { get; set; } = TimeSpan.FromSeconds(15);
@@ -55,7 +58,8 @@ namespace PocketDoctor.StandIn
             Toast.Shown += OnToast;
             Context.ActivityStarted += OnActivityStarted;
             Forms.ApplicationCreating += PointAppAtServer;
-            MainLooper.WaitingForUser = () => dialogs.Count > 0;
+            MainLooper.WaitingForUser = () => dialogs.Count > 0 || Locker.Current != null;
+            Locker.Changed += OnLockChanged;
             AppDomain.CurrentDomain.AssemblyLoad += OnAssemblyLoad;
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
                 HookUserDialogs(assembly);
@@ -103,6 +107,7 @@ namespace PocketDoctor.StandIn
                 case "sleep": Sleep(); break;
                 case "resume": Resume(); break;
                 case "push": Push(Rest(1)); break;
+                case "passcode": Passcode(Arg(1)); break;
                 case "screen": Run(() => { }); break;
                 case "quit": Quit(); break;
                 default: throw new ArgumentException("unknown command: " + parts[0]);
@@ -174,12 +179,14 @@ namespace PocketDoctor.StandIn
             });
         }
 
-        /// <summary>The back key: closes the open dialog, else the activity handles it (Forms pops a page; else the app closes).</summary>
+        /// <summary>The back key: leaves the lock screen's passcode set-up, else closes the open dialog, else the activity handles it (Forms pops a page; else the app closes).</summary>
         public void Back()
         {
             Run(() =>
             {
-                if (dialogs.Count > 0)
+                if (!asleep && Locker.Current != null)
+                    Locker.Current.Cancel();
+                else if (dialogs.Count > 0)
                     Close(dialogs[dialogs.Count - 1], -1);
                 else if (life == Life.Resumed)
                     activity.OnBackPressed();
@@ -214,6 +221,8 @@ namespace PocketDoctor.StandIn
         {
             Run(() =>
             {
+                if (life == Life.Resumed || life == Life.Stopped)
+                    asleep = true;
                 if (life != Life.Resumed)
                     return;
                 activity.PerformPause();
@@ -227,11 +236,46 @@ namespace PocketDoctor.StandIn
         {
             Run(() =>
             {
-                if (life != Life.Stopped)
+                if (life != Life.Stopped || !asleep)
                     return;
+                asleep = false;
+                if (Locker.Current != null)
+                    return; // the lock screen comes back; the app stays behind it
                 activity.PerformStart();
                 activity.PerformResume();
                 life = Life.Resumed;
+            });
+        }
+
+        /// <summary>Types a passcode into the lock screen on show (it submits the passcode).</summary>
+        public void Passcode(string passcode)
+        {
+            Run(() =>
+            {
+                if (asleep || Locker.Current == null)
+                    throw new ArgumentException("no lock screen on show");
+                Locker.Current.Submit(passcode);
+            });
+        }
+
+        // The lock screen is an activity of its own on top of the app's: the app stops while it shows and comes back
+        // (restart, start, resume) when it closes, as on Android.
+        void OnLockChanged(LockScreenSession session)
+        {
+            MainLooper.Post(() =>
+            {
+                if (Locker.Current != null && life == Life.Resumed)
+                {
+                    activity.PerformPause();
+                    activity.PerformStop();
+                    life = Life.Stopped;
+                }
+                else if (Locker.Current == null && life == Life.Stopped && !asleep)
+                {
+                    activity.PerformStart();
+                    activity.PerformResume();
+                    life = Life.Resumed;
+                }
             });
         }
 
@@ -246,7 +290,8 @@ namespace PocketDoctor.StandIn
             int brace = message.IndexOf('{');
             var action = (brace < 0 ? message : message.Substring(0, brace)).Trim();
             var extras = brace < 0 ? "{}" : message.Substring(brace);
-            var jpush = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("CN.Jpush.Android.Api.JPushInterface")).FirstOrDefault(t => t != null);
+            // The app compiles JPushInterface's constants into its code, so the binding may not be loaded yet: load it by name.
+            var jpush = System.Type.GetType("CN.Jpush.Android.Api.JPushInterface, JPush.Android");
             string Name(string key) => (jpush?.GetField(key)?.GetValue(null) ?? jpush?.GetProperty(key)?.GetValue(null)) as string ?? key;
             var intent = new Intent(Name(action == "" ? "ActionNotificationReceived" : action));
             foreach (var extra in JsonDocument.Parse(extras).RootElement.EnumerateObject())
@@ -284,7 +329,12 @@ namespace PocketDoctor.StandIn
             Context.ActivityStarted -= OnActivityStarted;
             Forms.ApplicationCreating -= PointAppAtServer;
             AppDomain.CurrentDomain.AssemblyLoad -= OnAssemblyLoad;
+            Locker.Changed -= OnLockChanged;
+            Locker.Dismiss();
+            HttpClient.DefaultProxy = proxy;
+            MainLooper.WaitingForUser = () => false;
             userDialogs?.GetEvent("Toasted")?.RemoveEventHandler(null, dialogToast);
+            userDialogs?.GetEvent("Changed")?.RemoveEventHandler(null, loadingChanged);
             web?.Dispose();
         }
 
@@ -343,6 +393,8 @@ namespace PocketDoctor.StandIn
         // the device finds them by name, so that it does not depend on that stand-in.
         Type userDialogs;
         Action<string, int> dialogToast;
+        EventHandler loadingChanged;
+        readonly List<object> loadingShown = new List<object>();
 
         void OnAssemblyLoad(object sender, AssemblyLoadEventArgs e) { HookUserDialogs(e.LoadedAssembly); }
 
@@ -354,6 +406,19 @@ namespace PocketDoctor.StandIn
             userDialogs = type;
             dialogToast = (message, seconds) => { lock (events) events.Add("toast: " + message); };
             type.GetEvent("Toasted")?.AddEventHandler(null, dialogToast);
+            // A loading indicator shown during a command is noted, even when it is gone by the time the screen is drawn.
+            loadingChanged = (sender, e) =>
+            {
+                lock (events)
+                {
+                    var showing = ((Array)type.GetProperty("Showing").GetValue(null)).Cast<object>().ToList();
+                    foreach (dynamic d in showing.Except(loadingShown))
+                        events.Add("loading: " + d.Title);
+                    loadingShown.Clear();
+                    loadingShown.AddRange(showing);
+                }
+            };
+            type.GetEvent("Changed")?.AddEventHandler(null, loadingChanged);
         }
 
         void OnToast(Toast toast)

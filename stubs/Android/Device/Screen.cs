@@ -9,6 +9,7 @@ using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
+using Xamarin.Controls.LockScreen.Android;
 using Xamarin.Forms;
 using Application = Xamarin.Forms.Application;
 
@@ -239,6 +240,11 @@ namespace PocketDoctor.StandIn
             var root = TopRoot();
             if (life == Life.Finished)
                 text.AppendLine("(the app is closed)");
+            else if (!asleep && Locker.Current != null)
+            {
+                text.AppendLine("-- lock: " + Locker.Current.Prompt + " --");
+                text.AppendLine(Locker.Current.Mode == LockScreenMode.SetPasscode ? "(passcode N, twice, sets it; back leaves it)" : "(passcode N unlocks)");
+            }
             else if (life == Life.Stopped)
                 text.AppendLine("(the app is in the background)");
             else if (root != null)

@@ -106,6 +106,12 @@ namespace Xamarin.Controls.LockScreen.Android
             return false;
         }
 
+        /// <summary>The app's process ends (the device quits): its lock screen goes with it.</summary>
+        public static void Dismiss()
+        {
+            if (Current != null) Close(Current);
+        }
+
         internal static bool Close(LockScreenSession session)
         {
             if (Current == session) Current = null;
@@ -119,11 +125,13 @@ namespace Xamarin.Controls.LockScreen.Android
         /// <summary>Opens the passcode set-up: the passcode is asked for twice, then stored by the validator.</summary>
         public static void Enable(Context context) { Locker.Open(new LockScreenSession(LockScreenMode.SetPasscode, Load(context))); }
 
-        /// <summary>Locks the app until the validator accepts a passcode; an open lock stays as it is.</summary>
+        /// <summary>Locks the app, when a passcode is set, until the validator accepts it; an open lock stays as it is.</summary>
         public static void Activate(Context context)
         {
             if (Locker.Current?.Mode == LockScreenMode.Unlock) return;
-            Locker.Open(new LockScreenSession(LockScreenMode.Unlock, Load(context)));
+            var settings = Load(context);
+            if (settings.PasscodeValidator.HasPasscode())
+                Locker.Open(new LockScreenSession(LockScreenMode.Unlock, settings));
         }
 
         static TSettings Load(Context context)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Android.App;
 using Ralnerex.Core;
 using Ralnerex.Framework;
 using SQLite;
@@ -25,7 +26,7 @@ namespace PocketDoctor.Tests.Framework
 
         public FGDatabaseTests()
         {
-            TestPlatformServices.Init();
+            Forms.Init(new Activity(), null);
             DependencyService.RegisterSingleton<ISQLite>(sqlite);
             db = new FGDatabase();
         }

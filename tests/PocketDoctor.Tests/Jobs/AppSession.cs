@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using PocketDoctor.StandIn;
+using Xamarin.Controls.LockScreen.Android;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -24,6 +25,9 @@ namespace PocketDoctor.Tests.Jobs
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "pd-device-" + Guid.NewGuid().ToString("N"));
             Device = new AndroidDevice(Server.BaseAddress, DataFolder);
             Device.Start();
+            // A fresh install opens the passcode set-up at the first start (App.OnStart): the user leaves it with back.
+            if (Locker.Current?.Mode == LockScreenMode.SetPasscode)
+                Device.Back();
         }
 
         /// <summary>A session that has logged in on the login page the app opens at its first start.</summary>
