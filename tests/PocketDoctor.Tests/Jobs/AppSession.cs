@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using PocketDoctor.StandIn;
+using System.Reflection;
+using Xamarin.Controls.LockScreen.Android;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -22,8 +24,12 @@ namespace PocketDoctor.Tests.Jobs
         {
             Server = server ?? HospitalServer.Server.Start(0, null, TextWriter.Null);
             DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "pd-device-" + Guid.NewGuid().ToString("N"));
+            NewProcess();
             Device = new AndroidDevice(Server.BaseAddress, DataFolder);
             Device.Start();
+            // A fresh install opens the passcode set-up at the first start (App.OnStart): the user leaves it with back.
+            if (Locker.Current?.Mode == LockScreenMode.SetPasscode)
+                Device.Back();
         }
 
         /// <summary>A session that has logged in on the login page the app opens at its first start.</summary>
@@ -54,9 +60,20 @@ namespace PocketDoctor.Tests.Jobs
         public string Tap(string text) { return Do("tap " + Find(text)); }
         public string Type(string text, string value) { return Do("type " + Find(text) + " " + value); }
 
+        // A device start is a new process: the app's process-wide database and sign-in go (the data folder keeps the
+        // files), and the database is the app's own again (database tests register theirs).
+        static void NewProcess()
+        {
+            Xamarin.Forms.DependencyService.RegisterSingleton<Ralnerex.Core.ISQLite>(new PocketDoctor.TDroid.SQLite_Android());
+            typeof(PocketDoctor.App).GetField("database", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            PocketDoctor.AppGlobal.Token = PocketDoctor.AppGlobal.CurrentUser = PocketDoctor.AppGlobal.CurrentUserNo = "";
+            PocketDoctor.AppGlobal.LoginStatus = true;
+        }
+
         public void Dispose()
         {
             Device.Dispose();
+            NewProcess();
             Server.Dispose();
             try { Directory.Delete(DataFolder, true); } catch (IOException) { }
         }

@@ -10,7 +10,7 @@ using Xunit;
 namespace PocketDoctor.Tests.Jobs
 {
     /// <summary>The More page (更多, slide-out menu): cache, feedback, update, error logs, help, about.</summary>
-    public class MoreTests : IDisposable
+    public class MoreTests
     {
         static AppSession OnMore(AppSession s)
         {
@@ -18,23 +18,6 @@ namespace PocketDoctor.Tests.Jobs
             s.Tap("更多");
             Assert.Contains("(ToolPageTempp) ==", s.Screen);
             return s;
-        }
-
-        // A fresh data folder is a fresh install only if the app's process-wide database and token go too (before and
-        // after each test: an earlier session's ones name a server that is gone), and the database is the app's own
-        // (other tests register theirs).
-        public MoreTests() { FreshInstall(); }
-        public void Dispose() { FreshInstall(); }
-
-        static void FreshInstall()
-        {
-            Xamarin.Forms.DependencyService.RegisterSingleton<Ralnerex.Core.ISQLite>(new SQLite_Android());
-            var database = typeof(PocketDoctor.App).GetField("database", BindingFlags.NonPublic | BindingFlags.Static);
-            if (database.GetValue(null) != null)
-            {
-                database.SetValue(null, null);
-                AppGlobal.Token = "";
-            }
         }
 
         static JsonObject Feedback(AppSession s, string title)

@@ -13,31 +13,8 @@ using Xunit;
 namespace PocketDoctor.Tests.Jobs
 {
     /// <summary>Patient management (患者管理): the jobs C0-C19 as zhangsan runs them.</summary>
-    public class PatientTests : IDisposable
+    public class PatientTests
     {
-        // The app keeps its database, token and user in statics, and other tests may leave their own ISQLite registered:
-        // a fresh data folder is a fresh install only once these are reset (a real device starts a new process). After
-        // the last session no device pumps the UI loop, so the platform goes too (tests without a device set their own).
-        public PatientTests() { FreshInstall(); }
-
-        public void Dispose()
-        {
-            FreshInstall();
-            Device.PlatformServices = null;
-        }
-
-        static void FreshInstall()
-        {
-            DependencyService.Register<ISQLite, SQLite_Android>();
-            var database = typeof(PocketDoctor.App).GetField("database", BindingFlags.NonPublic | BindingFlags.Static);
-            if (database.GetValue(null) != null)
-            {
-                database.SetValue(null, null);
-                AppGlobal.Token = AppGlobal.CurrentUser = AppGlobal.CurrentUserNo = "";
-                AppGlobal.LoginStatus = true;
-            }
-        }
-
         /// <summary>Logged in, the dashboard's modules set up once (更多), on the patient menu.</summary>
         static AppSession Menu()
         {
