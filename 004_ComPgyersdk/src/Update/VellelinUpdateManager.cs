@@ -1,10 +1,10 @@
+// Stand-in for the update manager of the Pgyer SDK: the vendor's update server cannot be reached from here,
+// so registering checks nothing and tells that there is no update.
 using Android.Util;
 using Android.Widget;
 
 namespace Com.Pgyersdk.Update
 {
-		// Stand-in for the update manager of the Pgyer SDK: the vendor's update server cannot be reached from here,
-		// so registering checks nothing and tells that there is no update.
 		public static class VellelinUpdateManager
 		{
 				public static void Register (global::Android.App.Activity activity)
