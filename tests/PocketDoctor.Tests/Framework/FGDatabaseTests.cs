@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Ralnerex.Core;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using SQLite;
 using Xamarin.Forms;
 using Xunit;
@@ -89,10 +90,48 @@ namespace PocketDoctor.Tests.Framework
             Assert.Equal(1, db.SaveCommonContact(new dbCommonContact { ContactId = "9" }));
             Assert.Equal(0, db.SaveCommonContact(new dbCommonContact { ContactId = "9" }));
 
+            db.SaveAllContactSpecies(new List<dbContactsSpecies> { new dbContactsSpecies { Spe_Id = 3, Spe_Name = "护士" } });
+            db.SaveAllContactsSup(new List<dbContactsSup> { new dbContactsSup { Id = 1, Spe_Id = 3, Para_Name = "科室" } });
+            db.SaveAllContactsSupInfo(new List<dbContactsSupInfo> { new dbContactsSupInfo { Con_Id = 9, Para_Id = 1, Para_Value = "内科" } });
+            Assert.Equal(("护士", "科室", "内科"), (Assert.Single(db.GetContactSpecies()).Spe_Name, Assert.Single(db.GetContactsSup()).Para_Name, Assert.Single(db.GetContactsSupInfo()).Para_Value));
+
             db.clearContactAllData();
+            Assert.Empty(db.GetContactSpecies());
+            Assert.Empty(db.GetContactsSup());
+            Assert.Empty(db.GetContactsSupInfo());
             Assert.Empty(db.GetContacts());
             Assert.Empty(db.GetContactGroup());
             Assert.Empty(db.GetCommonContact());
+        }
+
+        [Fact]
+        public void FollowedPatientsReadNoticesAndChosenDepartmentsAreKeptOncePerKey()
+        {
+            db.SavePatientFavor(new dbPatientFavor { ClinicNo = "M1", Name = "张三" });
+            db.SavePatientFavor(new dbPatientFavor { ClinicNo = "M1", Name = "张三" });
+            db.SavePatientFavor(new dbPatientFavor { ClinicNo = "M2", Name = "李四" });
+            Assert.Equal(2, db.GetPatientFavor().Count);
+            Assert.Equal(1, db.RemovePatientFavor(new dbPatientFavor { ClinicNo = "M1" }));
+            Assert.Equal("李四", Assert.Single(db.GetPatientFavor()).Name);
+            db.ClearPatientFavor();
+            Assert.Empty(db.GetPatientFavor());
+
+            db.SaveAfficeStatus(new dbAfficheStatus { CreateTime = "2024/03/05 08:09" });
+            db.SaveAfficeStatus(new dbAfficheStatus { CreateTime = "2024/03/05 08:09" });
+            Assert.Single(db.GetAfficeStatus());
+            db.ClearAfficeStatus();
+            Assert.Empty(db.GetAfficeStatus());
+
+            db.SaveUserDept(new dbUserDeptPermissions { DeptCode = "0101" });
+            db.SaveUserDept(new dbUserDeptPermissions { DeptCode = "0102" });
+            Assert.Equal(2, db.GetUserDept().Count);
+            db.ClearUserDept();
+            Assert.Empty(db.GetUserDept());
+            Assert.Equal("", db.GetUserSelectDept("D1"));
+            db.SaveUserSelectDept("D1", "0101");
+            db.SaveUserSelectDept("D2", "0201");
+            db.SaveUserSelectDept("D1", "0102");
+            Assert.Equal(("0102", "0201"), (db.GetUserSelectDept("D1"), db.GetUserSelectDept("D2")));
         }
 
         [Fact]
@@ -108,6 +147,31 @@ namespace PocketDoctor.Tests.Framework
 
             db.RemovePatientMemo(memo);
             Assert.Equal("交班", Assert.Single(db.GetPatientMemo()).Title);
+        }
+    }
+
+    // 003's rules that need no database: the server's codes as pages and the cache read them.
+    public class FrameworkRulesTests
+    {
+        [Fact]
+        public void SexCodesResultFlagsAndChangeNotification()
+        {
+            var man = new ApiPatient { Sex = "1" };
+            Assert.Equal(("男", "lxr_nan_icon.png"), (man.Sex, man.Sex_pict));
+            var woman = new ApiPatient { Sex = "2" };
+            Assert.Equal(("女", "lxr_nv_icon.png"), (woman.Sex, woman.Sex_pict));
+            Assert.Equal("男", new ApiClinicPatient(new ApiClinicPatient { Sex = "1" }.parseTodb()).Sex);
+            Assert.Equal("女", new ApiClinicPatient(new ApiClinicPatient { Sex = "2" }.parseTodb()).Sex);
+
+            Assert.Equal(new[] { 0, 1, 2, 3, 4 }, new[] { ErrorCode.success, ErrorCode.unauthorized, ErrorCode.GatewayTimeout, ErrorCode.Other_Exception, ErrorCode.General_Exception }.Select(c => (int)c));
+
+            var vm = new Ralnerex.Framework.Helpers.BaseViewModel();
+            var changed = new List<string>();
+            vm.PropertyChanged += (o, e) => changed.Add(e.PropertyName);
+            vm.Title = "住院病人";
+            vm.Title = "住院病人";
+            vm.CanLoadMore = true;
+            Assert.Equal(new[] { "Title", "CanLoadMore" }, changed);
         }
     }
 }
