@@ -86,6 +86,12 @@ namespace PocketDoctor.Tests.Framework
             loaded = WhenLoaded(html);
             html.HtmlStr = "<html><body>护理记录</body></html>";
             await loaded;
+
+            var local = new ContentWebView();
+            loaded = WhenLoaded(local);
+            local.LocalFile = "html/a.html";
+            await loaded;
+            Assert.Equal("file:///android_asset/html/a.html", ((UrlWebViewSource)local.Source).Url);
         }
     }
 }
