@@ -27,6 +27,7 @@ namespace PocketDoctor.StandIn
         readonly string appAssembly;
         readonly List<Dialog> dialogs = new List<Dialog>();
         readonly List<string> events = new List<string>();
+        readonly IWebProxy previousProxy = HttpClient.DefaultProxy;
         Type[] appTypes = new Type[0];
         Activity activity;
         Life life;
@@ -283,6 +284,7 @@ namespace PocketDoctor.StandIn
             Toast.Shown -= OnToast;
             Context.ActivityStarted -= OnActivityStarted;
             Forms.ApplicationCreating -= PointAppAtServer;
+            HttpClient.DefaultProxy = previousProxy;
             AppDomain.CurrentDomain.AssemblyLoad -= OnAssemblyLoad;
             userDialogs?.GetEvent("Toasted")?.RemoveEventHandler(null, dialogToast);
             web?.Dispose();

@@ -5,8 +5,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Android.App;
 using Ralnerex.Core;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace PocketDoctor.Tests.Framework
@@ -15,7 +17,7 @@ namespace PocketDoctor.Tests.Framework
     {
         public CoreControlsTests()
         {
-            TestPlatformServices.Init();
+            Forms.Init(new Activity(), null);
         }
 
         [Fact]
@@ -39,9 +41,15 @@ namespace PocketDoctor.Tests.Framework
 
         static Task WhenLoaded(ContentWebView web)
         {
-            var finished = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-            web.LoadFinished += (o, e) => finished.TrySetResult(true);
-            return finished.Task.WaitAsync(TimeSpan.FromSeconds(20));
+            bool finished = false;
+            web.LoadFinished += (o, e) => finished = true;
+            // LoadFinished is raised on the main thread: its loop is pumped here
+            return Task.Run(() =>
+            {
+                for (var end = DateTime.UtcNow.AddSeconds(20); !finished && DateTime.UtcNow < end;)
+                    MainLooper.RunUntilIdle(TimeSpan.FromSeconds(1));
+                Assert.True(finished);
+            });
         }
 
         [Fact]

@@ -76,6 +76,17 @@ namespace PocketDoctor.Tests.Views
             return error == null ? null : error.GetType().Name + ": " + error.Message + " " + error.StackTrace?.TrimStart().Split('\n')[0];
         }
 
+        // As in a new process, before and after the session: App.Database is made once per process (with AppGlobal,
+        // whose Token outlives a session).
+        static void NewProcess()
+        {
+            var database = typeof(global::PocketDoctor.App).GetField("database", BindingFlags.NonPublic | BindingFlags.Static);
+            if (database.GetValue(null) == null)
+                return;
+            database.SetValue(null, null);
+            AppGlobal.Token = "";
+        }
+
         [Fact]
         public void EveryPageAndCellLoadsItsXamlAndCellsShowTheirItem()
         {
@@ -85,6 +96,7 @@ namespace PocketDoctor.Tests.Views
                 .ToList();
             var failures = new List<string>();
             int cells = 0;
+            NewProcess();
             using (AppSession.LoggedIn())
                 foreach (var type in views)
                 {
@@ -106,6 +118,7 @@ namespace PocketDoctor.Tests.Views
                     if (failure != null)
                         failures.Add(type.Name + ": " + failure);
                 }
+            NewProcess();
             Assert.True(failures.Count == 0, string.Join("\n", failures));
             Assert.Equal(CellItems.Count, cells);
             Assert.True(views.Count > 100, views.Count + " views");
