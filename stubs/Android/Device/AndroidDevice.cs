@@ -105,6 +105,7 @@ namespace PocketDoctor.StandIn
                 case "push": Push(Rest(1)); break;
                 case "screen": Run(() => { }); break;
                 case "quit": Quit(); break;
+                case "cancel": CancelLoading(Rest(1)); break;
                 default: throw new ArgumentException("unknown command: " + parts[0]);
             }
             return Screen;
@@ -197,6 +198,29 @@ namespace PocketDoctor.StandIn
                     throw new ArgumentException("no button " + button);
                 Close(dialog, index);
             });
+        }
+
+        /// <summary>
+        /// Runs the command and presses the cancel button of the first loading dialog with one that it shows, as soon as
+        /// it shows (a user taps it while the work goes on; the device otherwise runs each command to its end).
+        /// </summary>
+        public void CancelLoading(string command)
+        {
+            var changed = userDialogs?.GetEvent("Changed") ?? throw new ArgumentException("no loading dialogs");
+            bool done = false;
+            EventHandler onChanged = (sender, e) =>
+            {
+                foreach (dynamic d in (Array)userDialogs.GetProperty("Showing").GetValue(null))
+                    if (!done && d.CancelText != null)
+                    {
+                        done = true;
+                        var dialog = d;
+                        MainLooper.Post(() => { lock (events) events.Add("cancelled: " + dialog.Title); dialog.Cancel(); });
+                    }
+            };
+            changed.AddEventHandler(null, onChanged);
+            try { Execute(command); }
+            finally { changed.RemoveEventHandler(null, onChanged); }
         }
 
         /// <summary>Opens the slide-out menu (the flyout / master page).</summary>

@@ -1,6 +1,6 @@
 // The device program: runs the app on the stand-in Android device and takes one command per line on stdin
 // (tap N, type N TEXT, enter N, pick N INDEX, scroll N, refresh N, toolbar N, back, answer BUTTON, menu, sleep,
-// resume, push [ACTION] {EXTRAS}, screen, quit), printing the screen after each.
+// resume, push [ACTION] {EXTRAS}, screen, quit, cancel COMMAND), printing the screen after each.
 using System;
 
 namespace PocketDoctor.StandIn
