@@ -278,7 +278,7 @@ namespace PocketDoctor.Tests.Jobs
         }
 
         [Fact]
-        public void E7_E8_ShareBySmsAndSaveToThePhoneBook()
+        public void E7_ShareAContactBySms()
         {
             using (var s = Contacts())
             {
@@ -286,8 +286,18 @@ namespace PocketDoctor.Tests.Jobs
                 s.Tap("张三 | 13800000001");
                 var screen = s.Tap("分享");
                 Assert.Contains("started: Intent android.intent.action.SENDTO smsto: {sms_body=[姓名]张三\n[电话]13800000001}", screen);
+            }
+        }
+
+        [Fact]
+        public void E8_SaveAContactToThePhoneBookAfterConfirming()
+        {
+            using (var s = Contacts())
+            {
+                s.Tap("员工");
+                s.Tap("张三 | 13800000001");
                 s.Tap("同步");
-                screen = s.Do("answer 确定");
+                var screen = s.Do("answer 确定");
                 Assert.Contains("同步成功", screen);
                 Assert.Equal(new[] { "13800000001" }, new PocketDoctor.TDroid.SystemContact_Android().GetPhoneByName("张三"));
             }
