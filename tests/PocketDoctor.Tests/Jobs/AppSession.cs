@@ -68,6 +68,10 @@ namespace PocketDoctor.Tests.Jobs
             typeof(PocketDoctor.App).GetField("database", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             PocketDoctor.AppGlobal.Token = PocketDoctor.AppGlobal.CurrentUser = PocketDoctor.AppGlobal.CurrentUserNo = "";
             PocketDoctor.AppGlobal.LoginStatus = true;
+            PocketDoctor.AppGlobal.list_spe = new System.Collections.Generic.List<Ralnerex.Framework.dbContactsSpecies>();
+            PocketDoctor.AppGlobal.list_sup = new System.Collections.Generic.List<Ralnerex.Framework.dbContactsSup>();
+            PocketDoctor.AppGlobal.list_supinfo = new System.Collections.Generic.List<Ralnerex.Framework.dbContactsSupInfo>();
+            PocketDoctor.AppGlobal.list_commonctact = new System.Collections.Generic.List<Ralnerex.Framework.dbCommonContact>();
         }
 
         public void Dispose()

@@ -11,34 +11,8 @@ namespace PocketDoctor.Tests.Jobs
     using App = PocketDoctor.App;
 
     /// <summary>Consultations (会诊管理, D0-D3) and the hospital address book (联系人, E1-E9), run as zhangsan.</summary>
-    public class ConsultationContactTests : System.IDisposable
+    public class ConsultationContactTests
     {
-        // The app keeps its database, token, user and contact caches in statics, and other tests may leave their own ISQLite
-        // registered: a fresh data folder is a fresh install only once these are reset (a real device starts a new
-        // process). After the last session no device pumps the UI loop, so the platform goes too.
-        public ConsultationContactTests() { FreshInstall(); }
-
-        public void Dispose()
-        {
-            FreshInstall();
-            Xamarin.Forms.Device.PlatformServices = null;
-        }
-
-        static void FreshInstall()
-        {
-            Xamarin.Forms.DependencyService.Register<Ralnerex.Core.ISQLite, PocketDoctor.TDroid.SQLite_Android>();
-            var database = typeof(App).GetField("database", BindingFlags.NonPublic | BindingFlags.Static);
-            if (database.GetValue(null) == null)
-                return;
-            database.SetValue(null, null);
-            AppGlobal.Token = AppGlobal.CurrentUser = AppGlobal.CurrentUserNo = "";
-            AppGlobal.LoginStatus = true;
-            AppGlobal.list_spe = new List<dbContactsSpecies>();
-            AppGlobal.list_sup = new List<dbContactsSup>();
-            AppGlobal.list_supinfo = new List<dbContactsSupInfo>();
-            AppGlobal.list_commonctact = new List<dbCommonContact>();
-        }
-
         // Home shows only 更多 until the module settings were opened once (B9); then the 会诊管理 tile.
         static AppSession Consultations()
         {
