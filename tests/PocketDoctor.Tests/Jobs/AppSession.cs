@@ -65,7 +65,10 @@ namespace PocketDoctor.Tests.Jobs
         static void NewProcess()
         {
             Xamarin.Forms.DependencyService.RegisterSingleton<Ralnerex.Core.ISQLite>(new PocketDoctor.TDroid.SQLite_Android());
-            typeof(PocketDoctor.App).GetField("database", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            var database = typeof(PocketDoctor.App).GetField("database", BindingFlags.NonPublic | BindingFlags.Static);
+            if (database.GetValue(null) == null)
+                return; // no app ran in this process since the last reset (AppGlobal may not even be initialized)
+            database.SetValue(null, null);
             PocketDoctor.AppGlobal.Token = PocketDoctor.AppGlobal.CurrentUser = PocketDoctor.AppGlobal.CurrentUserNo = "";
             PocketDoctor.AppGlobal.LoginStatus = true;
             PocketDoctor.AppGlobal.list_spe = new System.Collections.Generic.List<Ralnerex.Framework.dbContactsSpecies>();
