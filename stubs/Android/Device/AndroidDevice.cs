@@ -27,6 +27,7 @@ namespace PocketDoctor.StandIn
         readonly string appAssembly;
         readonly List<Dialog> dialogs = new List<Dialog>();
         readonly List<string> events = new List<string>();
+        readonly IWebProxy proxyBefore;
         Type[] appTypes = new Type[0];
         Activity activity;
         Life life;
@@ -47,6 +48,7 @@ namespace PocketDoctor.StandIn
             // The app's data folder, Environment.SpecialFolder.Personal, is $HOME/Documents on .NET (and "" while it is missing).
             Directory.CreateDirectory(Path.Combine(dataFolder, "Documents"));
             Environment.SetEnvironmentVariable("HOME", Path.GetFullPath(dataFolder));
+            proxyBefore = HttpClient.DefaultProxy;
             if (!string.IsNullOrEmpty(this.server))
                 HttpClient.DefaultProxy = new WebProxy(this.server);
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, a) => MainLooper.Post(() => dialogs.Add(Dialog.Alert(a))));
@@ -59,6 +61,7 @@ namespace PocketDoctor.StandIn
             AppDomain.CurrentDomain.AssemblyLoad += OnAssemblyLoad;
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
                 HookUserDialogs(assembly);
+            HookInputs();
         }
 
         /// <summary>Starts the activity marked MainLauncher in the app's assembly: create, start, resume.</summary>
@@ -103,6 +106,9 @@ namespace PocketDoctor.StandIn
                 case "sleep": Sleep(); break;
                 case "resume": Resume(); break;
                 case "push": Push(Rest(1)); break;
+                case "network": Network(Arg(1)); break;
+                case "scan": Scan(Rest(1)); break;
+                case "photo": Photo(Rest(1)); break;
                 case "screen": Run(() => { }); break;
                 case "quit": Quit(); break;
                 default: throw new ArgumentException("unknown command: " + parts[0]);
@@ -286,6 +292,8 @@ namespace PocketDoctor.StandIn
             AppDomain.CurrentDomain.AssemblyLoad -= OnAssemblyLoad;
             userDialogs?.GetEvent("Toasted")?.RemoveEventHandler(null, dialogToast);
             web?.Dispose();
+            Device.PlatformServices = null;   // no UI loop runs Forms' main thread any more
+            HttpClient.DefaultProxy = proxyBefore;
         }
 
         void CloseActivity()
@@ -335,6 +343,11 @@ namespace PocketDoctor.StandIn
                 return;
             // PocketDoctor.AppGlobal (005), when the app being created is PocketDoctor's.
             var appGlobal = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == "PocketDoctor")?.GetType("PocketDoctor.AppGlobal");
+            // Addresses on the app's host written out in full (https, which the proxy cannot carry) move with it.
+            var host = appGlobal?.GetField("Host").GetValue(null) as string;
+            foreach (var field in appGlobal?.GetFields(BindingFlags.Public | BindingFlags.Static) ?? new FieldInfo[0])
+                if (!field.IsInitOnly && !field.IsLiteral && field.GetValue(null) is string value && host != null && value.StartsWith(host + "/"))
+                    field.SetValue(null, server + value.Substring(host.Length));
             appGlobal?.GetField("Host").SetValue(null, server);
             appGlobal?.GetField("VisitHost").SetValue(null, server);
         }

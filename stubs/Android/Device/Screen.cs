@@ -258,6 +258,7 @@ namespace PocketDoctor.StandIn
             if (userDialogs?.GetProperty("Showing")?.GetValue(null) is Array loading)
                 foreach (dynamic d in loading)
                     text.AppendLine("(loading: " + d.Title + (d.IsDeterministic ? " " + d.PercentComplete + "%" : "") + ")");
+            text.Append(InputsShown());
             foreach (var dialog in dialogs)
             {
                 text.AppendLine("-- dialog: " + dialog.Title + " --");
