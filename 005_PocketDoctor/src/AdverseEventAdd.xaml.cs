@@ -33,9 +33,18 @@ namespace PocketDoctor
 
             tool_submit = new ToolbarItem { Text = "提交" };
             ToolbarItems.Add(tool_submit);
-            tool_submit.Command = new Command(
-              ()=>{ return;}
-                );
+            tool_submit.Command = new Command(async () =>
+            {
+                int id = await viewmodel.PostAdverseEvent(new Ralnerex.Framework.ApiAdverseEvent { EventType = eventType.Text, ClinicNo = eventClinic.Text, PatientId = eventPatId.Text,
+                    Reporter = eventPerson.Text, EventTime = eventTime.Date, Depart = eventDepart.Text, Place = eventAddress.Text, Detail = eventDetail.Text });
+                if (id > 0)
+                {
+                    ShowToast(ToastNotificationType.Success, "提交成功");
+                    await Navigation.PopAsync();
+                }
+                else
+                    ShowToast(ToastNotificationType.Error, viewmodel.resultFlag == 1 ? "用户未登录或授权过期" : "提交失败");
+            });
             tagGesture.Tapped += TagGesture_Tapped;
             tagImageGesture.Tapped += TagImageGesture_Tapped;
             tagTypeGesture.Tapped += TagTypeGesture_Tapped;

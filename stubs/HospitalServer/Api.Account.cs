@@ -124,7 +124,12 @@ namespace HospitalServer
                         return Results.StatusCode(401);
                     }
                     int eid = s.NextId("adverseEvents");
-                    s.T("adverseEvents").Add(new JsonObject { ["Id"] = eid, ["EventID"] = S(b, "EventID"), ["UserCode"] = S(u, "Code"), ["CreatedAt"] = Now() });
+                    var report = new JsonObject { ["Id"] = eid, ["EventID"] = S(b, "EventID"), ["UserCode"] = S(u, "Code"), ["CreatedAt"] = Now() };
+                    foreach (string k in new[] { "EventType", "ClinicNo", "PatientId", "Reporter", "EventTime", "Depart", "Place", "Detail" })
+                    {
+                        report[k] = S(b, k);
+                    }
+                    s.T("adverseEvents").Add(report);
                     return Ok(eid);
                 }
                 int id = s.NextId("logs");
