@@ -63,6 +63,7 @@ namespace PocketDoctor.StandIn
             AppDomain.CurrentDomain.AssemblyLoad += OnAssemblyLoad;
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
                 HookUserDialogs(assembly);
+            HookInputs();
         }
 
         /// <summary>Starts the activity marked MainLauncher in the app's assembly: create, start, resume.</summary>
@@ -108,6 +109,9 @@ namespace PocketDoctor.StandIn
                 case "resume": Resume(); break;
                 case "push": Push(Rest(1)); break;
                 case "passcode": Passcode(Arg(1)); break;
+                case "network": Network(Arg(1)); break;
+                case "scan": Scan(Rest(1)); break;
+                case "photo": Photo(Rest(1)); break;
                 case "screen": Run(() => { }); break;
                 case "quit": Quit(); break;
                 case "cancel": CancelLoading(Rest(1)); break;
@@ -360,6 +364,7 @@ namespace PocketDoctor.StandIn
             userDialogs?.GetEvent("Toasted")?.RemoveEventHandler(null, dialogToast);
             userDialogs?.GetEvent("Changed")?.RemoveEventHandler(null, loadingChanged);
             web?.Dispose();
+            Device.PlatformServices = null;   // no UI loop runs Forms' main thread any more
         }
 
         void CloseActivity()
@@ -409,6 +414,11 @@ namespace PocketDoctor.StandIn
                 return;
             // PocketDoctor.AppGlobal (005), when the app being created is PocketDoctor's.
             var appGlobal = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == "PocketDoctor")?.GetType("PocketDoctor.AppGlobal");
+            // Addresses on the app's host written out in full (https, which the proxy cannot carry) move with it.
+            var host = appGlobal?.GetField("Host").GetValue(null) as string;
+            foreach (var field in appGlobal?.GetFields(BindingFlags.Public | BindingFlags.Static) ?? new FieldInfo[0])
+                if (!field.IsInitOnly && !field.IsLiteral && field.GetValue(null) is string value && host != null && value.StartsWith(host + "/"))
+                    field.SetValue(null, server + value.Substring(host.Length));
             appGlobal?.GetField("Host").SetValue(null, server);
             appGlobal?.GetField("VisitHost").SetValue(null, server);
         }
