@@ -246,7 +246,8 @@ namespace PocketDoctor.StandIn
             int brace = message.IndexOf('{');
             var action = (brace < 0 ? message : message.Substring(0, brace)).Trim();
             var extras = brace < 0 ? "{}" : message.Substring(brace);
-            var jpush = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("CN.Jpush.Android.Api.JPushInterface")).FirstOrDefault(t => t != null);
+            // The receiver compiles JPushInterface's constants in, so the binding may not be loaded yet: load it by name.
+            var jpush = System.Type.GetType("CN.Jpush.Android.Api.JPushInterface, JPush.Android") ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("CN.Jpush.Android.Api.JPushInterface")).FirstOrDefault(t => t != null);
             string Name(string key) => (jpush?.GetField(key)?.GetValue(null) ?? jpush?.GetProperty(key)?.GetValue(null)) as string ?? key;
             var intent = new Intent(Name(action == "" ? "ActionNotificationReceived" : action));
             foreach (var extra in JsonDocument.Parse(extras).RootElement.EnumerateObject())

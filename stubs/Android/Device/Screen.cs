@@ -9,6 +9,7 @@ using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Application = Xamarin.Forms.Application;
 
@@ -24,6 +25,7 @@ namespace PocketDoctor.StandIn
         readonly List<ListView> shownLists = new List<ListView>();
         readonly List<WebView> shownWebViews = new List<WebView>();
         readonly List<Page> appeared = new List<Page>();
+        readonly HashSet<NavigationPage> navigationPages = new HashSet<NavigationPage>();
         readonly ConditionalWeakTable<ListView, HashSet<object>> shownItems = new ConditionalWeakTable<ListView, HashSet<object>>();
         readonly ConditionalWeakTable<WebView, WebPage> webPages = new ConditionalWeakTable<WebView, WebPage>();
         HttpClient web;
@@ -78,6 +80,9 @@ namespace PocketDoctor.StandIn
         {
             var visible = PageChain(TopRoot()).ToList();
             bool changed = false;
+            // As Android's navigation page renderer: a page leaves the stack when its pop has run, a loop turn later.
+            foreach (var nav in visible.OfType<NavigationPage>().Where(navigationPages.Add))
+                ((INavigationPageController)nav).PopRequested += (s, e) => e.Task = PopLater();
             foreach (var page in appeared.Where(p => !visible.Contains(p)).Reverse().ToList())
             {
                 appeared.Remove(page);
@@ -99,6 +104,12 @@ namespace PocketDoctor.StandIn
             foreach (var webView in shownWebViews.ToList())
                 changed |= Load(webView);
             return changed;
+        }
+
+        static async Task<bool> PopLater()
+        {
+            await Task.Yield();
+            return true;
         }
 
         bool ShowRows(ListView list, int count)

@@ -26,6 +26,7 @@ namespace Xamarin.Forms.Platform.Android
                 throw new ArgumentNullException(nameof(application));
             this.application = application;
             Application.SetCurrentApplication(application);
+            application.NavigationProxy.Inner = new PlatformNavigation();
         }
 
         protected override void OnStart()
