@@ -71,6 +71,7 @@ namespace PocketDoctor.Tests.Jobs
             database.SetValue(null, null);
             PocketDoctor.AppGlobal.Token = PocketDoctor.AppGlobal.CurrentUser = PocketDoctor.AppGlobal.CurrentUserNo = "";
             PocketDoctor.AppGlobal.LoginStatus = true;
+            PocketDoctor.AppGlobal.IsExist = false;
             PocketDoctor.AppGlobal.list_spe = new System.Collections.Generic.List<Ralnerex.Framework.dbContactsSpecies>();
             PocketDoctor.AppGlobal.list_sup = new System.Collections.Generic.List<Ralnerex.Framework.dbContactsSup>();
             PocketDoctor.AppGlobal.list_supinfo = new System.Collections.Generic.List<Ralnerex.Framework.dbContactsSupInfo>();
