@@ -148,7 +148,7 @@ namespace PocketDoctor.StandIn
             {
                 if (web == null)
                     web = new HttpClient();
-                page.Text = PlainText(source is HtmlWebViewSource html ? html.Html : web.GetStringAsync(address).GetAwaiter().GetResult());
+                page.Text = PlainText(RunScripts(source is HtmlWebViewSource html ? html.Html : web.GetStringAsync(address).GetAwaiter().GetResult(), address));
             }
             catch (Exception e)
             {
@@ -157,6 +157,26 @@ namespace PocketDoctor.StandIn
             }
             controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, address, result));
             return true;
+        }
+
+        // As Android's web view, runs the page's inline scripts with the page's address as location (Jint); a
+        // location.replace loads the new address in its place.
+        string RunScripts(string html, string address)
+        {
+            for (int hops = 0; hops < 5 && Uri.TryCreate(address, UriKind.Absolute, out var uri) && uri.Scheme.StartsWith("http"); hops++)
+            {
+                string next = null;
+                var engine = new Jint.Engine().SetValue("location", new { hash = uri.Fragment, search = uri.Query, pathname = uri.AbsolutePath,
+                    replace = new Action<string>(target => next = new Uri(uri, target).AbsoluteUri) });
+                foreach (Match script in Regex.Matches(html, @"<script>(.*?)</script>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+                {
+                    try { engine.Execute(script.Groups[1].Value); } catch (Exception) { }   // a failing script leaves the page as it is
+                }
+                if (next == null)
+                    break;
+                html = web.GetStringAsync(address = next).GetAwaiter().GetResult();
+            }
+            return html;
         }
 
         static string PlainText(string html)

@@ -258,13 +258,14 @@ namespace PocketDoctor.Tests.Jobs
         {
             using (var s = InPatient("黄涛磊"))
             {
-                Assert.Contains("== 体温单 (WebViewShow) ==", s.Tap("体温单"));
-                var url = ((ContentWebView)((ContentPage)Top()).Content).Url;
-                Assert.Contains("/vitalsigns/common/index_sheet.html#!/patientView/vitalsignChartview?mrn=100203&", url);
+                // the patient sits after '#!' in the address: the nursing system's script moves it to the query
+                var chart = s.Tap("体温单");
+                Assert.Contains("== 体温单 (WebViewShow) ==", chart);
+                Assert.Contains("床号 03 住院号 100203", chart);
                 s.Do("back");
-                Assert.Contains("== 护理文书 (WebViewShow) ==", s.Tap("button 护理"));
-                url = ((ContentWebView)((ContentPage)Top()).Content).Url;
-                Assert.Contains("appCode=patientinfo&organCode=YOUR_ORGAN_CODE&wardCode=B101&patientId=M100203", url);
+                var nursing = s.Tap("button 护理");
+                Assert.Contains("== 护理文书 (WebViewShow) ==", nursing);
+                Assert.Contains("护理记录 黄涛磊", nursing);
             }
         }
 
