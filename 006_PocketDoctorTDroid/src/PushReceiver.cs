@@ -22,6 +22,7 @@ namespace PocketDoctor.TDroid
                 var regId = bundle.GetString(CN.Jpush.Android.Api.JPushInterface.ExtraRegistrationId);
 
                 Acr.Settings.Settings.Local.Set("pushkey", regId);
+                ((Ralnerex.Core.PushNotificationImplementation)Ralnerex.Core.CrossPushNotification.Current).Token = regId;
             }
             else if (CN.Jpush.Android.Api.JPushInterface.ActionMessageReceived.Equals(intent.Action))
             {

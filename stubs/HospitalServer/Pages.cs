@@ -70,7 +70,7 @@ namespace HospitalServer
                 if (page == "index3select")
                 {
                     return Html("住院运营", Table("病区,在院,特级护理,一级护理,平均住院日", here.GroupBy(p => S(p, "DivisionName")).Select(g => new object[] { g.Key, g.Count(),
-                        g.Count(p => S(p, "CareLevel") == "3800001"), g.Count(p => S(p, "CareLevel") == "3800002"), g.Average(p => I(p, "DaysInHos")).ToString("0.0", Inv) })));
+                        g.Count(p => S(p, "CareLevel") == "3800003"), g.Count(p => S(p, "CareLevel") == "3800007"), g.Average(p => I(p, "DaysInHos")).ToString("0.0", Inv) })));
                 }
                 return Html("页面不存在", "", 404);
             });
@@ -233,7 +233,7 @@ namespace HospitalServer
                 var danger = s.T("reports").Count(r => r["PatId"] != null && ward.Any(p => S(p, "PatId") == S(r, "PatId")) && I(r, "IsDanger") == 1 && D8(S(r, "ReportTime")) == day);
                 return Html("交接班 " + DeptName(s, Q(c, "DepartId")) + " " + day,
                     Para("在院", ward.Count(p => S(p, "OutHosDate") != day), "新入院", ward.Count(p => S(p, "InHosDate") == day), "出院", ward.Count(p => S(p, "OutHosDate") == day),
-                        "特级护理", ward.Count(p => S(p, "CareLevel") == "3800001"), "危急值", danger)
+                        "特级护理", ward.Count(p => S(p, "CareLevel") == "3800003"), "危急值", danger)
                     + Table("床号,姓名,诊断,状态,护理,最近体温", ward.Where(p => S(p, "DoctorId") == Q(c, "DoctorId")).Select(p => new object[] { S(p, "BedNo"), S(p, "Name"), S(p, "Diagnosis"),
                         new[] { "", "新入院", "在院", "出院" }[I(p, "CurrentStatus")], S(p, "CareName"),
                         Signs(s, S(p, "PatId")).Where(x => S(x, "VitalSignId") == "体温").OrderByDescending(x => S(x, "OperateDate")).Select(x => S(x, "VitalSignValue")).FirstOrDefault() })));

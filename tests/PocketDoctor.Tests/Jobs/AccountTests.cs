@@ -238,6 +238,12 @@ namespace PocketDoctor.Tests.Jobs
             {
                 Assert.EndsWith(" reg-4711", (string)s.Server.Store.FindUser("zhangsan")["Device"]);
             }
+            using (s = Start())   // registered while the app runs, then logged in
+            {
+                s.Do("push ActionRegistrationId {\"ExtraRegistrationId\":\"reg-4712\"}");
+                LogIn("zhangsan", "Test@1234", s);
+                Assert.EndsWith(" reg-4712", (string)s.Server.Store.FindUser("zhangsan")["Device"]);
+            }
         }
     }
 }
