@@ -112,7 +112,7 @@ namespace PocketDoctor
 				switch (viewmodel.patientType)
 				{
 					case "patientin":
-						viewmodel.RefreshCurrent("inh", "", "");
+						viewmodel.RefreshCurrent("in", "", "");
 						break;
 				}
 				listview_patient.IsRefreshing = false;

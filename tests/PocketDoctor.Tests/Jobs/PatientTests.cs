@@ -180,6 +180,8 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Equal("#FFE67E22", items["陈伟"]);   // admitted today
                 Assert.Equal("#FF3498DB", items["林磊静"]); // in hospital
                 Assert.Equal("#FF8E44AD", items["吴建娟"]); // discharged today
+                s.Server.Store.T("inpatients").RemoveAll(p => (string)p["Name"] == "吴建娟");
+                Assert.Equal(4, Rows(s.Do("refresh " + s.Find("list"))));
 
                 var dept = s.Tap("我的科室");
                 Assert.Contains("== 我的科室-心内科 (PatientInCenter) ==", dept);
