@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using System.Net;
 using Refit;
 
 namespace PocketDoctor
@@ -53,28 +52,9 @@ namespace PocketDoctor
                     }
                 }
             }
-            catch (ApiException tex)
+            catch (Exception ex)
             {
-                if (tex.StatusCode == HttpStatusCode.Unauthorized)
-                {
-                    resultFlag = 1;
-                }
-                else if (tex.StatusCode == HttpStatusCode.GatewayTimeout)
-                {
-                    resultFlag = 2;
-                }
-                else
-                {
-                    resultFlag = 4;
-                }
-            }
-            catch (WebException wex)
-            {
-                resultFlag = wex.Status == WebExceptionStatus.ConnectFailure ? 3 : 4;
-            }
-            catch (Exception)
-            {
-                resultFlag = 4;
+                resultFlag = ApiResultFlag.Of(ex);
             }
             finally
             {
