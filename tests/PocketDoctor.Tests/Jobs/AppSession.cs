@@ -42,15 +42,30 @@ namespace PocketDoctor.Tests.Jobs
             return s;
         }
 
+        /// <summary>Logged in, the dashboard's modules set up once (更多 fills the displayed modules from the server).</summary>
+        public static AppSession Home()
+        {
+            var s = LoggedIn();
+            s.Tap("更多");
+            s.Do("back");
+            return s;
+        }
+
+        /// <summary>The page on top of the main page's navigation.</summary>
+        public static Xamarin.Forms.Page Top()
+        {
+            return ((Xamarin.Forms.FlyoutPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
+        }
+
         public string Screen { get { return Device.Screen; } }
 
-        /// <summary>The number of the first screen element whose line contains the text.</summary>
-        public int Find(string text)
+        /// <summary>The number of the k-th (from 0) screen element whose line contains the text.</summary>
+        public int Find(string text, int k = 0)
         {
             foreach (var line in Screen.Split('\n'))
             {
                 var m = Regex.Match(line, @"^\s*\[(\d+)\] (.*)$");
-                if (m.Success && m.Groups[2].Value.Contains(text))
+                if (m.Success && m.Groups[2].Value.Contains(text) && k-- == 0)
                     return int.Parse(m.Groups[1].Value);
             }
             throw new InvalidOperationException("no element shows \"" + text + "\" on\n" + Screen);

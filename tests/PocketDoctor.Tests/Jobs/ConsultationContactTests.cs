@@ -16,9 +16,7 @@ namespace PocketDoctor.Tests.Jobs
         // Home shows only 更多 until the module settings were opened once (B9); then the 会诊管理 tile.
         static AppSession Consultations()
         {
-            var s = AppSession.LoggedIn();
-            s.Tap("更多");
-            s.Do("back");
+            var s = AppSession.Home();
             s.Tap("会诊管理");
             return s;
         }

@@ -18,9 +18,7 @@ namespace PocketDoctor.Tests.Jobs
         /// <summary>Logged in, the dashboard's modules set up once (更多), on the patient menu.</summary>
         static AppSession Menu()
         {
-            var s = AppSession.LoggedIn();
-            s.Tap("更多");
-            s.Do("back");
+            var s = AppSession.Home();
             s.Tap("患者管理");
             return s;
         }
@@ -34,22 +32,10 @@ namespace PocketDoctor.Tests.Jobs
             return s;
         }
 
-        static Page Top()
-        {
-            return ((NavigationPage)((FlyoutPage)Application.Current.MainPage).Detail).Navigation.NavigationStack.Last();
-        }
-
         /// <summary>Number of list rows on the screen (indented elements).</summary>
         static int Rows(string screen)
         {
             return Regex.Matches(screen, @"^  \[\d+\] ", RegexOptions.Multiline).Count;
-        }
-
-        /// <summary>The element number of the k-th (from 0) line that contains the text.</summary>
-        static int Nth(AppSession s, string text, int k)
-        {
-            return Regex.Matches(s.Screen, @"^\s*\[(\d+)\] (.*)$", RegexOptions.Multiline).Where(m => m.Groups[2].Value.Contains(text))
-                .Select(m => int.Parse(m.Groups[1].Value)).ElementAt(k);
         }
 
         static JsonObject Row(AppSession s, string table, string key, string value)
@@ -176,7 +162,7 @@ namespace PocketDoctor.Tests.Jobs
             {
                 var mine = s.Tap("我的住院");
                 Assert.Equal(5, Rows(mine));
-                var items = ((PatientCenterViewModel)Top().BindingContext).patients_hosp.ToDictionary(p => p.Name, p => p.color.ToHex());
+                var items = ((PatientCenterViewModel)AppSession.Top().BindingContext).patients_hosp.ToDictionary(p => p.Name, p => p.color.ToHex());
                 Assert.Equal("#FFE67E22", items["陈伟"]);   // admitted today
                 Assert.Equal("#FF3498DB", items["林磊静"]); // in hospital
                 Assert.Equal("#FF8E44AD", items["吴建娟"]); // discharged today
@@ -233,8 +219,8 @@ namespace PocketDoctor.Tests.Jobs
         {
             using (var s = InPatient("林磊静"))
             {
-                Assert.Contains("== 林磊静*体温 (PatientInSign) ==", s.Do("tap " + Nth(s, "(ShapeView)", 0)));
-                var chart = Assert.IsType<XFDataChart>(((ContentPage)Top()).Content);
+                Assert.Contains("== 林磊静*体温 (PatientInSign) ==", s.Do("tap " + s.Find("(ShapeView)", 0)));
+                var chart = Assert.IsType<XFDataChart>(((ContentPage)AppSession.Top()).Content);
                 var lines = chart.Series.Cast<CategorySeries>().ToList();
                 Assert.Equal(4, lines.Count);
                 decimal[] Values(int i) => lines[i].ItemsSource.Cast<SignData>().Select(p => p.Value).ToArray();
@@ -247,8 +233,8 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Equal(42.8, y.MaximumValue, 3);
 
                 s.Do("back");
-                s.Do("tap " + Nth(s, "(ShapeView)", 3));
-                var bp = ((XFDataChart)((ContentPage)Top()).Content).Series.Cast<CategorySeries>().ToList();
+                s.Do("tap " + s.Find("(ShapeView)", 3));
+                var bp = ((XFDataChart)((ContentPage)AppSession.Top()).Content).Series.Cast<CategorySeries>().ToList();
                 Assert.Equal(new[] { 115m, 120m }, bp[4].ItemsSource.Cast<SignData>().Select(p => p.Value).Skip(1).Take(2).ToArray());
                 Assert.Equal(83m, bp[5].ItemsSource.Cast<SignData>().ElementAt(1).Value);
                 Assert.True(bp[4].YAxis.MinimumValue < bp[4].YAxis.MaximumValue);
