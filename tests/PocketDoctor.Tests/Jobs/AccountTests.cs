@@ -9,21 +9,16 @@ namespace PocketDoctor.Tests.Jobs
     /// <summary>Account jobs (A1-A8): log in, passwords, log out, the Me page, restarts and tokens.</summary>
     public class AccountTests
     {
-        static AppSession Start(HospitalServer.Server server = null, string dataFolder = null)
-        {
-            return new AppSession(server, dataFolder);
-        }
-
         // Quits the app and starts it again on the same data folder (against another server if given).
         static AppSession Restart(AppSession s, HospitalServer.Server server = null)
         {
             s.Device.Dispose();
-            return Start(server ?? s.Server, s.DataFolder);
+            return new AppSession(server ?? s.Server, s.DataFolder);
         }
 
         static AppSession LogIn(string user, string password, AppSession s = null)
         {
-            s = s ?? Start();
+            s = s ?? new AppSession();
             s.Type("用户名", user);
             s.Type("密码", password);
             s.Tap("登录");
@@ -51,7 +46,7 @@ namespace PocketDoctor.Tests.Jobs
         [Fact]
         public void A1_LogInChecksTheFieldsAndStoresTheUser()
         {
-            using (var s = Start())
+            using (var s = new AppSession())
             {
                 Assert.Contains("用户名不能为空", s.Tap("登录"));
                 s.Type("用户名", "zhangsan");
@@ -89,7 +84,7 @@ namespace PocketDoctor.Tests.Jobs
         [Fact]
         public void A2_CancelClearsTheLoginForm()
         {
-            using (var s = Start())
+            using (var s = new AppSession())
             {
                 s.Type("用户名", "zhangsan");
                 s.Type("密码", "Test@1234");
@@ -102,7 +97,7 @@ namespace PocketDoctor.Tests.Jobs
         [Fact]
         public void A3_WeChatLoginAnswersNotSignedInAndChangesNothing()
         {
-            using (var s = Start())
+            using (var s = new AppSession())
             {
                 var before = s.Screen;
                 Assert.Equal(before, s.Tap("微信登录"));
@@ -113,7 +108,7 @@ namespace PocketDoctor.Tests.Jobs
         [Fact]
         public void A4_ForgottenPasswordIsResetWithTheServersCode()
         {
-            using (var s = Start())
+            using (var s = new AppSession())
             {
                 s.Tap("忘记密码");
                 Assert.Contains("手机号为空", s.Tap("获取验证"));
@@ -186,7 +181,7 @@ namespace PocketDoctor.Tests.Jobs
         [Fact]
         public void A8_PersonalMessagesNeedLogin()
         {
-            using (var s = Start())
+            using (var s = new AppSession())
             {
                 ToMe(s);
                 var login = s.Tap("个人消息");
@@ -232,13 +227,13 @@ namespace PocketDoctor.Tests.Jobs
         [Fact]
         public void PushRegistrationIsSentAsPushtokenAtTheNextLogin()
         {
-            var s = Start();
+            var s = new AppSession();
             s.Do("push ActionRegistrationId {\"ExtraRegistrationId\":\"reg-4711\"}");
             using (s = LogIn("zhangsan", "Test@1234", Restart(s)))
             {
                 Assert.EndsWith(" reg-4711", (string)s.Server.Store.FindUser("zhangsan")["Device"]);
             }
-            using (s = Start())   // registered while the app runs, then logged in
+            using (s = new AppSession())   // registered while the app runs, then logged in
             {
                 s.Do("push ActionRegistrationId {\"ExtraRegistrationId\":\"reg-4712\"}");
                 LogIn("zhangsan", "Test@1234", s);
