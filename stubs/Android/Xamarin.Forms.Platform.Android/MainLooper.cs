@@ -16,6 +16,10 @@ namespace Xamarin.Forms.Platform.Android
         static readonly HttpRequests requests = new HttpRequests();
         static Thread thread;
         static int operations;
+        static long lastRan;
+        // How long the loop waits for an await continuation after an HTTP request ended (the response is read and
+        // deserialized on the thread pool before the app's code resumes here).
+        static readonly TimeSpan resumeWindow = TimeSpan.FromSeconds(1);
 
         class Timer { public DateTime Due; public TimeSpan Interval; public Func<bool> Callback; }
 
@@ -54,6 +58,7 @@ namespace Xamarin.Forms.Platform.Android
                     if (action != null)
                     {
                         action();
+                        Volatile.Write(ref lastRan, DateTime.UtcNow.Ticks);
                         continue;
                     }
                     lock (gate)
@@ -64,11 +69,14 @@ namespace Xamarin.Forms.Platform.Android
                         var now = DateTime.UtcNow;
                         if (busy && now >= deadline)
                             return false;
-                        var wait = busy ? deadline - now : TimeSpan.FromMilliseconds(30);
+                        // A request ended after the loop last ran something: its caller has yet to resume here.
+                        var resumeBy = new DateTime(requests.LastStop, DateTimeKind.Utc) + resumeWindow;
+                        bool resuming = requests.LastStop > Volatile.Read(ref lastRan) && now < resumeBy;
+                        var wait = busy ? deadline - now : resuming ? resumeBy - now : TimeSpan.FromMilliseconds(30);
                         foreach (var t in timers)
                             if (t.Due - now < wait)
                                 wait = t.Due - now;
-                        if (!Monitor.Wait(gate, wait) && !busy && queue.Count == 0 && !AnyTimerDue())
+                        if (!Monitor.Wait(gate, wait) && !busy && !resuming && queue.Count == 0 && !AnyTimerDue())
                             return true;
                     }
                 }
@@ -132,7 +140,9 @@ namespace Xamarin.Forms.Platform.Android
         class HttpRequests : EventListener
         {
             int inFlight;
+            long lastStop;
             public int InFlight { get { return Volatile.Read(ref inFlight); } }
+            public long LastStop { get { return Volatile.Read(ref lastStop); } }
 
             protected override void OnEventSourceCreated(EventSource source)
             {
@@ -146,6 +156,7 @@ namespace Xamarin.Forms.Platform.Android
                     Interlocked.Increment(ref inFlight);
                 else if (e.EventName == "RequestStop")
                 {
+                    Volatile.Write(ref lastStop, DateTime.UtcNow.Ticks);
                     Interlocked.Decrement(ref inFlight);
                     lock (gate) Monitor.PulseAll(gate);
                 }
