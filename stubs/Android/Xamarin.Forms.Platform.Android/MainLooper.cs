@@ -17,6 +17,7 @@ namespace Xamarin.Forms.Platform.Android
         static Thread thread;
         static int operations;
         static long lastRan;
+        static readonly ManualResetEventSlim loopFree = new ManualResetEventSlim(true);
         // How long the loop waits for an await continuation after an HTTP request ended (the response is read and
         // deserialized on the thread pool before the app's code resumes here).
         static readonly TimeSpan resumeWindow = TimeSpan.FromSeconds(1);
@@ -57,7 +58,8 @@ namespace Xamarin.Forms.Platform.Android
                     var action = Next();
                     if (action != null)
                     {
-                        action();
+                        loopFree.Reset();
+                        try { action(); } finally { loopFree.Set(); }
                         Volatile.Write(ref lastRan, DateTime.UtcNow.Ticks);
                         continue;
                     }
@@ -154,6 +156,10 @@ namespace Xamarin.Forms.Platform.Android
             {
                 if (e.EventName == "RequestStart")
                     Interlocked.Increment(ref inFlight);
+                else if (e.EventName == "ResponseHeadersStop" && !IsMainThread)
+                    // As over a phone's network, an answer arrives after the loop's current message (e.g. the page
+                    // constructor that sent the request) has run; waits at most a moment for a loop blocked on it.
+                    loopFree.Wait(TimeSpan.FromMilliseconds(200));
                 else if (e.EventName == "RequestStop")
                 {
                     Volatile.Write(ref lastStop, DateTime.UtcNow.Ticks);
