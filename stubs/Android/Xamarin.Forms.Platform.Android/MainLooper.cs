@@ -77,7 +77,7 @@ namespace Xamarin.Forms.Platform.Android
                         var wait = busy ? deadline - now : resuming ? resumeBy - now : TimeSpan.FromMilliseconds(30);
                         foreach (var t in timers)
                             if (t.Due - now < wait)
-                                wait = t.Due - now;
+                                wait = t.Due > now ? t.Due - now : TimeSpan.Zero; // due since AnyTimerDue looked
                         if (!Monitor.Wait(gate, wait) && !busy && !resuming && queue.Count == 0 && !AnyTimerDue())
                             return true;
                     }
