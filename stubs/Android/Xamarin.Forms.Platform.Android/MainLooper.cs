@@ -72,8 +72,9 @@ namespace Xamarin.Forms.Platform.Android
                         if (busy && now >= deadline)
                             return false;
                         // A request ended after the loop last ran something: its caller has yet to resume here.
-                        var resumeBy = new DateTime(requests.LastStop, DateTimeKind.Utc) + resumeWindow;
-                        bool resuming = requests.LastStop > Volatile.Read(ref lastRan) && now < resumeBy;
+                        long lastStop = requests.LastStop;
+                        var resumeBy = new DateTime(lastStop, DateTimeKind.Utc) + resumeWindow;
+                        bool resuming = lastStop > Volatile.Read(ref lastRan) && now < resumeBy;
                         var wait = busy ? deadline - now : resuming ? resumeBy - now : TimeSpan.FromMilliseconds(30);
                         foreach (var t in timers)
                             if (t.Due - now < wait)
