@@ -27,6 +27,8 @@ namespace PocketDoctor
 
         int consultationPage;
 
+        string applyStatus;
+
         IApplicationApi applicationApi = RestService.For<IApplicationApi>(AppGlobal.GetHttpclient());
         IEmployConsultationApi consultationApi = RestService.For<IEmployConsultationApi>(AppGlobal.GetHttpclient());
 
@@ -37,6 +39,7 @@ namespace PocketDoctor
         {
             listUserInfo = App.Database.GetUserInfo();
             userInfo = listUserInfo[0];
+            this.applyStatus = applystatus;
 
             if (title == "请他科会诊-科室")
             {
@@ -319,7 +322,7 @@ namespace PocketDoctor
             {
                 if (currentType.Equals("consultation"))
                 {
-                        var Result = await consultationApi.GetMyDeptMobileConsultation(deptcode, deptname, consultationPage, pagesizee, "3", AppGlobal.UA, AppGlobal.Token);
+                        var Result = await consultationApi.GetMyDeptMobileConsultation(deptcode, deptname, consultationPage, pagesizee, applyStatus, AppGlobal.UA, AppGlobal.Token);
                         if (Result != null)
                         {
                             if (Result.Result != null)
@@ -339,7 +342,7 @@ namespace PocketDoctor
                 }
                 else if (currentType.Equals("apply"))
                 {
-                        var Result = await consultationApi.GetMobileConsultationApplyToMe(consultationPage, pagesizee, "", AppGlobal.UA, AppGlobal.Token);
+                        var Result = await consultationApi.GetMobileConsultationApplyToMe(consultationPage, pagesizee, applyStatus, AppGlobal.UA, AppGlobal.Token);
                         if (Result != null)
                         {
                             if (Result.Result != null)
@@ -359,7 +362,7 @@ namespace PocketDoctor
                 }
                 else if (currentType.Equals("receive"))
                 {
-                        var Result = await consultationApi.GetMyDeptMobileConsultationInvited(deptcode, deptname, consultationPage, pagesizee, "", AppGlobal.UA, AppGlobal.Token);
+                        var Result = await consultationApi.GetMyDeptMobileConsultationInvited(deptcode, deptname, consultationPage, pagesizee, applyStatus, AppGlobal.UA, AppGlobal.Token);
                         if (Result != null)
                         {
                             if (Result.Result != null)

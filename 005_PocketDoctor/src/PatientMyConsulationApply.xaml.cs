@@ -104,7 +104,7 @@ namespace PocketDoctor
         async void changeSelected(int segmentIndex)
         {
             this.Title = seglist_ConType[segmentIndex];
-            getApplyByIndex(segmentIndex);
+            getApplyByIndex(seg_State.SelectedSegment);
         }
         /// <summary>
         /// 根据状态进行查询

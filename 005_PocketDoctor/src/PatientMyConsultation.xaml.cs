@@ -105,8 +105,7 @@ namespace PocketDoctor
                         {
                             toolbar.Text = action;
                         }
-                        viewModel.listConsultation.Clear();
-                        viewModel.GetConsultation(defaultDeptCode, defaultDeptName, 0, AppGlobal.PageSize, "");
+                        getApplyByIndex(seg_State.SelectedSegment);
                     }
 
                     await viewModel.applicationService.PostModuleUseLog("会诊管理－" + title, "选择科室", defaultDeptName + " " + defaultDeptCode);
@@ -150,7 +149,7 @@ namespace PocketDoctor
         private async void changeSelected(int segmentIndex)
         {
             this.Title = seglist_ConType[segmentIndex];
-            getApplyByIndex(segmentIndex);
+            getApplyByIndex(seg_State.SelectedSegment);
         }
 
         private void stateChangeSelected(int segmentIndex)

@@ -53,17 +53,22 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Contains("== 请他科会诊 (PatientMyConsultation) ==", screen);
                 Assert.Contains("[T1] 心内科", screen);
                 Assert.Equal(20, Rows(screen, @".+ \| 心内科 \| "));
+                // The next page keeps the state the list was opened with: 全部's 21st row is a 已取消 one.
+                Assert.Equal(21, Rows(s.Do("scroll " + s.Find("list")), @".+ \| 心内科 \| "));
                 screen = s.Tap("待接受");
                 Assert.Equal(5, Rows(screen, @".+ \| 待接受 \| 心内科 \| "));
                 Assert.Equal(0, Rows(screen, @".+ \| 已(接受|拒绝|完成|取消) \| "));
-                // The type segment's index is also the state's: 接收会诊 (index 1) lists the 待接受 ones, none for 心内科.
+                // The type segment and the department keep the state segment's choice.
+                s.Tap("已完成");
                 screen = s.Tap("接收会诊");
                 Assert.Contains("== 接收会诊 (PatientMyConsultation) ==", screen);
-                Assert.Equal(0, Rows(screen, @".+ \| "));
+                Assert.Contains("何鹏文 | 11 | 已完成 | 普外科 | 心内科", screen);
+                Assert.Equal(1, Rows(screen, @".+ \| "));
                 s.Do("toolbar 1");
                 screen = s.Do("answer 急诊科");
                 Assert.Contains("[T1] 急诊科", screen);
-                Assert.Equal(11, Rows(screen, @".+ \| 心内科 \| 急诊科 \| "));
+                Assert.Equal(2, Rows(screen, @".+ \| 已完成 \| 心内科 \| 急诊科 \| "));
+                Assert.Equal(2, Rows(screen, @".+ \| "));
             }
         }
 
@@ -77,8 +82,12 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Equal(20, Rows(screen, @"\S+ \| \d+ \| "));
                 screen = s.Do("scroll " + s.Find("list"));
                 Assert.Equal(21, Rows(screen, @"\S+ \| \d+ \| "));
-                s.Tap("接收会诊");
-                screen = s.Tap("全部");
+                s.Tap("待接受");
+                screen = s.Do("scroll " + s.Find("list"));
+                Assert.Equal(5, Rows(screen, @"\S+ \| \d+ \| 待接受 \| "));
+                Assert.Equal(5, Rows(screen, @"\S+ \| \d+ \| "));
+                s.Tap("全部");
+                screen = s.Tap("接收会诊");
                 Assert.Contains("高红 | 10 | 已拒绝", screen);
                 Assert.Contains("胡娟英 | 08 | 已取消", screen);
                 Assert.Equal(2, Rows(screen, @"\S+ \| \d+ \| "));
