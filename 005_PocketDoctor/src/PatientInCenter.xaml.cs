@@ -112,7 +112,7 @@ namespace PocketDoctor
 				switch (viewmodel.patientType)
 				{
 					case "patientin":
-						viewmodel.RefreshCurrent("in", "", "");
+						viewmodel.RefreshCurrent("in", seg_controls.SelectedSegment == 1 ? defaultDeptCode : "", "");
 						break;
 				}
 				listview_patient.IsRefreshing = false;

@@ -46,9 +46,11 @@ namespace PocketDoctor
                 if (result != null && result.Result != null)
                 {
                     list_patientfavor.Clear();
+                    App.Database.ClearPatientFavor();
                     foreach (PatientFavor item in result.Result)
                     {
                         list_patientfavor.Add(new PatientFavorEntity(item));
+                        App.Database.SavePatientFavor(item.ParseTodb());
                     }
                 }
             }

@@ -66,7 +66,16 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Contains("林磊静 | 住院", menu);
                 Assert.Equal(2, s.Server.Store.T("favorites").Count);
 
-                Assert.Contains("(PatientInDetail)", s.Tap("林磊静 | 住院"));
+                // Signed in again (退出登录 clears the local table): the menu's list marks its details as followed.
+                s.Do("menu");
+                s.Tap("我的");
+                s.Tap("退出登录");
+                s.Do("answer 确定");
+                s.Type("密码", "Test@1234");
+                s.Tap("登录");
+                s.Do("menu");
+                s.Tap("首页");
+                Assert.Contains("[T1] 取消关注", s.Tap("林磊静 | 住院"));
                 Assert.Contains("[T1] 关注", s.Do("toolbar 1"));
                 Assert.DoesNotContain("林磊静", s.Do("back"));
                 Assert.Single(s.Server.Store.T("favorites"));
@@ -176,6 +185,9 @@ namespace PocketDoctor.Tests.Jobs
                 var er = s.Do("answer 急诊科");
                 Assert.Contains("== 我的科室-急诊科 (PatientInCenter) ==", er);
                 Assert.Equal(2, Rows(er));
+                var refreshed = s.Do("refresh " + s.Find("list"));
+                Assert.Equal(2, Rows(refreshed));
+                Assert.Contains("胡娟英", refreshed);
                 s.Do("back");
                 s.Tap("我的住院");
                 Assert.Contains("== 我的科室-急诊科 (PatientInCenter) ==", s.Tap("我的科室"));
