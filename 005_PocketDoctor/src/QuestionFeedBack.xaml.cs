@@ -414,7 +414,19 @@ namespace PocketDoctor
             viewmodel.RefreshDataEvent += Viewmodel_RefreshDataEvent;
             listQuestion.ItemTemplate = new DataTemplate(typeof(SuggestionCellView));
             this.listQuestion.ItemTapped += ListQuestion_ItemTapped;
+            this.listQuestion.ItemAppearing += async (sender, e) =>
+            {
+                if (isLoading || !viewmodel.NeedLoadMore || viewmodel.listSuggest.Count == 0)
+                    return;
+                if ((e.Item as SuggestionEntity).Id == viewmodel.listSuggest[viewmodel.listSuggest.Count - 1].Id)
+                {
+                    isLoading = true;
+                    await viewmodel.LoadNextPage();
+                    isLoading = false;
+                }
+            };
         }
+        bool isLoading = false;
 
         private async void ListQuestion_ItemTapped(object sender, ItemTappedEventArgs e)
         {

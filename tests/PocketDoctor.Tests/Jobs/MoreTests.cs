@@ -59,6 +59,8 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Contains("(QuestionFeedBack) ==", screen);
                 Assert.Contains("问题 | 问题：报告加载慢（1） | 已回复", screen);
                 Assert.Contains("建议 | 建议：希望增加夜间模式（2） | 未回复", screen);
+                Assert.DoesNotContain("（21）", screen);
+                Assert.Contains("问题 | 问题：报告加载慢（21） | 未回复", s.Do("scroll " + s.Find("list")));
             }
         }
 
