@@ -335,6 +335,11 @@ namespace PocketDoctor.StandIn
                     foreach (var line in (page?.Text ?? "").Split('\n').Where(l => l != ""))
                         text.Append(' ', depth * 2 + 4).AppendLine(line);
                     return;
+                case DaldeTec.Controls.SeriesViewer chart:
+                    Line(text, depth, chart, "chart (" + chart.GetType().Name + ")");
+                    foreach (var series in chart.Series.OfType<DaldeTec.Controls.CategorySeries>())
+                        text.Append(' ', depth * 2 + 4).AppendLine(SeriesText(series));
+                    return;
             }
             var description = Describe(element);
             if (description != null)
@@ -427,6 +432,17 @@ namespace PocketDoctor.StandIn
                 case Image image: return "image " + ImageName(image.Source);
                 default: return null;
             }
+        }
+
+        // A chart series as its renderer would draw it: its kind, its y axis's range (NaN: fitted to the data) and each
+        // item's value, at the label of its category (the item in the same place of the x axis's items).
+        static string SeriesText(DaldeTec.Controls.CategorySeries series)
+        {
+            object Member(object item, string path) => path == null ? item : item?.GetType().GetProperty(path)?.GetValue(item);
+            var categories = series.XAxis?.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+            var points = (series.ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>())
+                .Select((item, i) => (i < categories.Count ? Member(categories[i], series.XAxis.Label) : i) + " " + Member(item, series.ValueMemberPath));
+            return series.GetType().Name + " (y " + series.YAxis?.MinimumValue + " to " + series.YAxis?.MaximumValue + "): " + string.Join(", ", points);
         }
 
         static string LabelText(Label label)

@@ -231,7 +231,9 @@ namespace PocketDoctor.Tests.Jobs
         {
             using (var s = InPatient("林磊静"))
             {
-                Assert.Contains("== 林磊静*体温 (PatientInSign) ==", s.Do("tap " + s.Find("(ShapeView)", 0)));
+                var screen = s.Do("tap " + s.Find("(ShapeView)", 0));
+                Assert.Contains("== 林磊静*体温 (PatientInSign) ==", screen);
+                Assert.Matches(@"LineSeries \(y 32\.6 to 42\.8\): \S+ 08:00 37\.6, \S+ 08:00 37\.8\n", screen);
                 var chart = Assert.IsType<XFDataChart>(((ContentPage)AppSession.Top()).Content);
                 var lines = chart.Series.Cast<CategorySeries>().ToList();
                 Assert.Equal(4, lines.Count);
