@@ -307,7 +307,7 @@ namespace PocketDoctor
         {
             consultationPage = 0;
             listConsultation.Clear();
-            GetConsultation(deptcode, deptname, consultationPage, pagesizee, "");
+            GetConsultation(deptcode, deptname, consultationPage, pagesizee, applyStatus);
         }
 
         /// <summary>

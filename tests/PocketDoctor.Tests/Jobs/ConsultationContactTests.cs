@@ -58,6 +58,10 @@ namespace PocketDoctor.Tests.Jobs
                 screen = s.Tap("待接受");
                 Assert.Equal(5, Rows(screen, @".+ \| 待接受 \| 心内科 \| "));
                 Assert.Equal(0, Rows(screen, @".+ \| 已(接受|拒绝|完成|取消) \| "));
+                // Pulling the list down reloads it with the same state.
+                screen = s.Do("refresh " + s.Find("list"));
+                Assert.Equal(5, Rows(screen, @".+ \| 待接受 \| 心内科 \| "));
+                Assert.Equal(5, Rows(screen, @".+ \| "));
                 // The type segment and the department keep the state segment's choice.
                 s.Tap("已完成");
                 screen = s.Tap("接收会诊");
