@@ -266,6 +266,8 @@ namespace PocketDoctor
         public async void GetSuggestion(int page, int pagesize)
         {
             resultFlag = 0;
+            currentSuggestPage = page;
+            NeedLoadMore = true;
             using (UserDialogs.Instance.Loading("加载中"))
             {
                 try

@@ -61,6 +61,11 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Contains("建议 | 建议：希望增加夜间模式（2） | 未回复", screen);
                 Assert.DoesNotContain("（21）", screen);
                 Assert.Contains("问题 | 问题：报告加载慢（21） | 未回复", s.Do("scroll " + s.Find("list")));
+                s.Do("scroll " + s.Find("list"));
+                // Back from a detail, the list is reloaded from its first page and pages on from there.
+                s.Tap("问题：报告加载慢（1）");
+                Assert.DoesNotContain("（21）", s.Do("back"));
+                Assert.Contains("问题 | 问题：报告加载慢（21） | 未回复", s.Do("scroll " + s.Find("list")));
             }
         }
 
