@@ -420,7 +420,7 @@ namespace PocketDoctor
             {
                 if (isLoading || !viewmodel.NeedLoadMore || viewmodel.listSuggest.Count == 0)
                     return;
-                if ((e.Item as SuggestionEntity).Id == viewmodel.listSuggest[viewmodel.listSuggest.Count - 1].Id)
+                if (e.Item == viewmodel.listSuggest[viewmodel.listSuggest.Count - 1])
                 {
                     isLoading = true;
                     await viewmodel.LoadNextPage();
