@@ -2,8 +2,8 @@
  * Keeps a target list in step with an observable source list by creating one mediator object per
  * source item and adding the target obtained from each mediator. The constructor subscribes to the
  * source's change events and calls Reset to build the initial state. Afterwards Add, Remove,
- * Replace and Reset notices are applied by index, so _mediators, the target and the source stay
- * aligned position for position. Destroy detaches the handler.
+ * Replace, Move and Reset notices are applied by index, so _mediators, the target and the source
+ * stay aligned position for position. Destroy detaches the handler.
  */
 using System;
 using System.Collections;
@@ -169,6 +169,25 @@ namespace DaldeTec
 
 				case NotifyCollectionChangedAction.Reset:
 					Reset();
+					break;
+
+				case NotifyCollectionChangedAction.Move:
+
+					// The moved mediators are kept: taken out at the old index, then inserted at
+					// the new one.
+					var moved = this._mediators.GetRange(e.OldStartingIndex, e.OldItems.Count);
+					foreach (object m in moved)
+					{
+						_removeTargetItemAt(e.OldStartingIndex);
+						this._mediators.RemoveAt(e.OldStartingIndex);
+					}
+					int mv = e.NewStartingIndex;
+					foreach (object m in moved)
+					{
+						_insertTargetItem(mv, _getTarget(m));
+						this._mediators.Insert(mv, m);
+						mv++;
+					}
 					break;
 
 			}

@@ -41,7 +41,7 @@ namespace DaldeTec
 				return _itemsSource;
 			}
 			// The old listener is destroyed before the new one subscribes, so the previous source
-			// stops reporting. Any assignment triggers a full rebuild.
+			// stops reporting. A null source gets no listener. Any assignment triggers a full rebuild.
 			set
 			{
 				IEnumerable old = _itemsSource;
@@ -52,7 +52,10 @@ namespace DaldeTec
 				}
 				_itemsSource = value;
 
-				_listener = new ColumnDataSourceListener(_itemsSource, this);
+				if (_itemsSource != null)
+				{
+					_listener = new ColumnDataSourceListener(_itemsSource, this);
+				}
 
 				OnItemsSourceChanged();
 			}
@@ -73,8 +76,9 @@ namespace DaldeTec
 			}
 			else
 			{
-				// Non-list sources are copied into a List so they can be indexed and counted.
-				newBoundValues = PopulateIEnumerable(_itemsSource);
+				// Non-list sources are copied into a List so they can be indexed and counted; a null
+				// source clears the target with empty columns.
+				newBoundValues = PopulateIEnumerable(_itemsSource ?? new object[0]);
 			}
 
 			Target.PopulateDataSource(newBoundValues);
@@ -209,7 +213,11 @@ namespace DaldeTec
 				case NotifyCollectionChangedAction.Reset:
 					ResetDataSource();
 					break;
+				// Move reaches the target like Replace: the values leave the old index and come
+				// back at the new one.
 				case NotifyCollectionChangedAction.Move:
+					Target.RemoveItems(PopulateIList(e.OldItems), e.OldStartingIndex);
+					Target.AddItems(PopulateIList(e.NewItems), e.NewStartingIndex);
 					break;
 				default:
 					break;

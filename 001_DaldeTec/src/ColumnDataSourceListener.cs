@@ -1,8 +1,9 @@
 /*
  * Watches an items source on behalf of a ColumnDataSourceHelper. Collection changes are forwarded
  * to DataSourceChanged, and property changes of individual items go to DataSourceItemChanged.
- * Per-item handlers are attached in Listen and kept in step as items come and go. Destroy removes
- * them all and drops the references.
+ * Per-item handlers are attached in Listen and kept in step as items come and go; the watched items
+ * are kept, so a Reset, which names no old items, can detach them. Destroy removes them all and
+ * drops the references.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -25,6 +26,8 @@ namespace DaldeTec
 		private ColumnDataSourceHelper _manager;
 
 		private INotifyCollectionChanged _collection;
+
+		private List<System.ComponentModel.INotifyPropertyChanged> _watched = new List<System.ComponentModel.INotifyPropertyChanged>();
 
 		public ColumnDataSourceListener(IEnumerable itemsSource, ColumnDataSourceHelper manager)
 		{
@@ -51,6 +54,7 @@ namespace DaldeTec
 				foreach (System.ComponentModel.INotifyPropertyChanged item in _itemsSource)
 				{
 					item.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ChartDataSourceListener_PropertyChanged);
+					_watched.Add(item);
 				}
 			}
 		}
@@ -72,6 +76,7 @@ namespace DaldeTec
 					if (item is System.ComponentModel.INotifyPropertyChanged)
 					{
 						((System.ComponentModel.INotifyPropertyChanged)item).PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(ChartDataSourceListener_PropertyChanged);
+						_watched.Remove((System.ComponentModel.INotifyPropertyChanged)item);
 					}
 				}
 			}
@@ -82,8 +87,16 @@ namespace DaldeTec
 					if (item is System.ComponentModel.INotifyPropertyChanged)
 					{
 						((System.ComponentModel.INotifyPropertyChanged)item).PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ChartDataSourceListener_PropertyChanged);
+						_watched.Add((System.ComponentModel.INotifyPropertyChanged)item);
 					}
 				}
+			}
+			// A Reset carries no old items: the watched ones are detached and the items now in
+			// the source are watched instead.
+			if (e.Action == NotifyCollectionChangedAction.Reset)
+			{
+				Unlisten();
+				Listen();
 			}
 
 			_manager.DataSourceChanged(this._itemsSource, e);
@@ -105,14 +118,11 @@ namespace DaldeTec
 			{
 				_collection.CollectionChanged -= new NotifyCollectionChangedEventHandler(_collection_CollectionChanged);
 			}
-			if (_itemsSource.OfType<object>().FirstOrDefault() is System.ComponentModel.INotifyPropertyChanged)
+			foreach (System.ComponentModel.INotifyPropertyChanged item in _watched)
 			{
-
-				foreach (System.ComponentModel.INotifyPropertyChanged item in _itemsSource)
-				{
-					item.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(ChartDataSourceListener_PropertyChanged);
-				}
+				item.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(ChartDataSourceListener_PropertyChanged);
 			}
+			_watched.Clear();
 		}
 	}
 }

@@ -44,7 +44,7 @@ namespace Ralnerex.Framework
         
         public string Serial { get; set; }
         public string Name { get; set; }
-        public string Sex { get { if (sex == "1") { return "男"; } else { return "女"; } } set { sex = value; } }
+        public string Sex { get { if (sex == "1" || sex == "男") { return "男"; } else { return "女"; } } set { sex = value; } }
         public string Birthday { get; set; }
         public string Age { get; set; }
         public string DiagnosisName { get; set; }

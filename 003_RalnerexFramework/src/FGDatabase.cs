@@ -462,13 +462,13 @@ namespace Ralnerex.Framework
         /// Saves the contact group detail.
         /// </summary>
         /// <returns>The contact group detail.</returns>
-        /// <param name="items">Items.</param>
-        public int SaveContactGroupDetail(List<dbContactGroupDetail> items)
+        /// <param name="gid">The group whose details are replaced.</param>
+        /// <param name="items">Items, empty when the group has no members left.</param>
+        public int SaveContactGroupDetail(int gid, List<dbContactGroupDetail> items)
         {
             lock (locker)
             {
                 int num = 0;
-                int gid = items[0].group_id;
                 var gdatails = database.Table<dbContactGroupDetail>().Where(c => c.group_id == gid).ToList();
                 foreach (var item in gdatails)
                 {

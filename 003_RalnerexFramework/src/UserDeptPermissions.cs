@@ -87,10 +87,8 @@ namespace Ralnerex.Framework
         /// <returns>dbUserDeptPermissions.</returns>
         public dbUserDeptPermissions ParseUserDeptPermissions()
         {
-            // Copies seven of the eight properties; Type is not assigned, so the returned object's
-            // Type is always 0. For example, a source with Type 2 yields a copy with Type 0.
-            // String properties are shared by reference, which does no harm since strings are
-            // immutable.
+            // Copies all eight properties. String properties are shared by reference, which does no
+            // harm since strings are immutable.
             return new dbUserDeptPermissions()
             {
                 Id = this.Id,
@@ -99,7 +97,8 @@ namespace Ralnerex.Framework
                 Code = this.Code,
                 Name = this.Name,
                 DeptCode = this.DeptCode,
-                DeptName = this.DeptName
+                DeptName = this.DeptName,
+                Type = this.Type
             };
         }
     }

@@ -34,7 +34,9 @@ namespace PocketDoctor.TDroid
 
         public void Disable()
         {
-            Locker<LockScreenSetting>.Enable(Forms.Context);
+            var lockScreenSetting = new LockScreenSetting();
+            lockScreenSetting.InitSettings(Forms.Context);
+            lockScreenSetting.PasscodeValidator.RemovePasscode();
         }
 
         public void Active()

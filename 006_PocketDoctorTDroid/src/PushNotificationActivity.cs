@@ -13,7 +13,7 @@ namespace PocketDoctor.TDroid
     [Activity(Label = "医院员工", NoHistory = true)]
     public class PushNotificationActivity : Activity
     {
-        private string Host = "http://test4.hospital.example";
+        private string Host = AppGlobal.Host;
         private string person_url = "/ProfessionalWeb/Message/Index";
         TextView titleTv;
         WebView wv;

@@ -65,6 +65,7 @@ namespace PocketDoctor.TDroid
             _recorder.Stop();
             _recorder.Reset();
 
+            _player.Reset();
             _player.SetDataSource(audioFilePath);
             _player.Prepare();
             _player.Start();

@@ -26,7 +26,7 @@ namespace PocketDoctor.TDroid
                 Directory.CreateDirectory(s1);
             }
             var request = new DownloadManager.Request(Android.Net.Uri.Parse(strUrl));
-            request.SetDestinationInExternalPublicDir(s1, filename);
+            request.SetDestinationInExternalPublicDir(Android.OS.Environment.DirectoryDownloads, filename);
             request.SetTitle(filename);
             request.SetDescription(filename);
             request.SetNotificationVisibility(DownloadVisibility.VisibleNotifyCompleted);

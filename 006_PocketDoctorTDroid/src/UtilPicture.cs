@@ -54,7 +54,7 @@ namespace PocketDoctor.TDroid
             bitmap.Compress(Bitmap.CompressFormat.Jpeg, 100, baos);
             int options = 100;
 
-            while (baos.ToArray().Length / 1024 > byteCount)
+            while (baos.ToArray().Length / 1024 > byteCount && options >= 0)
             {
                 baos.SetLength(0);
                 baos.Position = 0;

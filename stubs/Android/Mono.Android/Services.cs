@@ -68,6 +68,8 @@ namespace Android.OS
 {
     public static class Environment
     {
+        public static string DirectoryDownloads { get { return "Download"; } }
+
         /// <summary>The "SD card": the folder sdcard in the app's data folder, made on first use.</summary>
         public static Java.IO.File ExternalStorageDirectory
         {
@@ -129,6 +131,7 @@ namespace Android.Media
     /// <summary>There is no speaker: playing does nothing.</summary>
     public class MediaPlayer : Java.Lang.Object
     {
+        public void Reset() { }
         public void SetDataSource(string path) { }
         public void Prepare() { }
         public void Start() { }

@@ -52,11 +52,35 @@ namespace PocketDoctor.Tests.Android
             using (var image = SKBitmap.Decode(files[0])) Assert.Equal((1000, 1600), (image.Width, image.Height));
             using (var thumb = SKBitmap.Decode(files[1])) Assert.Equal((125, 200), (thumb.Width, thumb.Height));
 
+            // a speckled photo stays over 100 KB even at the lowest quality: it is still shrunk
+            var speckled = Path.Combine(sdcard, "DCIM", "speckled.png");
+            var random = new Random(1);
+            using (var bitmap = new SKBitmap(960, 1600))
+            {
+                for (int x = 0; x < 960; x++)
+                    for (int y = 0; y < 1600; y++)
+                        bitmap.SetPixel(x, y, random.Next(2) == 0 ? SKColors.Black : SKColors.White);
+                using (var file = File.Create(speckled))
+                    bitmap.Encode(file, SKEncodedImageFormat.Png, 100);
+            }
+            Assert.Equal(2, new UtilPicture().ResizeBitmap(speckled).Count);
+
             new UtilFile().DeleteAllUploadFile();
 
             Assert.False(File.Exists(files[0]));
             Assert.False(File.Exists(files[1]));
             Assert.True(File.Exists(photo));
+        }
+
+        [Fact]
+        public void DownloadIsSavedInThePublicDownloadFolder()
+        {
+            Xamarin.Forms.Forms.Init(new global::Android.App.Activity(), null);
+            Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Documents"));   // the app's data folder, as on a device
+            new SystemDownloadFilee().DownloadThread("http://127.0.0.1/files/guide.pdf", "");
+            var manager = (global::Android.App.DownloadManager)Xamarin.Forms.Forms.Context.GetSystemService(global::Android.Content.Context.DownloadService);
+            var request = manager.Requests[manager.Requests.Count - 1];
+            Assert.Equal(("Download", "guide.pdf"), (request.DestinationDirType, request.DestinationSubPath));
         }
 
         [Fact]

@@ -61,6 +61,9 @@ namespace PocketDoctor.Tests.Charts
             Assert.Equal("assign NaN|null", target.Log.Last());
             Assert.Equal("x", ((Point)helper.GetItemAt(0)).Date);
             Assert.Null(helper.GetItemAt(-1));
+
+            helper.ItemsSource = null;          // clears the chart
+            Assert.Equal("assign |null", target.Log.Last());
         }
 
         [Fact]
@@ -77,15 +80,19 @@ namespace PocketDoctor.Tests.Charts
             added.Value = 5;
             points[0] = new Point { Date = "d0", Value = 0 };
             first.Value = 9;                       // replaced item is no longer watched
-            points.RemoveAt(1);
+            points.Move(1, 0);
+            points.RemoveAt(0);
+            var last = points[0];
             points.Clear();
+            last.Value = 7;                        // cleared item is no longer watched
             Assert.Equal(new[]
             {
                 "assign 1|d1",
                 "add@1 2|d2",
                 "update@1 5|d2",
                 "remove@0 1|d1", "add@0 0|d0",
-                "remove@1 5|d2",
+                "remove@1 5|d2", "add@0 5|d2",
+                "remove@0 5|d2",
                 "assign |",
             }, target.Log);
 

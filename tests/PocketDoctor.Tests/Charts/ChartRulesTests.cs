@@ -70,7 +70,10 @@ namespace PocketDoctor.Tests.Charts
 
             source[2] = new Box { Name = "d" };
             Assert.Equal(new[] { "Z", "B", "D" }, target);
-            Assert.Equal(new object[] { "Z", "B", "D" }, mediator.Mediators);
+
+            source.Move(0, 2);
+            Assert.Equal(new[] { "B", "D", "Z" }, target);
+            Assert.Equal(new object[] { "B", "D", "Z" }, mediator.Mediators);
         }
 
         [Fact]

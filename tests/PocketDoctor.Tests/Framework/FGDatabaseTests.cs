@@ -90,6 +90,9 @@ namespace PocketDoctor.Tests.Framework
             Assert.Equal(0, db.SaveContactGroup(new dbContactGroup { group_name = "科室" }));
             Assert.Equal(1, db.SaveCommonContact(new dbCommonContact { ContactId = "9" }));
             Assert.Equal(0, db.SaveCommonContact(new dbCommonContact { ContactId = "9" }));
+            db.SaveContactGroupDetail(1, new List<dbContactGroupDetail> { new dbContactGroupDetail { group_id = 1, con_id = 9 } });
+            db.SaveContactGroupDetail(1, new List<dbContactGroupDetail>());   // all members removed
+            Assert.Empty(db.GetContactGroupDetail(1));
 
             db.SaveAllContactSpecies(new List<dbContactsSpecies> { new dbContactsSpecies { Spe_Id = 3, Spe_Name = "护士" } });
             db.SaveAllContactsSup(new List<dbContactsSup> { new dbContactsSup { Id = 1, Spe_Id = 3, Para_Name = "科室" } });
@@ -123,9 +126,10 @@ namespace PocketDoctor.Tests.Framework
             db.ClearAfficeStatus();
             Assert.Empty(db.GetAfficeStatus());
 
-            db.SaveUserDept(new dbUserDeptPermissions { DeptCode = "0101" });
+            db.SaveUserDept(new UserDeptPermissions { DeptCode = "0101", Type = 1 }.ParseUserDeptPermissions());
             db.SaveUserDept(new dbUserDeptPermissions { DeptCode = "0102" });
             Assert.Equal(2, db.GetUserDept().Count);
+            Assert.Equal(1, db.GetUserDept()[0].Type);
             db.ClearUserDept();
             Assert.Empty(db.GetUserDept());
             Assert.Equal("", db.GetUserSelectDept("D1"));
@@ -163,6 +167,7 @@ namespace PocketDoctor.Tests.Framework
             Assert.Equal(("女", "lxr_nv_icon.png"), (woman.Sex, woman.Sex_pict));
             Assert.Equal("男", new ApiClinicPatient(new ApiClinicPatient { Sex = "1" }.parseTodb()).Sex);
             Assert.Equal("女", new ApiClinicPatient(new ApiClinicPatient { Sex = "2" }.parseTodb()).Sex);
+            Assert.Equal("1", Newtonsoft.Json.JsonConvert.DeserializeObject<ApiClinicPatient>(Newtonsoft.Json.JsonConvert.SerializeObject(new ApiClinicPatient { Sex = "1" })).parseTodb().Sex);
 
             Assert.Equal(new[] { 0, 1, 2, 3, 4 }, new[] { ErrorCode.success, ErrorCode.unauthorized, ErrorCode.GatewayTimeout, ErrorCode.Other_Exception, ErrorCode.General_Exception }.Select(c => (int)c));
 

@@ -54,6 +54,10 @@ namespace PocketDoctor.Tests.Jobs
                     device.Start();
                     Assert.Contains("-- lock: 输入你的屏幕安全码 --", device.Screen);
                     Assert.StartsWith("== ", device.Execute("passcode 1234"));
+                    // turning the lock off removes the passcode
+                    var lockService = new PocketDoctor.TDroid.LockService_Android();
+                    lockService.Disable();
+                    Assert.False(lockService.HasPassCode());
                 }
             }
             Directory.Delete(folder, true);
