@@ -37,7 +37,7 @@ namespace PocketDoctor
         /// <summary>
         /// 获取住院体温单 1.7.3.090102[1]
         /// </summary>
-        [Get("/api/Professional/ApiNurse/GetTemperatureByPatId/??date={date}&patId={patId}&isweek={isweek}")]
+        [Get("/api/Professional/ApiNurse/GetTemperatureByPatId/?date={date}&patId={patId}&isweek={isweek}")]
         Task<dbApiMessage<List<ApiTemperature>>> GetInTemperature(string date, string patId, string isweek, [Header("Authorization")]string authorization);
 
         /// <summary>

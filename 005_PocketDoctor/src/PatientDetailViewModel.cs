@@ -671,7 +671,7 @@ namespace PocketDoctor
                             {
                                 lastSignDic.Add(temp.Type, temp.Value.ToString());
                             }
-                            else //只有复测温度测量
+                            else if (tempagain.Type != null)//只有复测温度测量
                             {
                                 lastSignDic.Add(tempagain.Type, tempagain.Value.ToString());
                             }
@@ -831,12 +831,6 @@ namespace PocketDoctor
                                 {
                                     sevenThermometer.Add(_thermo);
                                 }
-
-                                sevenThermometer.Add(new ApiThermometer
-                                {
-                                    Date = "20150513",
-                                    Value = "100/70"
-                                });
 
                             }
 
@@ -1015,19 +1009,27 @@ namespace PocketDoctor
             string url = string.Format(AppGlobal.patient_hosprecordurl, patId, code, name, max);
             string uri = AppGlobal.Host + url;
 
-            HttpWebRequest request = WebRequest.Create(uri) as HttpWebRequest;
-
-            HttpWebResponse response = (HttpWebResponse)await request.GetResponseAsync();
-
-            if (response.StatusCode == HttpStatusCode.OK)
+            try
             {
-                string _tempResult = WebUtility.UrlDecode(response.Headers["mobile_info"].ToString());
+                HttpWebRequest request = WebRequest.Create(uri) as HttpWebRequest;
 
-                medicalRecord = _tempResult;
-                formatString(medicalRecord);//格式化病历
-                RefreshDataEvent();//需要立刻刷新UI界面显示
-                request.Abort();
+                HttpWebResponse response = (HttpWebResponse)await request.GetResponseAsync();
 
+                if (response.StatusCode == HttpStatusCode.OK)
+                {
+                    string _tempResult = WebUtility.UrlDecode(response.Headers["mobile_info"].ToString());
+
+                    medicalRecord = _tempResult;
+                    formatString(medicalRecord);//格式化病历
+                    RefreshDataEvent();//需要立刻刷新UI界面显示
+                    request.Abort();
+
+                }
+            }
+            catch (Exception ex)//请求失败或缺少病历头
+            {
+                resultFlag = ApiResultFlag.Of(ex);
+                RefreshDataEvent();
             }
         }
 

@@ -176,7 +176,7 @@ namespace PocketDoctor
         }
         public PatientFavor(dbPatientFavor entity)
         {
-            Id = entity.PatId;
+            Id = entity.Type == 2 ? entity.ClinicNo : entity.PatId;
             PatId = entity.PatId;
             ClinicNo = entity.ClinicNo;
             Name = entity.Name;
@@ -189,6 +189,7 @@ namespace PocketDoctor
             DeptCode = entity.DeptCode;
             DeptName = entity.DeptName;
             DivisionCode = entity.DivisionCode;
+            DivisionName = entity.DivisionName;
             DoctorId = entity.DoctorId;
             DoctorName = entity.DoctorName;
             InHosDate = entity.InHosDate;
@@ -230,6 +231,7 @@ namespace PocketDoctor
                 DeptCode = DeptCode,
                 DeptName = DeptName,
                 DivisionCode = DivisionCode,
+                DivisionName = DivisionName,
                 DoctorId = DoctorId,
                 DoctorName = DoctorName,
                 InHosDate = InHosDate,

@@ -269,7 +269,7 @@ namespace PocketDoctor
 
 		void PickerEnd_DateSelected(object sender, DateChangedEventArgs e)
 		{
-			endTimeStr = pickerEnd.Date.AddDays(-1).ToString("yyyyMMdd");
+			endTimeStr = pickerEnd.Date.ToString("yyyyMMdd");
 			switch (currentType)
 			{
 				case 0:

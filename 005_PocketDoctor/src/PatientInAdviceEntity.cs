@@ -74,7 +74,7 @@ namespace PocketDoctor
                 StopWhen = "";
             }
 
-            if (!string.IsNullOrEmpty(ExecuteDate.Trim()) && !string.IsNullOrEmpty(ExecuteTime.Trim()))
+            if (!string.IsNullOrWhiteSpace(ExecuteDate) && !string.IsNullOrWhiteSpace(ExecuteTime))
             {
                 dt = DateTime.ParseExact(ExecuteDate + ExecuteTime, "yyyyMMddHHmmss", CultureInfo.CurrentCulture);
                 ExecuteWhen = dt.ToString("yyyy/MM/dd HH:mm");

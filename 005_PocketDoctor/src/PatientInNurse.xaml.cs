@@ -162,8 +162,8 @@ namespace PocketDoctor
 			this.Pat = pat;
 			this.Title = pat.Name + "*护理计划单详情";
 			viewmodel = new NursePlanViewModel ("plan");
-			viewmodel.ListNursePlanEntity (Pat.PatId);
 			viewmodel.RefreshDataEvent += Viewmodel_RefreshDataEvent;
+			viewmodel.ListNursePlanEntity (Pat.PatId);
 			labWaterMark = new Label{ Text = AppGlobal.CurrentUser, TextColor = Color.FromHex ("55D8D8D8"), FontSize = 77, Rotation = 45, XAlign = TextAlignment.Center, YAlign = TextAlignment.Center };
 			listnurseplan.HasUnevenRows = true;
 			listnurseplan.ItemsSource = viewmodel.listNursePlan;
@@ -407,7 +407,7 @@ namespace PocketDoctor
 
 			AdviceContents = entity.AdContent;
 			Frequency = entity.Frequency;
-			if (!string.IsNullOrEmpty (entity.Frequency.Trim ())) {
+			if (!string.IsNullOrWhiteSpace (entity.Frequency)) {
 				FrequencyDisplay = "频次: " + Frequency;
 			} else {
 				FrequencyDisplay = entity.Frequency;

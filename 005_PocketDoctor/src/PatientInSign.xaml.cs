@@ -123,16 +123,19 @@ namespace PocketDoctor
                     if (sevenSign[0].Count != 0)
                     {
 
-                        foreach (SignData item in sevenSign[0]) {
-                            data2.Add(new SignData (){
-                                Date = item.Date,
-                                Value = decimal.Parse(sevenSignLow),
-                            });
+                        if (sevenSignLow != "")
+                        {
+                            foreach (SignData item in sevenSign[0]) {
+                                data2.Add(new SignData (){
+                                    Date = item.Date,
+                                    Value = decimal.Parse(sevenSignLow),
+                                });
 
-                            data3.Add (new SignData {
-                                Date = item.Date,
-                                Value = decimal.Parse(sevenSignHeight),
-                            });
+                                data3.Add (new SignData {
+                                    Date = item.Date,
+                                    Value = decimal.Parse(sevenSignHeight),
+                                });
+                            }
                         }
 
                         MinValue = sevenSign[0][0].Value;
@@ -236,19 +239,22 @@ namespace PocketDoctor
                     if (sevenSign[0].Count != 0)
                     {
 
-                        foreach (SignData item in sevenSign[0])
+                        if (sevenSignLow != "")
                         {
-                            data2.Add(new SignData
+                            foreach (SignData item in sevenSign[0])
                             {
-                                Date = item.Date,
-                                Value = decimal.Parse(sevenSignLow),
-                            });
+                                data2.Add(new SignData
+                                {
+                                    Date = item.Date,
+                                    Value = decimal.Parse(sevenSignLow),
+                                });
 
-                            data3.Add(new SignData
-                            {
-                                Date = item.Date,
-                                Value = decimal.Parse(sevenSignHeight),
-                            });
+                                data3.Add(new SignData
+                                {
+                                    Date = item.Date,
+                                    Value = decimal.Parse(sevenSignHeight),
+                                });
+                            }
                         }
 
                         MinValue = sevenSign[0][0].Value;
@@ -353,19 +359,22 @@ namespace PocketDoctor
 
                     if (sevenSign[0].Count != 0)
                     {
-                        foreach (SignData item in sevenSign[0])
+                        if (sevenSignLow != "")
                         {
-                            data2.Add(new SignData
+                            foreach (SignData item in sevenSign[0])
                             {
-                                Date = item.Date,
-                                Value = decimal.Parse(sevenSignLow),
-                            });
+                                data2.Add(new SignData
+                                {
+                                    Date = item.Date,
+                                    Value = decimal.Parse(sevenSignLow),
+                                });
 
-                            data3.Add(new SignData
-                            {
-                                Date = item.Date,
-                                Value = decimal.Parse(sevenSignHeight),
-                            });
+                                data3.Add(new SignData
+                                {
+                                    Date = item.Date,
+                                    Value = decimal.Parse(sevenSignHeight),
+                                });
+                            }
                         }
 
                         MinValue = sevenSign[0][0].Value;
@@ -480,29 +489,35 @@ namespace PocketDoctor
 
                         foreach (SignData item in sevenSign[0])
                         {
-                            data2.Add(new SignData
+                            if (sevenSignLow != "")
                             {
-                                Date = item.Date,
-                                Value = decimal.Parse(sevenSignLow),
-                            });
+                                data2.Add(new SignData
+                                {
+                                    Date = item.Date,
+                                    Value = decimal.Parse(sevenSignLow),
+                                });
 
-                            data3.Add(new SignData
-                            {
-                                Date = item.Date,
-                                Value = decimal.Parse(sevenSignHeight),
-                            });
+                                data3.Add(new SignData
+                                {
+                                    Date = item.Date,
+                                    Value = decimal.Parse(sevenSignHeight),
+                                });
+                            }
 
-                            datar2.Add(new SignData
+                            if (sevenSignLow1 != "")
                             {
-                                Date = item.Date,
-                                Value = decimal.Parse(sevenSignLow1),
-                            });
+                                datar2.Add(new SignData
+                                {
+                                    Date = item.Date,
+                                    Value = decimal.Parse(sevenSignLow1),
+                                });
 
-                            datar3.Add(new SignData
-                            {
-                                Date = item.Date,
-                                Value = decimal.Parse(sevenSignHeight1),
-                            });
+                                datar3.Add(new SignData
+                                {
+                                    Date = item.Date,
+                                    Value = decimal.Parse(sevenSignHeight1),
+                                });
+                            }
                         }
 
                     }
@@ -525,8 +540,8 @@ namespace PocketDoctor
                 }
 
 
-                decimal minTwo = sevenSign[1][0].Value;
-                decimal maxTwo = sevenSign[1][0].Value;
+                decimal minTwo = sevenSign[1].Count != 0 ? sevenSign[1][0].Value : minOne;
+                decimal maxTwo = sevenSign[1].Count != 0 ? sevenSign[1][0].Value : maxOne;
 
                 for (int index = 0; index < sevenSign[1].Count; index++)
                 {
@@ -626,8 +641,8 @@ namespace PocketDoctor
 
                 LineSeries lineTwo = new LineSeries();
 
-                MinValue = sevenSign[1][0].Value;
-                MaxValue = sevenSign[1][0].Value;
+                MinValue = minTwo;
+                MaxValue = maxTwo;
 
                 lineTwo.ValueMemberPath = "Value";
                 lineTwo.ItemsSource = sevenSign[1];
@@ -797,60 +812,6 @@ namespace PocketDoctor
                                         });
                                     }
                                 }
-                                
-
-                                sevenSignOne.Add(new SignData()
-                                {
-                                    Date = "20150530",
-                                    Value = decimal.Parse("120"),
-                                });
-                                sevenSignOne.Add(new SignData()
-                                {
-                                    Date = "20150605",
-                                    Value = decimal.Parse("110"),
-                                });
-                                sevenSignOne.Add(new SignData()
-                                {
-                                    Date = "20150610",
-                                    Value = decimal.Parse("100"),
-                                });
-                                sevenSignOne.Add(new SignData()
-                                {
-                                    Date = "20150615",
-                                    Value = decimal.Parse("115"),
-                                });
-                                sevenSignOne.Add(new SignData()
-                                {
-                                    Date = "20150620",
-                                    Value = decimal.Parse("98"),
-                                });
-
-
-                                sevenSignTwo.Add(new SignData()
-                                {
-                                    Date = "20150530",
-                                    Value = decimal.Parse("70"),
-                                });
-                                sevenSignTwo.Add(new SignData()
-                                {
-                                    Date = "20150605",
-                                    Value = decimal.Parse("80"),
-                                });
-                                sevenSignTwo.Add(new SignData()
-                                {
-                                    Date = "20150610",
-                                    Value = decimal.Parse("65"),
-                                });
-                                sevenSignTwo.Add(new SignData()
-                                {
-                                    Date = "20150615",
-                                    Value = decimal.Parse("90"),
-                                });
-                                sevenSignTwo.Add(new SignData()
-                                {
-                                    Date = "20150620",
-                                    Value = decimal.Parse("85"),
-                                });
 
                             }
                             else if (currentType.Equals("体重"))

@@ -160,7 +160,7 @@ namespace HospitalServer
                 return Ok(list);
             });
 
-            // Chart series of a day, or of the week ending that day (isweek=1); the date key arrives as "?date".
+            // Chart series of a day, or of the week ending that day (isweek=1); the date key is also read as "?date".
             api.MapGet("/api/Professional/ApiNurse/GetTemperatureByPatId", (HttpContext c) =>
             {
                 var day = Date8(Q(c, "?date") != "" ? Q(c, "?date") : Q(c, "date"), DateTime.Today);

@@ -19,6 +19,15 @@ namespace PocketDoctor.Tests.App
             Assert.Equal("慢性阻塞性肺..", patient.Diagnosiss);
             Assert.Equal(TheColor.WomenColor, patient.SexColor);
             Assert.Equal("nurse_grade_one.png", patient.LevelSource);
+            Assert.Equal("nurse_grade_one.png", new PatientInEntity(patient.ParseTodb()).LevelSource);   // read back from the database
+            Assert.Equal("", new PatientInEntity(new ApiPatient { InHosDate = "" }).InHosDateS);
+        }
+
+        [Fact]
+        public void InpatientAdviceNotYetExecutedHasNoExecuteTime()
+        {
+            var advice = new PatientInAdviceEntity(new ApiAdvice { AdContent = "血常规 项", CategoryCode = "临时", AdStatus = "0" });
+            Assert.Equal("", advice.ExecuteWhen);
         }
 
         [Fact]
@@ -35,6 +44,10 @@ namespace PocketDoctor.Tests.App
             Assert.Equal("lxr_nan_touxiang_icon", outpatient.SexSource);
             Assert.Equal("M1", outpatient.ParseToPatientOut().ClinicNo);
             Assert.Equal("男", outpatient.ParseToPatientOut().Sex);
+
+            // saved to the local table and read back
+            Assert.Equal("M1", new PatientFavor(new PatientFavor { Type = 2, ClinicNo = "M1" }.ParseTodb()).Id);
+            Assert.Equal("心内一病区", new PatientFavor(new PatientFavor { Type = 1, PatId = "P1", DivisionName = "心内一病区" }.ParseTodb()).DivisionName);
         }
 
         [Fact]

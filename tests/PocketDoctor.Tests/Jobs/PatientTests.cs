@@ -249,9 +249,14 @@ namespace PocketDoctor.Tests.Jobs
                 s.Do("back");
                 s.Do("tap " + s.Find("(ShapeView)", 3));
                 var bp = ((XFDataChart)((ContentPage)AppSession.Top()).Content).Series.Cast<CategorySeries>().ToList();
-                Assert.Equal(new[] { 115m, 120m }, bp[4].ItemsSource.Cast<SignData>().Select(p => p.Value).Skip(1).Take(2).ToArray());
-                Assert.Equal(83m, bp[5].ItemsSource.Cast<SignData>().ElementAt(1).Value);
+                Assert.Equal(new[] { 147m, 115m }, bp[4].ItemsSource.Cast<SignData>().Select(p => p.Value).ToArray());   // the patient's readings only
+                Assert.Equal(new[] { 71m, 83m }, bp[5].ItemsSource.Cast<SignData>().Select(p => p.Value).ToArray());
                 Assert.True(bp[4].YAxis.MinimumValue < bp[4].YAxis.MaximumValue);
+
+                // no normal range for the sign: the readings are still drawn
+                s.Do("back");
+                s.Server.Store.T("signRanges").RemoveAll(r => (string)r["VitalSign"] == "呼吸");
+                Assert.Matches(@"LineSeries \(y 11 to 23\): \S+ 08:00 18, \S+ 08:00 16\n", s.Do("tap " + s.Find("(ShapeView)", 2)));
             }
         }
 
@@ -276,6 +281,7 @@ namespace PocketDoctor.Tests.Jobs
         {
             using (var s = InPatient("黄涛磊"))
             {
+                Row(s, "advices", "GroupId", "G20").Remove("Frequency");   // an order without a frequency
                 var longTerm = s.Tap("医嘱");
                 Assert.Equal(2, Rows(longTerm));                       // running groups only
                 Assert.Contains("阿托伐他汀钙片", longTerm);             // grouped with 阿司匹林
@@ -291,6 +297,8 @@ namespace PocketDoctor.Tests.Jobs
                 var range = s.Do("type " + s.Find("date ") + " " + System.DateTime.Today.AddDays(-30).ToString("yyyy-MM-dd"));
                 Assert.Equal(3, Rows(range));
                 Assert.Contains("硫酸氢氯吡格雷片", range);               // stopped, shown under 全部
+                var ending = s.Do("type " + s.Find("date ", 1) + " " + System.DateTime.Today.AddDays(-25).ToString("yyyy-MM-dd"));
+                Assert.Equal(3, Rows(ending));                          // the chosen last day is in the range
                 Assert.Contains("出院带药", s.Tap("button 出院"));
             }
         }
