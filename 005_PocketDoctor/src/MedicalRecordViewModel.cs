@@ -55,12 +55,20 @@ namespace PocketDoctor
                 {
                     resultFlag = 2;
                 }
+                else
+                {
+                    resultFlag = 4;
+                }
             }
             catch (WebException exWeb)
             {
                 if (exWeb.Status == WebExceptionStatus.ConnectFailure)
                 {
                     resultFlag = 3;
+                }
+                else
+                {
+                    resultFlag = 4;
                 }
             }
             catch (Exception ex)

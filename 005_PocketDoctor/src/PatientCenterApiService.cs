@@ -16,7 +16,7 @@ namespace PocketDoctor
         public async Task<dbApiMessage<List<ApiPatient>>> GetPatientIn(string doctor, string depts, string division)
         {
             return await BlobCache.Secure.GetAndFetchLatest("GetPatientIn_" + doctor + "_" + depts + "_" + division, () => RemoteGetPatientIn(doctor, depts, division),
-                offset => DateTimeOffset.Now - offset > TimeSpan.FromMinutes(30)).FirstOrDefaultAsync();
+                offset => DateTimeOffset.Now - offset > TimeSpan.FromMinutes(30)).LastOrDefaultAsync();
         }
 
         public async Task<dbApiMessage<List<ApiPatient>>> RemoteGetPatientIn(string doctor, string depts, string dividion)
@@ -33,7 +33,7 @@ namespace PocketDoctor
         public async Task<dbApiMessage<List<NursePlanEntity>>> GetNursePlan(string patId)
         {
             return await BlobCache.Secure.GetAndFetchLatest("GetNursePlan_" + patId, () => RemoteGetNursePlan(patId),
-               offset => DateTimeOffset.Now - offset > TimeSpan.FromMinutes(5)).FirstOrDefaultAsync();
+               offset => DateTimeOffset.Now - offset > TimeSpan.FromMinutes(5)).LastOrDefaultAsync();
         }
 
         public async Task<dbApiMessage<List<NursePlanEntity>>> RemoteGetNursePlan(string patid)
@@ -50,7 +50,7 @@ namespace PocketDoctor
         public async Task<dbApiMessage<List<EmrElement>>> GetEmrElement(string patId)
         {
             return await BlobCache.Secure.GetAndFetchLatest("GetEmrElement_" + patId, () => RemoteGetEmrElement(patId),
-              offset => DateTimeOffset.Now - offset > TimeSpan.FromMinutes(5)).FirstOrDefaultAsync();
+              offset => DateTimeOffset.Now - offset > TimeSpan.FromMinutes(5)).LastOrDefaultAsync();
         }
 
         public async Task<dbApiMessage<List<EmrElement>>> RemoteGetEmrElement(string patid)
@@ -67,7 +67,7 @@ namespace PocketDoctor
         public async Task<dbApiMessage<List<NurseDocument>>> GetNurseDocumentList(string patId,string documentCode)
         {
             return await BlobCache.Secure.GetAndFetchLatest("GetNurseDocumentList_" + patId + "_" + documentCode, () => RemoteGetNurseDocumentList(patId,documentCode),
-             offset => DateTimeOffset.Now - offset > TimeSpan.FromMinutes(5)).FirstOrDefaultAsync();
+             offset => DateTimeOffset.Now - offset > TimeSpan.FromMinutes(5)).LastOrDefaultAsync();
         }
 
         public async Task<dbApiMessage<List<NurseDocument>>> RemoteGetNurseDocumentList(string patid,string documentCode)

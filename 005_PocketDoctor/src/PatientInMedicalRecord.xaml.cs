@@ -71,12 +71,12 @@ namespace PocketDoctor
 										}
 									}
 								} 
-								if (!lstr.Contains (c.Title)) {
-									lstr.Add (c.Title);
+								if (!lstr.Contains (c.FullName + "|" + c.Title)) {
+									lstr.Add (c.FullName + "|" + c.Title);
 									list_records.Add (c);
 								} else {
 									foreach (SpRecordCategory r in list_records) {
-										if (r.Title.Equals (c.Title)) {
+										if (r.Title.Equals (c.Title) && r.FullName == c.FullName) {
 											r.Count += c.Count;
 										}
 									}

@@ -300,9 +300,18 @@ namespace PocketDoctor.Tests.Jobs
         {
             using (var s = InPatient("黄涛磊"))
             {
+                // a second kind of record with a title that 会诊记录 has too
+                var kind = (JsonObject)Row(s, "docTypes", "Code", "C0101").DeepClone();
+                kind["Code"] = "E0101";
+                kind["FullName"] = "外院会诊";
+                s.Server.Store.T("docTypes").Add(kind);
+                var record = (JsonObject)Row(s, "documents", "IDentity", "D00011").DeepClone();
+                record["DocumentCode"] = "E0101";
+                s.Server.Store.T("documents").Add(record);
                 var old = s.Tap("病历");
                 Assert.Contains("(PatientInMedicalRecord) ==", old);
                 Assert.Contains("病程记录 | 22", old);
+                Assert.Contains("会诊申请单 | 会诊申请单", s.Tap("外院会诊 | 1"));
                 s.Tap("病程记录 | 22");
                 var course = s.Tap("日常病程记录 |");
                 Assert.Contains("黄涛磊*日常病程记录 (PatientInMedicalRecordCourse)", course);
@@ -313,6 +322,16 @@ namespace PocketDoctor.Tests.Jobs
                 s.Do("back");
                 s.Tap("住院病历 | 1");
                 Assert.Contains("主诉 | 胸闷气促3天", s.Tap("住院病历 | 住院病历"));
+                // a copy cached more than five minutes ago is fetched again; a server failure (500) says so
+                var chief = s.Server.Store.T("elements").First(e => (string)e["PatId"] == "100203");
+                chief["ElementContent"] = "胸闷气促5天";
+                s.Do("back");
+                Age("GetEmrElement_100203");
+                Assert.Contains("主诉 | 胸闷气促5天", s.Tap("住院病历 | 住院病历"));
+                chief["ElementContent"] = double.NaN; // the server cannot write it
+                s.Do("back");
+                Age("GetEmrElement_100203");
+                Assert.Contains("数据获取异常", s.Tap("住院病历 | 住院病历"));
                 s.Do("back");
                 s.Do("back");
                 s.Do("back");
@@ -328,6 +347,14 @@ namespace PocketDoctor.Tests.Jobs
                 var doc = s.Tap("日常病程记录(");
                 Assert.Contains("林磊静-病历详情 (WebViewShow)", doc);
                 Assert.Contains("继续当前治疗（8）", doc);
+            }
+
+            // makes the app's cached copy under key six minutes older
+            void Age(string key)
+            {
+                var entries = (System.Collections.IDictionary)typeof(Akavache.InMemoryBlobCache).GetField("entries", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Akavache.BlobCache.Secure);
+                var entry = (Tuple<string, DateTimeOffset>)entries[key];
+                entries[key] = Tuple.Create(entry.Item1, entry.Item2.AddMinutes(-6));
             }
         }
 
