@@ -126,7 +126,7 @@ namespace PocketDoctor
             int year = days / 365;
             this.PatientAge = year;
 
-            if (string.IsNullOrEmpty(entity.OutHosDate))
+            if (string.IsNullOrEmpty(entity.InHosDate))
             {
                 DiagnosisDate = DateTime.Now;
             }

@@ -158,7 +158,7 @@ namespace PocketDoctor
                             }
                         }
 
-                        patients_hosp = patientsin_all;
+                        patients_hosp = new ObservableCollection<PatientInEntity>(patientsin_all);
                     }
                     }
             }
@@ -998,7 +998,7 @@ namespace PocketDoctor
                                     }
                                 }
 
-                                patients_hosp = patientsin_all;
+                                patients_hosp = new ObservableCollection<PatientInEntity>(patientsin_all);
                             }
                         }
                     }

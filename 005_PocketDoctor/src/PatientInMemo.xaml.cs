@@ -33,7 +33,7 @@ namespace PocketDoctor
 			toolCreateMemo = new ToolbarItem ();
 			toolCreateMemo.Name = "新建";
 			toolCreateMemo.Command = new Command ((object c) => {
-				PatientMemoAddTemp pat=new PatientMemoAddTemp("123");
+				PatientMemoAddTemp pat=new PatientMemoAddTemp(TagPatient.PatId);
 				pat.saveorupdateevent+=SaveOrUpdatehandler;
 				this.Navigation.PushAsync (pat);
 			});

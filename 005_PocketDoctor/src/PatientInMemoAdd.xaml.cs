@@ -76,11 +76,12 @@ namespace PocketDoctor
 			saveMemo.Command = new Command (() => {
 				apiMemo.Title = memoTitle.Text;
 				apiMemo.Content = memoContent.Text;
-				apiMemo.PatId = "123";
+				apiMemo.PatId = entity;
 				apiMemo.CreateTime = formatTime (DateTime.Now.ToString ("yyyyMMddHHmmss"));
 				List<dbPatientMemo> dbmemos = new List<dbPatientMemo> ();
-				App.Database.SavePatientMemo (apiMemo.ParseTodb ());
-				int memoId = App.Database.GetPatientMemo ().Where (c => c.CreateTime == apiMemo.CreateTime).ToList () [0].Id;
+				dbPatientMemo dbmemo = apiMemo.ParseTodb ();
+				App.Database.SavePatientMemo (dbmemo);
+				int memoId = dbmemo.Id;
 				for (int i = 0; i < viewmodel.list_memo_image.Count; i++) {
 					apiMemoImage.MemoId = memoId;
 					apiMemoImage.MemoImage = viewmodel.list_memo_image [i];

@@ -30,10 +30,9 @@ namespace PocketDoctor
 			selectItem = new ToolbarItem ();		
 			this.Title = "病历信息";
 			selectItem.Text = "原文";
+			string urlTemp = string.Format (AppGlobal.patient_hosprecordurl, patIdTemp, entity.Code, entity.Name, "10");
+			recordDetailUrl = AppGlobal.Host + urlTemp;
 			selectItem.Command = new Command (() => {
-				string urlTemp = string.Format (AppGlobal.patient_hosprecordurl, patIdTemp, entity.Code, entity.Name, "10");
-				recordDetailUrl = AppGlobal.Host + urlTemp;
-
 				Navigation.PushAsync (new WebViewShow (AppGlobal.Host + urlTemp, "病历原文", "webpage", false));
 			});
 			ToolbarItems.Add (selectItem);

@@ -94,10 +94,11 @@ namespace PocketDoctor
             {
                 apiMemo.Title = memoTitle.Text;
                 apiMemo.Content = memoContent.Text;
-                apiMemo.PatId = "123"; //临时
+                apiMemo.PatId = entity;
                 apiMemo.CreateTime = formatTime(DateTime.Now.ToString("yyyyMMddHHmmss"));
-                App.Database.SavePatientMemo(apiMemo.ParseTodb());
-                int memo_id = ((App.Database.GetPatientMemo().Where(c => c.CreateTime == apiMemo.CreateTime)).ToList())[0].Id;
+                dbPatientMemo dbmemo = apiMemo.ParseTodb();
+                App.Database.SavePatientMemo(dbmemo);
+                int memo_id = dbmemo.Id;
                 for (int i = 0; i < viewmodel.list_memo_image.Count; i++)
                 {
                     apiMemoImage.MemoId = memo_id;

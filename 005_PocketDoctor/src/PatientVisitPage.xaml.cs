@@ -25,8 +25,8 @@ namespace PocketDoctor
         }
         async void ListviewVisit_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            var patientvisit = e.Item;
-            string _url = AppGlobal.VisitHost + string.Format(AppGlobal.visit_patienturl, "45");
+            var patientvisit = (PatientVisitEntity)e.Item;
+            string _url = AppGlobal.VisitHost + string.Format(AppGlobal.visit_patienturl, patientvisit.PatientId, patientvisit.DoctorId);
             string Token = await viewmodel.GetVisitPatientToken();
             if (!string.IsNullOrEmpty(Token))
             {
