@@ -192,6 +192,7 @@ namespace PocketDoctor
         //加载门诊病人列表
         public async void GetClinicPatients(string date, string ysdm, string clin_status, string page, string pagesize)
         {
+            currentOutPage = 0;
             currentOutCount = 0;
 
             resultFlag = 0;

@@ -114,6 +114,8 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Equal(4, Rows(seen));
                 Assert.Contains("叶强 | 男 | 54岁", seen);
                 Assert.Contains("心房颤动", seen);
+                s.Tap("当前候诊");
+                Assert.Equal(21, Rows(s.Do("scroll " + s.Find("list"))));   // pages again from the first
             }
         }
 
