@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.IO;
@@ -215,6 +216,7 @@ namespace PocketDoctor
                 }
                 string path = DependencyService.Get<IUtilFile>().RenameFileName(file.Path);
                 viewmodel.list_Image = DependencyService.Get<IUtilPicture>().ResizeBitmap(path);
+                viewmodel.IsImageSelected = false;
                 foreach (string s in viewmodel.list_memo_image)
                 {
                     if (s.Equals((viewmodel.list_Image)[0]))
@@ -255,7 +257,9 @@ namespace PocketDoctor
 
         protected override void OnDisappearing()
         {
-            viewmodel.DeleteAllUploadedFile();
+            // A page pushed over this one (type, department) comes back to it: the pictures go only when it is left.
+            if (Navigation.NavigationStack.LastOrDefault() == this || !Navigation.NavigationStack.Contains(this))
+                viewmodel.DeleteAllUploadedFile();
             AppGlobal.IsLockAllow = true;
             base.OnDisappearing();
         }

@@ -257,6 +257,7 @@ namespace PocketDoctor
                     return;
                 string filename = DependencyService.Get<IUtilFile>().RenameFileName(file.Path);
                 list_Image = DependencyService.Get<IUtilPicture>().ResizeBitmap(filename);
+                IsImageSelected = false;
                 foreach (string str in list_memo_image)
                 {
                     if (str.Equals(list_Image[0]))

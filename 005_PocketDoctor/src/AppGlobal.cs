@@ -89,7 +89,7 @@ namespace PocketDoctor
             {
                 if (0 == deviceType)
                 {
-                    deviceType = Device.OS == TargetPlatform.iOS ? 5 : 6;//判断是IOS还是Android
+                    deviceType = Device.OS == TargetPlatform.iOS ? 6 : 5;//判断是IOS还是Android
                 }
                 return deviceType;
             }

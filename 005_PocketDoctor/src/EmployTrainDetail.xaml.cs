@@ -53,11 +53,11 @@ namespace PocketDoctor
                 await viewmodel.applicationService.PostModuleUseLog("员工直通车－详情", "编辑", "", "");
             });
 
-            if (entity.hfbz.Equals("0"))
+            if ("0".Equals(entity.hfbz))
             {
                 this.ToolbarItems.Add(this.tool_edit);
             }
-            else if (entity.hfbz.Equals("1"))
+            else if ("1".Equals(entity.hfbz))
             {
                 this.ToolbarItems.Clear();
             }

@@ -336,6 +336,10 @@ namespace PocketDoctor
 
             }
 
+            if (!result)
+            {
+                currentPage = currentPage - 1;
+            }
             return result;
         }
 
@@ -401,6 +405,7 @@ namespace PocketDoctor
 
                 list_Image = DependencyService.Get<IUtilPicture>().ResizeBitmap(path);
 
+                IsImageSelected = false;
                 foreach (string filepath in list_memo_image)
                 {
                     if (filepath.Equals(list_Image[0]))
@@ -458,12 +463,12 @@ namespace PocketDoctor
                             }
                             else
                             {
-                                isResult = false;
+                                return false;
                             }
                         }
                         else
                         {
-                            isResult = false;
+                            return false;
                         }
                     }
                 }

@@ -37,7 +37,7 @@ namespace PocketDoctor
             {
                 if (currentStatus.Equals("validcode"))
                 {
-                    getValidCodeBtn.IsEnabled = true;
+                    getValidCodeBtn.IsEnabled = countSeconds < 0;//倒计时结束时才可重新获取
                     nextStepBtn.IsVisible = true;
                 }
                 else if (currentStatus.Equals("next"))

@@ -106,7 +106,6 @@ namespace PocketDoctor
 					try
 					{
 						TokenModel result = await loginapi.Login(data);
-						AppGlobal.LoginStatus = true;
 
 						var temp = result as TokenModel;
 
@@ -128,6 +127,7 @@ namespace PocketDoctor
 							App.Database.SaveToken(result);
 
 							AppGlobal.Token = ("Bearer " + result.access_token);
+							AppGlobal.LoginStatus = true;
 
 							//清除权限表相关数据
 							App.Database.ClearAuthority();

@@ -138,7 +138,7 @@ namespace PocketDoctor
 		{
 			sampleRate = 16000;
 			var app = Resolver.Resolve<IXFormsApp>();
-			string timeName = System.DateTime.Now.ToString("yyyyMMddHHMMSS");
+			string timeName = System.DateTime.Now.ToString("yyyyMMddHHmmss");
 			FileName = Device.OnPlatform(Path.Combine(app.AppDataDirectory, timeName + ".wav"), timeName + ".wav", Path.Combine(app.AppDataDirectory, timeName + ".wav"));
 			var device = Resolver.Resolve<IDevice>();
 			if (device != null)
@@ -168,6 +168,7 @@ namespace PocketDoctor
 			{
 				audioStream.OnBroadcast -= audioStream_OnBroadcast;
 				await recorder.StopRecorder();
+				IsRecording = false;
 				RecordCommand.ChangeCanExecute();
 				StopCommand.ChangeCanExecute();
 			}, () => IsRecording);
@@ -215,6 +216,7 @@ namespace PocketDoctor
 				var mediaFile = await _mediaPicker.SelectPhotoAsync(new CameraMediaStorageOptions { DefaultCamera = CameraDevice.Front, MaxPixelDimension = 400 });
 				ImageSource = ImageSource.FromStream(() => mediaFile.Source);
 				list_Image = Xamarin.Forms.DependencyService.Get<IUtilPicture>().ResizeBitmap(mediaFile.Path);
+				IsImageSelected = false;
 				foreach (string ss in list_memo_image)
 				{
 					if (ss.Equals(list_Image[0]))
@@ -269,6 +271,7 @@ namespace PocketDoctor
 						{
 							var mediaFile = t.Result;
 							list_Image = Xamarin.Forms.DependencyService.Get<IUtilPicture>().ResizeBitmap(mediaFile.Path);
+							IsImageSelected = false;
 							foreach (string ss in list_memo_image)
 							{
 								if (ss.Equals(list_Image[0]))
@@ -305,7 +308,7 @@ namespace PocketDoctor
 		public void RemoveImagePath(string imagePath)
 		{
 			//这里删除图片路径
-			list_memo_image.Remove(imagePath);
+			list_memo_image.Remove(list_memo_image.FirstOrDefault(p => Path.GetFileName(p) == Path.GetFileName(imagePath)));
 			list_memo_imageshink.Remove(imagePath);
 
 			MemoImageEntity list_image = new MemoImageEntity();

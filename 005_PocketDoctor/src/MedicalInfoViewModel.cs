@@ -260,6 +260,7 @@ namespace PocketDoctor
 			{
 				resultFlag = 4;
 			}
+			this.medicalPage -= 1;
 			return false;
 		}
 	}

@@ -131,6 +131,7 @@ namespace PocketDoctor
                 }
                 else
                 {
+                    Page--;
                     return false;
                 }
             }
@@ -144,6 +145,7 @@ namespace PocketDoctor
                 {
                     resultFlag = 2;
                 }
+                Page--;
                 return false;
             }
             catch (WebException wex)
@@ -152,11 +154,13 @@ namespace PocketDoctor
                 {
                     resultFlag = 3;
                 }
+                Page--;
                 return false;
             }
             catch (Exception ex)
             {
                 resultFlag = 4;
+                Page--;
                 return false;
             }
         }

@@ -68,9 +68,9 @@ namespace PocketDoctor
             this.Title = Title;
             this.ContentSub = ContentSub;
             this.CreateTime = time;
-            // Starts the notice as "未读" through Status; no handler can be attached yet during
-            // construction, so the event has no listener.
-            Status = "未读"; ;
+            // Starts the notice with the given read status through Status; no handler can be
+            // attached yet during construction, so the event has no listener.
+            Status = ReadStatus;
         }
 
         public NoticeEntity(string Title,string ContentSub, string time)

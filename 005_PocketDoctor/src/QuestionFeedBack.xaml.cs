@@ -81,7 +81,7 @@ namespace PocketDoctor
                             else
                             {
                                 IsSaved = false;
-                                ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Success, "保存失败", 0.5);
+                                ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "保存失败", 0.5);
                             }
                         }
                         IsSaved = false;
@@ -154,7 +154,7 @@ namespace PocketDoctor
                 else
                 {
                     dbApiMessage<int> isok = await viewmodel.UpdateSuggestion(apiSuggestion);
-                    if (isok.MessageType=="0")
+                    if (isok != null && isok.MessageType=="0")
                     {
                         if (saveorupdateevent != null)
                         {
@@ -165,7 +165,7 @@ namespace PocketDoctor
                     }
                     else
                     {
-                        ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, isok.ErrorMessage??"", 0.5);
+                        ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, isok == null ? "编辑失败" : isok.ErrorMessage??"", 0.5);
                     }
                 }
                 await viewmodel.applicationService.PostModuleUseLog("更多－反馈中心－编辑", "保存", "", "");
@@ -306,10 +306,18 @@ namespace PocketDoctor
 
         public async Task<bool> AddSuggestion(ApiSuggestion entity)
         {
-            var result = await employTrainApi.AddNewSuggestion(entity, AppGlobal.Token);
-            if (result.MessageType == "0")
+            resultFlag = 0;
+            try
             {
-                return true;
+                var result = await employTrainApi.AddNewSuggestion(entity, AppGlobal.Token);
+                if (result.MessageType == "0")
+                {
+                    return true;
+                }
+            }
+            catch (Exception ex)
+            {
+                resultFlag = ApiResultFlag.Of(ex);
             }
             return false;
         }
@@ -320,9 +328,18 @@ namespace PocketDoctor
         /// <param name="entity"></param>
         public async Task<dbApiMessage<int>> UpdateSuggestion(ApiSuggestion entity)
         {
-            var result = await employTrainApi.UpdateSuggestion(entity, AppGlobal.Token);
+            resultFlag = 0;
+            try
+            {
+                var result = await employTrainApi.UpdateSuggestion(entity, AppGlobal.Token);
 
-            return result;
+                return result;
+            }
+            catch (Exception ex)
+            {
+                resultFlag = ApiResultFlag.Of(ex);
+                return null;
+            }
         }
 
         void SuccessHandlerAN(string _type, object message)
@@ -373,6 +390,7 @@ namespace PocketDoctor
                     }
                     return true;
                 }
+                currentSuggestPage--;
                 return false;
             }
             catch (ApiException refiterrorex)
@@ -385,11 +403,13 @@ namespace PocketDoctor
                 {
                     resultFlag = 2;
                 }
+                currentSuggestPage--;
                 return false;
             }
             catch (Exception ex)
             {
                 resultFlag = 3;
+                currentSuggestPage--;
                 return false;
             }
         }

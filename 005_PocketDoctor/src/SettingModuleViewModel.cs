@@ -146,8 +146,7 @@ namespace PocketDoctor
                 }
                 catch (ApiException apie)
                 {
-                    // Any other HTTP status is caught here but leaves resultFlag at whatever value
-                    // it held before.
+                    // Any other HTTP status counts as any other exception (4).
                     if (apie.StatusCode == HttpStatusCode.Unauthorized)
                     {
                         this.resultFlag = 1;
@@ -155,6 +154,10 @@ namespace PocketDoctor
                     else if (apie.StatusCode == HttpStatusCode.GatewayTimeout)
                     {
                         this.resultFlag = 2;
+                    }
+                    else
+                    {
+                        this.resultFlag = 4;
                     }
                 }
                 catch (WebException ex)
@@ -225,6 +228,10 @@ namespace PocketDoctor
                     else if (apie.StatusCode == HttpStatusCode.GatewayTimeout)
                     {
                         this.resultFlag = 2;
+                    }
+                    else
+                    {
+                        this.resultFlag = 4;
                     }
                 }
                 catch (WebException ex)

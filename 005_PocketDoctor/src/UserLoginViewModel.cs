@@ -60,12 +60,20 @@ namespace PocketDoctor
                 {
                     resultFlag = 2;
                 }
+                else
+                {
+                    resultFlag = 4;
+                }
             }
             catch (WebException ex)
             {
                 if (ex.Status == WebExceptionStatus.ConnectFailure)//网络错误
                 {
                     resultFlag = 3;
+                }
+                else
+                {
+                    resultFlag = 4;
                 }
             }
             catch (Exception ex)//异常错误
@@ -83,25 +91,31 @@ namespace PocketDoctor
         /// <param name="username">手机号</param>
         public async void ForgetPasswordReset(string username, string valid,string password)
         {
-            
-            var result = await loginapi.ForgetPasswordReset(username, valid, password);
-            if (result != null)
+            try
             {
-                if (result.Result != null && result.MessageType == "0")//正确返回
+                var result = await loginapi.ForgetPasswordReset(username, valid, password);
+                if (result != null)
                 {
-                    if (result.Result.Equals("success"))
+                    if (result.Result != null && result.MessageType == "0")//正确返回
                     {
-                        RefreshDataEvent();
+                        if (result.Result.Equals("success"))
+                        {
+                            RefreshDataEvent();
+                        }
+                        else
+                        {
+                            ShowToast(ToastNotificationType.Error, "密码重置失败");
+                        }
                     }
-                    else
+                    else//异常信息
                     {
-                        ShowToast(ToastNotificationType.Error, "密码重置失败");
+                        ShowToast(ToastNotificationType.Error, result.ErrorMessage ?? "");
                     }
                 }
-                else//异常信息
-                {
-                    ShowToast(ToastNotificationType.Error, result.ErrorMessage ?? "");
-                }
+            }
+            catch (Exception ex)//异常错误（RefreshDataEvent只报成功）
+            {
+                ShowToast(ToastNotificationType.Error, "密码重置失败");
             }
         }
       

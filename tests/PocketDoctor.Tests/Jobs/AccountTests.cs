@@ -64,6 +64,7 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Equal(2, App.Database.GetUserDept().Count);
                 Assert.Equal("zhangsan", Settings.Local.Get("username", ""));
                 Assert.Equal("0", Settings.Local.Get("needChangePassword", ""));
+                Assert.StartsWith("5 ", (string)s.Server.Store.FindUser("zhangsan")["Device"]);   // devtype 5: Android
             }
         }
 
@@ -116,6 +117,7 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Contains("手机号格式不正确", s.Tap("获取验证"));
                 s.Type("手机号", "13800000002");
                 Assert.Contains("验证码已发送到微信企业号", s.Tap("获取验证"));
+                Assert.DoesNotContain("验证码已发送", s.Tap("秒"));   // counting down: no second request
                 s.Type("验证码", "000000");
                 Assert.Contains("验证码错误或已过期", s.Tap("下一步"));
                 s.Type("验证码", s.Server.Store.Code("sms:1002"));
@@ -129,6 +131,15 @@ namespace PocketDoctor.Tests.Jobs
                 s.Type("再次输入", "New pw+1%x");
                 Assert.Contains("== 登录 (LoginPage) ==", s.Tap("重置密码"));
                 Assert.Contains("登录成功", LogIn("lisi", "New pw+1%x", s).Screen);
+                // The server out of reach: the next step says the reset failed.
+                ToMe(s);
+                s.Tap("退出登录");
+                s.Do("answer 确定");
+                s.Tap("忘记密码");
+                s.Type("手机号", "13800000002");
+                s.Type("验证码", "123456");
+                s.Server.Stop();
+                Assert.Contains("密码重置失败", s.Tap("下一步"));
             }
         }
 

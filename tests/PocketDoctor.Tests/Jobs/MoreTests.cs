@@ -81,6 +81,10 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Contains("请输入内容", s.Do("toolbar 1"));
                 s.Do("pick " + s.Find("picker") + " 1");
                 s.Type("editor", "点击打印没有反应");
+                var token = AppGlobal.Token;
+                AppGlobal.Token = "Bearer expired";
+                Assert.Contains("保存失败", s.Do("toolbar 1"));
+                AppGlobal.Token = token;
                 var screen = s.Do("toolbar 1");
                 Assert.Contains("保存成功", screen);
                 Assert.Contains("建议 | 无法打印报告 | 未回复 | 点击打印没有反应", screen);
@@ -103,6 +107,10 @@ namespace PocketDoctor.Tests.Jobs
                 s.Tap("建议：希望增加夜间模式（2）");
                 s.Do("toolbar 1");
                 s.Type("editor", "同步时提示网络异常");
+                var token = AppGlobal.Token;
+                AppGlobal.Token = "Bearer expired";
+                Assert.Contains("编辑失败", s.Do("toolbar 1"));
+                AppGlobal.Token = token;
                 screen = s.Do("toolbar 1");
                 Assert.Contains("编辑成功", screen);
                 Assert.Contains("(QuestionFeedBackDetail) ==", screen);
@@ -176,6 +184,10 @@ namespace PocketDoctor.Tests.Jobs
                     screen = s.Tap("反馈中心");
                     Assert.Contains("用户未登录或授权过期", screen);
                     Assert.Contains("(LoginPage) ==", screen);
+                    s.Type("密码", "wrong");
+                    s.Tap("登录");
+                    s.Do("answer 确定");
+                    Assert.DoesNotContain("LoginPage", s.Do("back"));   // a failed login leaves the sign-in expired
                 }
                 finally
                 {
