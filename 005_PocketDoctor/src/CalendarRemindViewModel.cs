@@ -45,16 +45,23 @@ namespace PocketDoctor
             // the event handlers have run.
             using (UserDialogs.Instance.Loading("加载中"))
             {
-                var result = await RestService.For<IDayPlanApi>(AppGlobal.GetHttpclient()).GetDayPlans(st, et, AppGlobal.Token);
-                // The event is raised only when the response and its Result are both non-null.
-                if (result != null && result.Result != null)
+                try
                 {
-                    foreach (DayPlanEntity plan in result.Result)
+                    var result = await RestService.For<IDayPlanApi>(AppGlobal.GetHttpclient()).GetDayPlans(st, et, AppGlobal.Token);
+                    // The event is raised only when the response and its Result are both non-null.
+                    if (result != null && result.Result != null)
                     {
-                        list_dayplan.Add(plan);
-                        dayplan_entity.Add(plan);
+                        foreach (DayPlanEntity plan in result.Result)
+                        {
+                            list_dayplan.Add(plan);
+                            dayplan_entity.Add(plan);
+                        }
+                        RefreshDataEvent();
                     }
-                    RefreshDataEvent();
+                }
+                catch (Exception ex)
+                {
+                    UserDialogs.Instance.Toast(ApiResultFlag.Of(ex) == 1 ? "用户未登录或授权过期" : "数据获取异常");
                 }
             }
         }
