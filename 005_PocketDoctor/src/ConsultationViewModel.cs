@@ -109,6 +109,10 @@ namespace PocketDoctor
                             {
                                 resultFlag = 2;
                             }
+                            else
+                            {
+                                resultFlag = 4;
+                            }
                             
                         }
                         catch (WebException weexe)
@@ -116,6 +120,10 @@ namespace PocketDoctor
                             if (weexe.Status == WebExceptionStatus.Timeout)
                             {
                                 resultFlag = 3;
+                            }
+                            else
+                            {
+                                resultFlag = 4;
                             }
                         }
                         catch (Exception exe)
@@ -155,6 +163,10 @@ namespace PocketDoctor
                             {
                                 resultFlag = 2;
                             }
+                            else
+                            {
+                                resultFlag = 4;
+                            }
 
                         }
                         catch (WebException weexe)
@@ -162,6 +174,10 @@ namespace PocketDoctor
                             if (weexe.Status == WebExceptionStatus.Timeout)
                             {
                                 resultFlag = 3;
+                            }
+                            else
+                            {
+                                resultFlag = 4;
                             }
                         }
                         catch (Exception exe)
@@ -200,6 +216,10 @@ namespace PocketDoctor
                             {
                                 resultFlag = 2;
                             }
+                            else
+                            {
+                                resultFlag = 3;
+                            }
                         }
                         catch (Exception exe)
                         {
@@ -237,12 +257,20 @@ namespace PocketDoctor
                             {
                                 resultFlag = 2;
                             }
+                            else
+                            {
+                                resultFlag = 4;
+                            }
                         }
                         catch (WebException weexe)
                         {
                             if (weexe.Status == WebExceptionStatus.Timeout)
                             {
                                 resultFlag = 3;
+                            }
+                            else
+                            {
+                                resultFlag = 4;
                             }
                         }
                         catch (Exception exe)
@@ -287,6 +315,10 @@ namespace PocketDoctor
                     if (apiexe.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                     {
                         resultFlag = 2;
+                    }
+                    else
+                    {
+                        resultFlag = 3;
                     }
                 }
                 catch (Exception exe)
@@ -363,6 +395,26 @@ namespace PocketDoctor
                 else if (currentType.Equals("receive"))
                 {
                         var Result = await consultationApi.GetMyDeptMobileConsultationInvited(deptcode, deptname, consultationPage, pagesizee, applyStatus, AppGlobal.UA, AppGlobal.Token);
+                        if (Result != null)
+                        {
+                            if (Result.Result != null)
+                            {
+                                foreach (var item in Result.Result)
+                                {
+                                    listConsultation.Add(new ConsultationEntity(item));
+                                }
+                                return true;
+                            }
+                            else
+                            {
+                                return false;
+                            }
+                        }
+                        return false;
+                }
+                else if (currentType.Equals("invit"))
+                {
+                        var Result = await consultationApi.GetMobileConsultationInvitedToMe(consultationPage, pagesizee, applyStatus, AppGlobal.Token);
                         if (Result != null)
                         {
                             if (Result.Result != null)

@@ -74,7 +74,7 @@ namespace PocketDoctor
             }
             else //职业分类显示
             {
-                lab_zhiye.Text = (list_species.FirstOrDefault(c => c.Spe_Id == selectedContact.Spe_Id)).Spe_Name;
+                lab_zhiye.Text = (list_species.FirstOrDefault(c => c.Spe_Id == selectedContact.Spe_Id))?.Spe_Name;
             }
             //星标显示
             if ((AppGlobal.list_commonctact.FirstOrDefault(c => c.ContactId == selectedContact.Id.ToString())) != null)
@@ -169,7 +169,10 @@ namespace PocketDoctor
         {
             Ralnerex.Framework.dbContactsSup temp_con = temp.FirstOrDefault(c => (c.Para_Id == item.Para_Id + 1));
             Ralnerex.Framework.dbContactsSupInfo temp_item = list_supinfo.FirstOrDefault(c => (c.Con_Id == selectedContact.Id && c.Para_Id == item.Para_Id + 1));
-            listContactViewDisplay.Add(new ContactViewEntity(temp_con.Para_Name + " " + item.Para_Value, temp_item.Para_Value, "lxr_dianhua_icon.png"));
+            if (temp_item != null)
+            {
+                listContactViewDisplay.Add(new ContactViewEntity(temp_con?.Para_Name + " " + item.Para_Value, temp_item.Para_Value, "lxr_dianhua_icon.png"));
+            }
         }
         /// <summary>
         /// 分享功能

@@ -73,7 +73,7 @@ namespace PocketDoctor
                                         {
                                             var temp_next = list_Supinfo.FirstOrDefault(c => c.Con_Id == entity.Id && c.Para_Id == item.Para_Id + 1);
 
-                                            if(!phones.Contains(temp_next.Para_Value))
+                                            if(temp_next != null && !phones.Contains(temp_next.Para_Value))
                                             {
                                                 phones.Add(temp_next.Para_Value);
                                             }

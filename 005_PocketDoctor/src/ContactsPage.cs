@@ -94,21 +94,23 @@ namespace PocketDoctor
                 var configCancel = new CancellationTokenSource();
                 IProgressDialog loading = UserDialogs.Instance.Loading("同步中", null, null, true, MaskType.Black);
                 loading.SetCancel(configCancel.Cancel, "Cancel");
+                bool synced = false;
 
                 try
                 {
-                    if (await viewmodel.GetContacts())
+                    if (await viewmodel.GetContacts() && !configCancel.IsCancellationRequested)
                     {
-                        if (await viewmodel.GetCommonContacts())
+                        if (await viewmodel.GetCommonContacts() && !configCancel.IsCancellationRequested)
                         {
-                            if (await viewmodel.GetContactsSpecies())
+                            if (await viewmodel.GetContactsSpecies() && !configCancel.IsCancellationRequested)
                             {
-                                if (await viewmodel.GetContactsSup())
+                                if (await viewmodel.GetContactsSup() && !configCancel.IsCancellationRequested)
                                 {
-                                    if (await viewmodel.GetContactsSupInfo())
+                                    if (await viewmodel.GetContactsSupInfo() && !configCancel.IsCancellationRequested)
                                     {
                                         if (await viewmodel.GetContactsVersion())
                                         {
+                                            synced = true;
                                             loading.Hide();
                                         }
                                     }
@@ -132,6 +134,10 @@ namespace PocketDoctor
                 else
                 {
                     loading.Hide();
+                    if (!synced)
+                    {
+                        ShowToast(ToastNotificationType.Error, "同步失败");
+                    }
                     viewmodel.InitContactsSpecies();
                     viewmodel.InitCommonContact();
                 }

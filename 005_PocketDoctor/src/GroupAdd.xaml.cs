@@ -107,26 +107,15 @@ namespace PocketDoctor
 			if (text != null && text.Trim().Length > 0)
 			{
 				List<NewContactEntity> list_contatsentity = new List<NewContactEntity>();
-				foreach (dbContacts dbcontacts in this.list_alldbcontacts)
+				foreach (NewContactEntity contact in this.list_contatsentity)
 				{
-					if (!string.IsNullOrEmpty(dbcontacts.Name) && !string.IsNullOrEmpty(dbcontacts.PY) && (dbcontacts.Name.IndexOf(text) == 0 || dbcontacts.PY.IndexOf(text) == 0))
-						list_contatsentity.Add(new NewContactEntity(dbcontacts)
-						{
-							isChecked = "+"
-						});
+					if (!string.IsNullOrEmpty(contact.Name) && !string.IsNullOrEmpty(contact.PY) && (contact.Name.IndexOf(text) == 0 || contact.PY.IndexOf(text) == 0))
+						list_contatsentity.Add(contact);
 				}
-				this.list_contatsentity = list_contatsentity;
-				this.listview1.ItemsSource = (IEnumerable)this.list_contatsentity;
+				this.listview1.ItemsSource = (IEnumerable)list_contatsentity;
 			}
 			else
 			{
-				List<NewContactEntity> list_contatsentity = new List<NewContactEntity>();
-				foreach (dbContacts dbcontacts in this.list_alldbcontacts)
-					list_contatsentity.Add(new NewContactEntity(dbcontacts)
-					{
-						isChecked = "+"
-					});
-				this.list_contatsentity = list_contatsentity;
 				this.listview1.ItemsSource = (IEnumerable)this.list_contatsentity;
 			}
 		}

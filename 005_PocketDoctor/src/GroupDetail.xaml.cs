@@ -42,7 +42,7 @@ namespace PocketDoctor
 			ToolbarItem toolbarItem2 = toolbarItem1;
 			toolbarItem2.Command = (ICommand)new Xamarin.Forms.Command((Action<object>)(c =>
 			{
-				if (this.TagContactGroup.MemberId == this.userInfoo.MemberId)
+				if (this.userInfoo != null && this.TagContactGroup.MemberId == this.userInfoo.MemberId)
 				{
 					GroupEdit groupEdit = new GroupEdit(this.TagContactGroup);
 					groupEdit.saveorupdateevent += new GroupEdit.saveorupdatedelegate(Editpage_saveorupdateevent);

@@ -106,17 +106,17 @@ namespace PocketDoctor
 			var txt = group_search.Text;
 			if (!string.IsNullOrEmpty (txt) && txt.Trim ().Length > 0) {
 				
-				var listAllContact = App.Database.GetContacts ().Where (p => p.MemberId != "0").ToList ();
 				var listSearchs = new List<NewContactEntity>();
-				foreach (var item in listAllContact) {
+				foreach (var item in list_contats) {
 					if (item.Name.IndexOf (txt) == 0 || item.PY.IndexOf(txt) == 0) {
-						listSearchs.Add (new NewContactEntity(item){isChecked = "+"});
+						listSearchs.Add (item);
 					}
 				}
 				viewmodel.Contacts = new System.Collections.ObjectModel.ObservableCollection<NewContactEntity> (listSearchs);
 				listviewContact.ItemsSource = viewmodel.Contacts;
 			} else {
-				initData ();
+				viewmodel.Contacts = new System.Collections.ObjectModel.ObservableCollection<NewContactEntity> (list_contats);
+				listviewContact.ItemsSource = viewmodel.Contacts;
 			}
 			
 		}
@@ -126,7 +126,7 @@ namespace PocketDoctor
 			this.listContactMembers.Clear ();
 			this.SavedContactGroup = new ApiContactGroup ();
 
-			var tagContacts = viewmodel.Contacts.Where (d => d.isChecked == "√").ToList ();
+			var tagContacts = list_contats.Where (d => d.isChecked == "√").ToList ();
 			foreach (var item in tagContacts) {
 				listContactMembers.Add (item.ParseToApi (this.TagContactGroup));
 			}

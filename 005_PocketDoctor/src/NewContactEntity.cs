@@ -96,12 +96,12 @@ namespace PocketDoctor
                 if (Spe_Id == 2)
                 {
                     int _paraid = AppGlobal.list_sup.FirstOrDefault(c => c.Para_Name.Trim().Equals("所属部门")).Para_Id;
-                    str = "主任:" + AppGlobal.list_supinfo.FirstOrDefault(c => c.Con_Id == Id&&c.Para_Id==_paraid).Para_Value;
+                    str = "主任:" + AppGlobal.list_supinfo.FirstOrDefault(c => c.Con_Id == Id&&c.Para_Id==_paraid)?.Para_Value;
                 }
                 else if (Spe_Id == 3)
                 {
                     int _paraid = AppGlobal.list_sup.FirstOrDefault(c => c.Para_Name.Trim().Equals("上级单位名称")).Para_Id;
-                    str = "单位:" + AppGlobal.list_supinfo.FirstOrDefault(c => c.Con_Id == Id && c.Para_Id == _paraid).Para_Value;
+                    str = "单位:" + AppGlobal.list_supinfo.FirstOrDefault(c => c.Con_Id == Id && c.Para_Id == _paraid)?.Para_Value;
                 }
                 else if (Spe_Id == 4)
                 {

@@ -181,7 +181,7 @@ namespace PocketDoctor
             {
                 ShowToast(ToastNotificationType.Error, "网络超时");
             }
-            else if (viewModel.resultFlag == 3)
+            else if (viewModel.resultFlag == 3 || viewModel.resultFlag == 4)
             {
                 ShowToast(ToastNotificationType.Error, "获取数据失败");
             }

@@ -57,12 +57,19 @@ namespace PocketDoctor
                 {
                     userId = this.UserInfo[0].Code;
                 }
-                var patientsearch = await this.patientCenterApi.GetPatientInByPatientId(userId, consulZyh, AppGlobal.Token);
-                var search2 = patientsearch.Result;
-                if (search2.Count > 0)
+                try
                 {
-                    PatientInEntity patientEntity = new PatientInEntity(search2[0]);
-                    await this.Navigation.PushAsync(new PatientInDetail(patientEntity));
+                    var patientsearch = await this.patientCenterApi.GetPatientInByPatientId(userId, consulZyh, AppGlobal.Token);
+                    var search2 = patientsearch.Result;
+                    if (search2.Count > 0)
+                    {
+                        PatientInEntity patientEntity = new PatientInEntity(search2[0]);
+                        await this.Navigation.PushAsync(new PatientInDetail(patientEntity));
+                    }
+                }
+                catch (Exception)
+                {
+                    ShowToast(ToastNotificationType.Warning, "获取数据失败");
                 }
             }
         }

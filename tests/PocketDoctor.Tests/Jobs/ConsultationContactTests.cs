@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Ralnerex.Framework;
 using Xunit;
@@ -73,6 +74,9 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Contains("[T1] 急诊科", screen);
                 Assert.Equal(2, Rows(screen, @".+ \| 已完成 \| 心内科 \| 急诊科 \| "));
                 Assert.Equal(2, Rows(screen, @".+ \| "));
+                // A server error on the list (a row it cannot send) is told, not shown as an empty list.
+                s.Server.Store.T("consultations").Add(new JsonObject { ["applydeptcode"] = "1250200", ["applyStatus"] = "3" });
+                Assert.Contains("数据获取异常", s.Tap("请他科会诊"));
             }
         }
 
@@ -95,6 +99,21 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Contains("高红 | 10 | 已拒绝", screen);
                 Assert.Contains("胡娟英 | 08 | 已取消", screen);
                 Assert.Equal(2, Rows(screen, @"\S+ \| \d+ \| "));
+                // 20 more invitations: the list's end loads the next page.
+                var rows = s.Server.Store.T("consultations");
+                var invited = rows.First(k => (string)k["conno"] == "HZ00023");
+                for (int i = 0; i < 20; i++)
+                {
+                    var row = (JsonObject)invited.DeepClone();
+                    row["conno"] = "HZ9" + i.ToString("D4");
+                    rows.Add(row);
+                }
+                s.Tap("申请会诊");
+                screen = s.Tap("接收会诊");
+                Assert.DoesNotContain("胡娟英", screen);
+                screen = s.Do("scroll " + s.Find("list"));
+                Assert.Contains("胡娟英 | 08 | 已取消", screen);
+                Assert.Equal(22, Rows(screen, @"\S+ \| \d+ \| "));
             }
         }
 
@@ -112,6 +131,12 @@ namespace PocketDoctor.Tests.Jobs
                 screen = s.Tap("陈伟");
                 Assert.Contains("== 陈伟 (PatientInDetail) ==", screen);
                 Assert.Contains("住院号: 100201", screen);
+                // The server is gone: tapping the name says so.
+                s.Do("back");
+                s.Server.Stop();
+                screen = s.Tap("陈伟");
+                Assert.Contains("获取数据失败", screen);
+                Assert.Contains("(PatientMyConsultationDetail) ==", screen);
             }
         }
 
@@ -124,6 +149,13 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Contains("cancelled: 同步中", screen);
                 Assert.Empty(App.Database.GetContacts());
                 Assert.Null(Acr.Settings.Settings.Local.Get<string>("contactVer", null));
+                // The sync stopped at the cancel: the last steps never loaded the lists.
+                Assert.Empty(PocketDoctor.AppGlobal.list_supinfo);
+                // A request failing mid-sync (the version) is told.
+                var version = s.Server.Store.T("contactVersion").ToList();
+                s.Server.Store.T("contactVersion").Clear();
+                Assert.Contains("同步失败", s.Do("toolbar 2"));
+                s.Server.Store.T("contactVersion").AddRange(version);
                 screen = s.Do("toolbar 2");
                 Assert.Contains("员工", screen);
                 Assert.Equal(31, App.Database.GetContacts().Count);
@@ -209,8 +241,12 @@ namespace PocketDoctor.Tests.Jobs
         [Fact]
         public void E5_DetailListsAllNumbersAndDialsAfterConfirming()
         {
-            using (var s = Contacts())
+            using (var s = Contacts(sync: false))
             {
+                // 王五's number type has no number row; 总值班's species (岗位) is not in the species table.
+                s.Server.Store.T("contactSupInfos").RemoveAll(r => (int)r["Id"] == 8);
+                s.Server.Store.T("contactSpecies").RemoveAll(r => (int)r["Spe_Id"] == 4);
+                s.Do("toolbar 2");
                 s.Tap("员工");
                 var screen = s.Tap("张三 | 13800000001");
                 Assert.Contains("移动短号 | 13800000001", screen);
@@ -223,6 +259,18 @@ namespace PocketDoctor.Tests.Jobs
                 s.Tap("0571-88880001");
                 screen = s.Do("answer 确定");
                 Assert.Contains("started: Intent android.intent.action.CALL tel:0571-88880001", screen);
+                // Such contacts still call and open.
+                s.Do("back");
+                screen = s.Do("tap " + (s.Find("王五 | 13800000003") + 1));
+                Assert.Contains("answer: [0] 13800000003  [1] 6003  [2] 取消", screen);
+                s.Do("answer 取消");
+                screen = s.Tap("王五 | 13800000003");
+                Assert.Contains("短号 | 6003", screen);
+                Assert.DoesNotContain("号码类型", screen);
+                s.Do("back");
+                s.Do("back");
+                s.Type("search", "总值班");
+                Assert.Contains("== 总值班 (ContactDetailPage) ==", s.Tap("总值班 |"));
             }
         }
 
