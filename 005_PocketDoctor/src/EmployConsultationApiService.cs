@@ -16,7 +16,7 @@ namespace PocketDoctor
 		#region MyDeptMobileConsultation
 		public async Task<dbApiMessage<List<ApiConsultation>>> GetMyDeptMobileConsultation(string deptcode, string deptname, int page,int pagesize){
 			return await BlobCache.Secure.GetAndFetchLatest ("GetMyDeptMobileConsultation_" + deptcode+"_"+deptname+"_"+page+"_"+pagesize, async () => await RemoteGetMyDeptMobileConsultation(deptcode, deptname, page,pagesize),
-				offset => DateTimeOffset.Now - offset > new TimeSpan (0, 30, 0)).FirstOrDefaultAsync ();
+				offset => DateTimeOffset.Now - offset > new TimeSpan (0, 30, 0)).LastOrDefaultAsync ();
 		}
 		public async Task<dbApiMessage<List<ApiConsultation>>> RemoteGetMyDeptMobileConsultation(string deptcode, string deptname, int page,int pagesize){
 			var restApi = Device.OS == TargetPlatform.Android ? RestService.For<IEmployConsultationApi>(AppGlobal.Host) :
@@ -27,7 +27,7 @@ namespace PocketDoctor
 		#region GetMobileConsultationApplyToMe 获取会诊申请单列表
 		public async Task<dbApiMessage<List<ApiConsultation>>> GetMobileConsultationApplyToMe(int page,int pagesize){
 			return await BlobCache.Secure.GetAndFetchLatest ("GetMobileConsultationApplyToMe_" +page+"_"+pagesize, async () => await RemoteGetMobileConsultationApplyToMe(page,pagesize),
-				offset => DateTimeOffset.Now - offset > new TimeSpan (0, 30, 0)).FirstOrDefaultAsync ();
+				offset => DateTimeOffset.Now - offset > new TimeSpan (0, 30, 0)).LastOrDefaultAsync ();
 		}
 		/// <summary>
 		/// 获取会诊申请单列表
@@ -42,7 +42,7 @@ namespace PocketDoctor
 		#region GetMyDeptMobileConsultationInvited 获取本科室会诊列表
 		public async Task<dbApiMessage<List<ApiConsultation>>> GetMyDeptMobileConsultationInvited(string deptcode, string deptname, int page,int pagesize){
 			return await BlobCache.Secure.GetAndFetchLatest ("GetMyDeptMobileConsultationInvited_" + deptcode+"_"+deptname+"_"+page+"_"+pagesize, async () => await RemoteGetMyDeptMobileConsultationInvited(deptcode, deptname, page,pagesize),
-				offset => DateTimeOffset.Now - offset > new TimeSpan (0, 30, 0)).FirstOrDefaultAsync ();
+				offset => DateTimeOffset.Now - offset > new TimeSpan (0, 30, 0)).LastOrDefaultAsync ();
 		}
 		public async Task<dbApiMessage<List<ApiConsultation>>> RemoteGetMyDeptMobileConsultationInvited(string deptcode, string deptname, int page,int pagesize){
 			var restApi = Device.OS == TargetPlatform.Android ? RestService.For<IEmployConsultationApi>(AppGlobal.Host) :
@@ -53,7 +53,7 @@ namespace PocketDoctor
 		#region [获取会诊申请详细]
 		public async Task<dbApiMessage<List<ApiConsultationDetail>>> GetConsultationApplyDetail(string zyh,string conno){
 			return await BlobCache.Secure.GetAndFetchLatest ("GetConsultationApplyDetail_" + zyh+"_"+conno, async () => await RemoteGetConsultationApplyDetail(zyh,conno),
-				offset => DateTimeOffset.Now - offset > new TimeSpan (0, 30, 0)).FirstOrDefaultAsync ();
+				offset => DateTimeOffset.Now - offset > new TimeSpan (0, 30, 0)).LastOrDefaultAsync ();
 		}
 		/// <summary>
 		/// 获取会诊申请详细
