@@ -129,38 +129,7 @@ namespace PocketDoctor
 			this.CurrentStatus = entity.CurrentStatus;
 			this.Birthday = entity.Birthday;
 			this.CareLevel = entity.CareLevel;
-			switch (entity.CareLevel)
-			{
-				case "3800001":
-				case "3800010":
-				case "3800014":
-				case "3800018": //二级护理
-					this.LevelSource = "nurse_grade_two.png";
-					break;
-				case "3800002":
-				case "3800011":
-				case "3800015":
-				case "3800019": //三级护理
-					this.LevelSource = "nurse_grade_three.png";
-					break;
-				case "3800003":
-				case "3800008":
-				case "3800012":
-				case "3800016": //特级护理
-					this.LevelSource = "nurse_grade_special.png";
-					break;
-				case "3800007":
-				case "3800009":
-				case "3800013":
-				case "3800017": // 一级护理
-					this.LevelSource = "nurse_grade_one.png";
-					break;
-				case "3800004": //病重
-				case "3800005": //病危
-				case "3800006":
-					this.LevelSource = "";
-					break;
-			}
+			this.LevelSource = new PatientInEntity(new ApiPatient { CareLevel = entity.CareLevel }).LevelSource;//护理级别图标同接口数据
 			this.CareName = entity.CareName;
 			this.ClinicNo = entity.ClinicNo;
 			this.CstCareLevel = entity.CstCareLevel;
