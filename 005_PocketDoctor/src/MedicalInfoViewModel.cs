@@ -97,12 +97,20 @@ namespace PocketDoctor
 				{
 					resultFlag = 2;
 				}
+				else
+				{
+					resultFlag = 4;
+				}
 			}
 			catch (WebException we)
 			{//网络状态异常
 				if (we.Status == WebExceptionStatus.ConnectFailure)
 				{
 					resultFlag = 3; 
+				}
+				else
+				{
+					resultFlag = 4;
 				}
 			}
 			catch (Exception)
@@ -148,12 +156,20 @@ namespace PocketDoctor
 				{
 					resultFlag = 2;
 				}
+				else
+				{
+					resultFlag = 4;
+				}
 			}
 			catch (WebException we)
 			{//网络状态异常
 				if (we.Status == WebExceptionStatus.ConnectFailure)
 				{
 					resultFlag = 3; 
+				}
+				else
+				{
+					resultFlag = 4;
 				}
 			}
 			catch (Exception)
@@ -199,12 +215,20 @@ namespace PocketDoctor
 				{
 					resultFlag = 2;
 				}
+				else
+				{
+					resultFlag = 4;
+				}
 			}
 			catch (WebException we)
 			{//网络状态异常
 				if (we.Status == WebExceptionStatus.ConnectFailure)
 				{
 					resultFlag = 3; 
+				}
+				else
+				{
+					resultFlag = 4;
 				}
 			}
 			catch (Exception)

@@ -81,12 +81,20 @@ namespace PocketDoctor
                 {
                     resultFlag = 2;
                 }
+                else
+                {
+                    resultFlag = 4;
+                }
             }
             catch (WebException wex)
             {
                 if (wex.Status == WebExceptionStatus.ConnectFailure)//接続タイムアウトエラー
                 {
                     resultFlag = 3;
+                }
+                else
+                {
+                    resultFlag = 4;
                 }
             }
             catch (Exception ex)
@@ -205,12 +213,20 @@ namespace PocketDoctor
                 {
                     resultFlag = 2;
                 }
+                else
+                {
+                    resultFlag = 4;
+                }
             }
             catch (WebException wex)
             {
                 if (wex.Status == WebExceptionStatus.ConnectFailure)//接続タイムアウトエラー
                 {
                     resultFlag = 3;
+                }
+                else
+                {
+                    resultFlag = 4;
                 }
             }
             catch (Exception ex)

@@ -168,15 +168,23 @@ namespace PocketDoctor
                 {
                     resultFlag = 1;
                 }
-                if((int)e.StatusCode == 504)
+                else if ((int)e.StatusCode == 504)
                 {
                     resultFlag = 2;
+                }
+                else
+                {
+                    resultFlag = 4;
                 }
             }
             catch(System.Net.WebException e1) {
                 if(e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
                     resultFlag = 3;
+                }
+                else
+                {
+                    resultFlag = 4;
                 }
             }
             catch (Exception e2)
@@ -251,9 +259,13 @@ namespace PocketDoctor
                 {
                     resultFlag = 1;
                 }
-                if ((int)e.StatusCode == 504)
+                else if ((int)e.StatusCode == 504)
                 {
                     resultFlag = 2;
+                }
+                else
+                {
+                    resultFlag = 4;
                 }
             }
             catch (System.Net.WebException e1)
@@ -261,6 +273,10 @@ namespace PocketDoctor
                 if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
                     resultFlag = 3;
+                }
+                else
+                {
+                    resultFlag = 4;
                 }
             }
             catch (Exception e2)
@@ -336,9 +352,13 @@ namespace PocketDoctor
                 {
                     resultFlag = 1;
                 }
-                if ((int)e.StatusCode == 504)
+                else if ((int)e.StatusCode == 504)
                 {
                     resultFlag = 2;
+                }
+                else
+                {
+                    resultFlag = 4;
                 }
             }
             catch (System.Net.WebException e1)
@@ -346,6 +366,10 @@ namespace PocketDoctor
                 if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
                     resultFlag = 3;
+                }
+                else
+                {
+                    resultFlag = 4;
                 }
             }
             catch (Exception e2)
@@ -404,6 +428,7 @@ namespace PocketDoctor
                     }
                     else
                     {
+                        currentOutPage--;
                         return false;
                     }
                 }
@@ -417,6 +442,7 @@ namespace PocketDoctor
                     {
                         resultFlag = 2;
                     }
+                    currentOutPage--;
                     return false;
 
                 }
@@ -426,11 +452,13 @@ namespace PocketDoctor
                     {
                         resultFlag = 3;
                     }
+                    currentOutPage--;
                     return false;
                 }
                 catch (Exception e2)
                 {
                     resultFlag = 4;
+                    currentOutPage--;
                     return false;
                 }
                 finally
@@ -484,6 +512,7 @@ namespace PocketDoctor
                         }
                         else
                         {
+                            currentOutPage--;
                             return false;
                         }
 
@@ -498,6 +527,7 @@ namespace PocketDoctor
                         {
                             resultFlag = 2;
                         }
+                        currentOutPage--;
                         return false;
 
                     }
@@ -507,11 +537,13 @@ namespace PocketDoctor
                         {
                             resultFlag = 3;
                         }
+                        currentOutPage--;
                         return false;
                     }
                     catch (Exception e2)
                     {
                         resultFlag = 4;
+                        currentOutPage--;
                         return false;
                     }
                     finally
@@ -612,6 +644,7 @@ namespace PocketDoctor
                         }
                         else
                         {
+                            currentOutPage--;
                             return false;
                         }
                     }
@@ -625,6 +658,7 @@ namespace PocketDoctor
                         {
                             resultFlag = 2;
                         }
+                        currentOutPage--;
                         return false;
 
                     }
@@ -634,11 +668,13 @@ namespace PocketDoctor
                         {
                             resultFlag = 3;
                         }
+                        currentOutPage--;
                         return false;
                     }
                     catch (Exception e2)
                     {
                         resultFlag = 4;
+                        currentOutPage--;
                         return false;
                     }
                     finally
@@ -692,6 +728,7 @@ namespace PocketDoctor
                             }
                             else
                             {
+                                currentOutPage--;
                                 return false;
                             }
 
@@ -706,6 +743,7 @@ namespace PocketDoctor
                             {
                                 resultFlag = 2;
                             }
+                            currentOutPage--;
                             return false;
 
                         }
@@ -715,11 +753,13 @@ namespace PocketDoctor
                             {
                                 resultFlag = 3;
                             }
+                            currentOutPage--;
                             return false;
                         }
                         catch (Exception e2)
                         {
                             resultFlag = 4;
+                            currentOutPage--;
                             return false;
                         }
                         finally
@@ -753,6 +793,7 @@ namespace PocketDoctor
                                 }
                                 else
                                 {
+                                    currentAppointPage--;
                                     return false;
                                 }
 
@@ -767,6 +808,7 @@ namespace PocketDoctor
                                 {
                                     resultFlag = 2;
                                 }
+                                currentAppointPage--;
                                 return false;
 
                             }
@@ -776,11 +818,13 @@ namespace PocketDoctor
                                 {
                                     resultFlag = 3;
                                 }
+                                currentAppointPage--;
                                 return false;
                             }
                             catch (Exception e2)
                             {
                                 resultFlag = 4;
+                                currentAppointPage--;
                                 return false;
                             }
                             finally
@@ -853,9 +897,13 @@ namespace PocketDoctor
                     {
                         resultFlag = 1;
                     }
-                    if ((int)e.StatusCode == 504)
+                    else if ((int)e.StatusCode == 504)
                     {
                         resultFlag = 2;
+                    }
+                    else
+                    {
+                        resultFlag = 4;
                     }
                 }
                 catch (System.Net.WebException e1)
@@ -863,6 +911,10 @@ namespace PocketDoctor
                     if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                     {
                         resultFlag = 3;
+                    }
+                    else
+                    {
+                        resultFlag = 4;
                     }
                 }
                 catch (Exception e2)
@@ -926,9 +978,13 @@ namespace PocketDoctor
                     {
                         resultFlag = 1;
                     }
-                    if ((int)e.StatusCode == 504)
+                    else if ((int)e.StatusCode == 504)
                     {
                         resultFlag = 2;
+                    }
+                    else
+                    {
+                        resultFlag = 4;
                     }
                 }
                 catch (System.Net.WebException e1)
@@ -936,6 +992,10 @@ namespace PocketDoctor
                     if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                     {
                         resultFlag = 3;
+                    }
+                    else
+                    {
+                        resultFlag = 4;
                     }
                 }
                 catch (Exception e2)
@@ -1009,9 +1069,13 @@ namespace PocketDoctor
                         {
                             resultFlag = 1;
                         }
-                        if ((int)e.StatusCode == 504)
+                        else if ((int)e.StatusCode == 504)
                         {
                             resultFlag = 2;
+                        }
+                        else
+                        {
+                            resultFlag = 4;
                         }
                     }
                     catch (System.Net.WebException e1)
@@ -1019,6 +1083,10 @@ namespace PocketDoctor
                         if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                         {
                             resultFlag = 3;
+                        }
+                        else
+                        {
+                            resultFlag = 4;
                         }
                     }
                     catch (Exception e2)
@@ -1051,9 +1119,13 @@ namespace PocketDoctor
                         {
                             resultFlag = 1;
                         }
-                        if ((int)e.StatusCode == 504)
+                        else if ((int)e.StatusCode == 504)
                         {
                             resultFlag = 2;
+                        }
+                        else
+                        {
+                            resultFlag = 4;
                         }
                     }
                     catch (System.Net.WebException e1)
@@ -1061,6 +1133,10 @@ namespace PocketDoctor
                         if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                         {
                             resultFlag = 3;
+                        }
+                        else
+                        {
+                            resultFlag = 4;
                         }
                     }
                     catch (Exception e2)

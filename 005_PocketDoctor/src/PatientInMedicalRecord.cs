@@ -141,6 +141,10 @@ namespace PocketDoctor
                 {
                     ShowToast(ToastNotificationType.Error, "网络超时");
                 }
+                else
+                {
+                    ShowToast(ToastNotificationType.Error, "数据获取异常");
+                }
             }
             catch (System.Net.WebException e)
             {

@@ -97,6 +97,8 @@ namespace PocketDoctor
 					this.Navigation.PushAsync (new LoginPage ());
 				} else if (aex.StatusCode == System.Net.HttpStatusCode.GatewayTimeout) {
 					ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络超时");
+				} else {
+					ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "数据获取异常");
 				}
 
 			}

@@ -255,10 +255,14 @@ namespace PocketDoctor
 					resultFlag = (int)ErrorCode.unauthorized;
 				} else if (apiException.StatusCode == HttpStatusCode.GatewayTimeout) {
 					resultFlag = (int)ErrorCode.GatewayTimeout;
+				} else {
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			} catch (WebException ex) {
 				if (ex.Status == WebExceptionStatus.ConnectFailure) {
 					resultFlag = (int)ErrorCode.Other_Exception;
+				} else {
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			} catch (Exception ex) {
 				resultFlag = (int)ErrorCode.General_Exception;
@@ -289,10 +293,14 @@ namespace PocketDoctor
 					resultFlag = (int)ErrorCode.unauthorized;
 				} else if (apiException.StatusCode == HttpStatusCode.GatewayTimeout) {
 					resultFlag = (int)ErrorCode.GatewayTimeout;
+				} else {
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			} catch (WebException ex) {
 				if (ex.Status == WebExceptionStatus.ConnectFailure) {
 					resultFlag = (int)ErrorCode.Other_Exception;
+				} else {
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			} catch (Exception ex) {
 				resultFlag = (int)ErrorCode.General_Exception;
@@ -321,10 +329,14 @@ namespace PocketDoctor
 					resultFlag = (int)ErrorCode.unauthorized;
 				} else if (apiException.StatusCode == HttpStatusCode.GatewayTimeout) {
 					resultFlag = (int)ErrorCode.GatewayTimeout;
+				} else {
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			} catch (WebException ex) {
 				if (ex.Status == WebExceptionStatus.ConnectFailure) {
 					resultFlag = (int)ErrorCode.Other_Exception;
+				} else {
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			} catch (Exception ex) {
 				resultFlag = (int)ErrorCode.General_Exception;
@@ -355,10 +367,14 @@ namespace PocketDoctor
 					resultFlag = (int)ErrorCode.unauthorized;
 				} else if (apiException.StatusCode == HttpStatusCode.GatewayTimeout) {
 					resultFlag = (int)ErrorCode.GatewayTimeout;
+				} else {
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			} catch (WebException ex) {
 				if (ex.Status == WebExceptionStatus.ConnectFailure) {
 					resultFlag = (int)ErrorCode.Other_Exception;
+				} else {
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			} catch (Exception ex) {
 				resultFlag = (int)ErrorCode.General_Exception;

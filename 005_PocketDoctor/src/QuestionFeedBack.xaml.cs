@@ -292,6 +292,10 @@ namespace PocketDoctor
                     {
                         resultFlag = 2;
                     }
+                    else
+                    {
+                        resultFlag = 4;
+                    }
                 }
                 catch (Exception ex)
                 {
