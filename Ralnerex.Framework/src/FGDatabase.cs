@@ -468,7 +468,7 @@ namespace Ralnerex.Framework
         {
             lock (locker)
             {
-                int num = 0;
+                int inserted = 0;
                 var gdatails = database.Table<dbContactGroupDetail>().Where(c => c.group_id == gid).ToList();
                 foreach (var item in gdatails)
                 {
@@ -476,10 +476,10 @@ namespace Ralnerex.Framework
                 }
                 foreach (var item in items)
                 {
-                    num += database.Insert(item);
+                    inserted += database.Insert(item);
                 }
 
-                return num;
+                return inserted;
             }
         }
 
@@ -627,8 +627,8 @@ namespace Ralnerex.Framework
         {
             lock (locker)
             {
-                var o1 = database.Table<dbPatientFavor>().Where(p => p.ClinicNo == entity.ClinicNo).FirstOrDefault();
-                if (o1 == null)
+                var existing = database.Table<dbPatientFavor>().Where(p => p.ClinicNo == entity.ClinicNo).FirstOrDefault();
+                if (existing == null)
                 {
                     return database.Insert(entity);
                 }
@@ -677,12 +677,12 @@ namespace Ralnerex.Framework
         public int SaveModDisplay(dbModuleDisplay display)
         { 
             lock(locker){
-                var o = database.Table<dbModuleDisplay>().Where(p => p.ModuleName == display.ModuleName).FirstOrDefault();
-                if (o == null)
+                var existing = database.Table<dbModuleDisplay>().Where(p => p.ModuleName == display.ModuleName).FirstOrDefault();
+                if (existing == null)
                 {
                     return database.Insert(display);
                 }
-                return o.Id;
+                return existing.Id;
             }
         }
 
@@ -811,10 +811,10 @@ namespace Ralnerex.Framework
             lock (locker)
             {
                 string dtstr = afficeStatus.CreateTime;
-                var v1 = database.Table<dbAfficheStatus>().Where(p => p.CreateTime == dtstr).FirstOrDefault();
-                if (v1 != null)
+                var existing = database.Table<dbAfficheStatus>().Where(p => p.CreateTime == dtstr).FirstOrDefault();
+                if (existing != null)
                 {
-                    return v1.Id;
+                    return existing.Id;
                 }
                 else
                 {
