@@ -134,7 +134,7 @@ namespace Ralnerex.Framework
 			}
 			set
 			{
-                dates = InHosDate.ToString();
+                dates = InHosDate;
 				if (dates.Length > 7)
 				{
 					var a = dates;
