@@ -107,19 +107,17 @@ namespace PocketDoctor
 					{
 						TokenModel result = await loginapi.Login(data);
 
-						var temp = result as TokenModel;
-
 						//登录失败
-						if (!string.IsNullOrEmpty(temp.error_description))
+						if (!string.IsNullOrEmpty(result.error_description))
 						{
-							if (temp.error_description.Equals("validcode"))
+							if (result.error_description.Equals("validcode"))
 							{
 								DisplayAlert("安全信息", "帐号存在风险，请查看微信企业号中安全验证码", "确定");
 								validLayout.Children.Add(validcodeEntry);
 							}
 							else
 							{
-								DisplayAlert("登录失败", temp.error_description, "确定");
+								DisplayAlert("登录失败", result.error_description, "确定");
 							}
 						}
 						else

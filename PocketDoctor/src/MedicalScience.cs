@@ -70,12 +70,11 @@ namespace PocketDoctor
 
 		async void ListviewMedical_ItemTapped(object sender, ItemTappedEventArgs e)
 		{
-            var viewModel = e.Item as MedicalScienceEntity;
-            var url = viewModel.MedicalLocalUrl;
+            var entity = e.Item as MedicalScienceEntity;
 
-            Navigation.PushAsync(new MedicalContenWebView(viewModel) );
+            Navigation.PushAsync(new MedicalContenWebView(entity) );
 
-            await viewmodel.applicationService.PostModuleUseLog("医学公式", this.Title, viewModel.MedicalName, "");
+            await viewmodel.applicationService.PostModuleUseLog("医学公式", this.Title, entity.MedicalName, "");
         }
     }
 }

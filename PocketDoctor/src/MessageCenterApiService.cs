@@ -10,8 +10,7 @@ namespace PocketDoctor
     {
         public async Task<dbApiMessage<List<ApiAffiche>>> GetAfficeSystem(int type, int pageindex, int pagesize)
         {
-            var message = await RemoteGetAfficeSystem(type, pageindex, pagesize);
-            return message;
+            return await RemoteGetAfficeSystem(type, pageindex, pagesize);
         }
         public async Task<dbApiMessage<List<ApiAffiche>>> RemoteGetAfficeSystem(int type, int pageindex, int pagesize)
         {

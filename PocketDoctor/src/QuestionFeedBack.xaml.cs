@@ -335,9 +335,7 @@ namespace PocketDoctor
             resultFlag = 0;
             try
             {
-                var result = await employTrainApi.UpdateSuggestion(entity, AppGlobal.Token);
-
-                return result;
+                return await employTrainApi.UpdateSuggestion(entity, AppGlobal.Token);
             }
             catch (Exception ex)
             {
