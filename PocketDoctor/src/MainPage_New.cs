@@ -83,7 +83,7 @@ namespace PocketDoctor
         /// Performs the same lookup-or-create and switch steps as the PageSelectionChanged handler,
         /// for a given menu type.
         /// </summary>
-        void pl(MenuType menuType)
+        void SwitchDetailPage(MenuType menuType)
         {
             NavigationPage nagationPage;
             if (pages.ContainsKey(menuType))

@@ -217,9 +217,9 @@ namespace PocketDoctor
 				ImageSource = ImageSource.FromStream(() => mediaFile.Source);
 				list_Image = Xamarin.Forms.DependencyService.Get<IUtilPicture>().ResizeBitmap(mediaFile.Path);
 				IsImageSelected = false;
-				foreach (string ss in list_memo_image)
+				foreach (string imagePath in list_memo_image)
 				{
-					if (ss.Equals(list_Image[0]))
+					if (imagePath.Equals(list_Image[0]))
 					{
 						IsImageSelected = true;
 						break;
@@ -272,9 +272,9 @@ namespace PocketDoctor
 							var mediaFile = t.Result;
 							list_Image = Xamarin.Forms.DependencyService.Get<IUtilPicture>().ResizeBitmap(mediaFile.Path);
 							IsImageSelected = false;
-							foreach (string ss in list_memo_image)
+							foreach (string imagePath in list_memo_image)
 							{
-								if (ss.Equals(list_Image[0]))
+								if (imagePath.Equals(list_Image[0]))
 								{
 									IsImageSelected = true;
 									break;
@@ -311,15 +311,15 @@ namespace PocketDoctor
 			list_memo_image.Remove(list_memo_image.FirstOrDefault(p => Path.GetFileName(p) == Path.GetFileName(imagePath)));
 			list_memo_imageshink.Remove(imagePath);
 
-			MemoImageEntity list_image = new MemoImageEntity();
+			MemoImageEntity matchedImage = new MemoImageEntity();
 			foreach (var item in patient_inmemo_image)
 			{
 				if (item.MemoImageShink.Equals(imagePath))
 				{
-					list_image = item;
+					matchedImage = item;
 				}
 			}
-			patient_inmemo_image.Remove(list_image);
+			patient_inmemo_image.Remove(matchedImage);
 			ImageStatus = false;
 			RefreshDataEvent();
 		}
@@ -403,8 +403,7 @@ namespace PocketDoctor
 			{
 				if (item.MemoImageShink == listImage)
 				{
-					MemoImageEntity mie = item;
-					patient_inmemo_image.Remove(mie);
+					patient_inmemo_image.Remove(item);
 					Task.Delay(200);
 					break;
 				}

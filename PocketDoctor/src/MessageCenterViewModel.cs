@@ -52,16 +52,16 @@ namespace PocketDoctor
                 using (var dialog = UserDialogs.Instance.Loading("加载中"))
                 {
                     affiche_entity.Clear();
-                    var tmp = await api.GetAfficeSystem(type, Page, AppGlobal.PageSize);
-                    if (tmp != null && tmp.Result != null && tmp.MessageType == "0")
+                    var message = await api.GetAfficeSystem(type, Page, AppGlobal.PageSize);
+                    if (message != null && message.Result != null && message.MessageType == "0")
                     {
                         var read = App.Database.GetAfficeStatus();
-                        foreach (ApiAffiche item in tmp.Result)//加载网络数据
+                        foreach (ApiAffiche item in message.Result)//加载网络数据
                         {
                             AfficheEntity info = new AfficheEntity(item);
-                            foreach(dbAfficheStatus info2 in read)
+                            foreach(dbAfficheStatus status in read)
                             {
-                                if(info.CreateTime.Value.ToString("F") == info2.CreateTime)
+                                if(info.CreateTime.Value.ToString("F") == status.CreateTime)
                                 {
                                     info.color = Color.FromHex("3F48CC");
                                 }
@@ -115,23 +115,23 @@ namespace PocketDoctor
             try
             {
                 resultFlag = 0;
-                var tmp = await api.GetAfficeSystem(type, Page, AppGlobal.PageSize);
-                if (tmp != null && tmp.Result != null && tmp.MessageType == "0")
+                var message = await api.GetAfficeSystem(type, Page, AppGlobal.PageSize);
+                if (message != null && message.Result != null && message.MessageType == "0")
                 {
                     var read = App.Database.GetAfficeStatus();
-                    foreach (ApiAffiche item in tmp.Result)
+                    foreach (ApiAffiche item in message.Result)
                     {
                         AfficheEntity info = new AfficheEntity(item);
-                        foreach (dbAfficheStatus info2 in read)
+                        foreach (dbAfficheStatus status in read)
                         {
-                            if(info.CreateTime.HasValue && info.CreateTime.Value.ToString("F") == info2.CreateTime)
+                            if(info.CreateTime.HasValue && info.CreateTime.Value.ToString("F") == status.CreateTime)
                             {
                                 info.color = Color.FromHex("3F48CC");
                             }
                         }
                         affiche_entity.Add(info);
                     }
-                    if (tmp.Result.Count == 0)
+                    if (message.Result.Count == 0)
                     {
                         NeedLoadMore = false;
                     }
@@ -179,29 +179,29 @@ namespace PocketDoctor
         {
             Page = 0;
             NeedLoadMore = true;
-            ObservableCollection<AfficheEntity> aff2 = new ObservableCollection<AfficheEntity>();
+            ObservableCollection<AfficheEntity> refreshed = new ObservableCollection<AfficheEntity>();
             try
             {
                 resultFlag = 0;
-                var tmp = await api.GetAfficeSystem(type, Page, AppGlobal.PageSize);
-                if (tmp != null && tmp.Result != null && tmp.MessageType == "0")
+                var message = await api.GetAfficeSystem(type, Page, AppGlobal.PageSize);
+                if (message != null && message.Result != null && message.MessageType == "0")
                 {
                     var read = App.Database.GetAfficeStatus();
-                    foreach (ApiAffiche item in tmp.Result)//加载网络数据
+                    foreach (ApiAffiche item in message.Result)//加载网络数据
                     {
                         AfficheEntity info = new AfficheEntity(item);
-                        foreach (dbAfficheStatus info2 in read)
+                        foreach (dbAfficheStatus status in read)
                         {
-                            if (info.CreateTime.Value.ToString("F") == info2.CreateTime)
+                            if (info.CreateTime.Value.ToString("F") == status.CreateTime)
                             {
                                 info.color = Color.FromHex("3F48CC");
                             }
                         }
-                        aff2.Add(info);
+                        refreshed.Add(info);
                     }
                 }
                 affiche_entity.Clear();
-                affiche_entity = aff2;
+                affiche_entity = refreshed;
             }
             catch (ApiException tex)
             {

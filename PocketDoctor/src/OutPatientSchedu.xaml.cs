@@ -11,8 +11,8 @@ namespace PocketDoctor
 {
 	public partial class OutPatientSchedu : ContentPage
     {
-		List<dbUserInfo> UserInfoo;
-		dbUserInfo userInfoo;
+		List<dbUserInfo> UserInfo;
+		dbUserInfo userInfo;
         string ysdm;
         string btime = "";
         string etime = "";
@@ -21,9 +21,9 @@ namespace PocketDoctor
         public OutPatientSchedu()
         {
             InitializeComponent();
-			UserInfoo = App.Database.GetUserInfo();
-			userInfoo = UserInfoo[0];
-            ysdm = userInfoo.Code;
+			UserInfo = App.Database.GetUserInfo();
+			userInfo = UserInfo[0];
+            ysdm = userInfo.Code;
             //初始化时间
             DateTime datetime=DateTime.Now;
             btime=datetime.ToString("yyyyMMdd");

@@ -73,13 +73,13 @@ namespace PocketDoctor
                 _models.Add(_entity);
             }
 
-            string _temp = Newtonsoft.Json.JsonConvert.SerializeObject(_models);
+            string _setting = Newtonsoft.Json.JsonConvert.SerializeObject(_models);
 
             try
             {
                 // The reply is not inspected beyond awaiting it; any exception, network or HTTP,
                 // ends in a one-second error toast.
-                var _result = (await memapi.UpdateUserPage(_temp, AppGlobal.Token)).Result;
+                var _result = (await memapi.UpdateUserPage(_setting, AppGlobal.Token)).Result;
             }
             catch (Exception e)
             {
@@ -123,8 +123,8 @@ namespace PocketDoctor
                         // Setting holds the JSON array that SaveModelSetting wrote; only entries
                         // with actived equal to 1 become display rows, and list_display is never
                         // cleared, so a second call appends to the rows of the first.
-                        List<ModuleEntity> _temps = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ModuleEntity>>(_result.Result.Setting);
-                        foreach (ModuleEntity _item in _temps)
+                        List<ModuleEntity> _modules = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ModuleEntity>>(_result.Result.Setting);
+                        foreach (ModuleEntity _item in _modules)
                         {
                             if (_item.actived == 1)
                             {
@@ -193,8 +193,8 @@ namespace PocketDoctor
                     //service return success
                     if (_result != null && _result.Result != null)
                     {
-                        List<ModuleEntity> _temps = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ModuleEntity>>(_result.Result.Setting);
-                        foreach (ModuleEntity _item in _temps)
+                        List<ModuleEntity> _modules = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ModuleEntity>>(_result.Result.Setting);
+                        foreach (ModuleEntity _item in _modules)
                         {
                             if (_item.actived == 1)
                             {
@@ -259,7 +259,7 @@ namespace PocketDoctor
         /// <returns></returns>
         public void SortModule(List<dbUserMenu> menus, List<dbModuleDisplay> displays)
         {
-            List<dbUserMenu> _temps = new List<dbUserMenu>();
+            List<dbUserMenu> _menus = new List<dbUserMenu>();
 
             foreach (dbUserMenu _menu in menus)
             {
@@ -281,12 +281,12 @@ namespace PocketDoctor
                     _menu.Actived = 0;
                 }
 
-                _temps.Add(_menu);
+                _menus.Add(_menu);
             }
 
             // Nothing is reordered: the same menu objects are changed in place and kept in input
             // order, so the caller's menus list sees the new Actived and SortId values too.
-            this.list_menus = _temps;
+            this.list_menus = _menus;
         }
 
         /// <summary>
@@ -297,7 +297,7 @@ namespace PocketDoctor
         /// <returns></returns>
         public void SortModuleTemp(List<dbUserMenu> menus, List<dbModuleDisplay> displays)
         {
-            List<dbUserMenu> _temps = new List<dbUserMenu>();
+            List<dbUserMenu> _menus = new List<dbUserMenu>();
 
             foreach (dbUserMenu _menu in menus)
             {
@@ -314,10 +314,10 @@ namespace PocketDoctor
                     _menu.Actived = 0;
                 }
 
-                _temps.Add(_menu);
+                _menus.Add(_menu);
             }
 
-            this.list_menus = _temps;
+            this.list_menus = _menus;
         }
 
         /// <summary>

@@ -57,12 +57,12 @@ namespace PocketDoctor
         public async Task<bool> UploadFile( string filename,string filepath,System.IO.Stream stream)
         {
             resultFlag = 0;
-            bool rsult = false;
+            bool result = false;
             try
             {
                 var data = await applicationApi.UploadFileServer("att.txt", "uploads/mobile-log", stream, AppGlobal.Token);
                 if (data != null)
-                    rsult = data.Result;
+                    result = data.Result;
             }
             catch (ApiException apiex)
             {
@@ -90,7 +90,7 @@ namespace PocketDoctor
             {
                 RefreshDataEvent();
             }
-            return rsult;
+            return result;
         }
     
     }

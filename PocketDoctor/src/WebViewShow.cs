@@ -12,8 +12,8 @@ namespace PocketDoctor
         /// <param name="source">网址 / 图片地址 / html 内容</param>
         /// <param name="title">标题</param>
         /// <param name="type">"webpage" 网页，"picture" 图片，"stringurl" html 内容</param>
-        /// <param name="flag">true: 护理文书、体温单等大幅页面，可缩放</param>
-        public WebViewShow(string source, string title, string type, bool flag = false)
+        /// <param name="zoomable">true: 护理文书、体温单等大幅页面，可缩放</param>
+        public WebViewShow(string source, string title, string type, bool zoomable = false)
         {
             this.Title = title;
             switch (type)
@@ -27,7 +27,7 @@ namespace PocketDoctor
                         Url = source,
                         Token = AppGlobal.Token,
                     };
-                    if (flag)
+                    if (zoomable)
                     {
                         Xamarin.Forms.PlatformConfiguration.AndroidSpecific.WebView.SetEnableZoomControls(webview, true);
                         Xamarin.Forms.PlatformConfiguration.AndroidSpecific.WebView.SetDisplayZoomControls(webview, true);
