@@ -93,17 +93,17 @@ namespace PocketDoctor
         public string Details {
             get {
                 string str = "";
-                if (Spe_Id == 2)
+                if (Spe_Id == (int)EnumNewContactType.Professional)
                 {
                     int _paraid = AppGlobal.list_sup.FirstOrDefault(c => c.Para_Name.Trim().Equals("所属部门")).Para_Id;
                     str = "主任:" + AppGlobal.list_supinfo.FirstOrDefault(c => c.Con_Id == Id&&c.Para_Id==_paraid)?.Para_Value;
                 }
-                else if (Spe_Id == 3)
+                else if (Spe_Id == (int)EnumNewContactType.Office)
                 {
                     int _paraid = AppGlobal.list_sup.FirstOrDefault(c => c.Para_Name.Trim().Equals("上级单位名称")).Para_Id;
                     str = "单位:" + AppGlobal.list_supinfo.FirstOrDefault(c => c.Con_Id == Id && c.Para_Id == _paraid)?.Para_Value;
                 }
-                else if (Spe_Id == 4)
+                else if (Spe_Id == (int)EnumNewContactType.Job)
                 {
                     //岗位和个人信息中扩展信息暂时不变
                 }
@@ -120,7 +120,7 @@ namespace PocketDoctor
         public string NameSort {
             get {
                 string name = string.Empty;
-                if (Spe_Id == 1 || Spe_Id == 2)
+                if (Spe_Id == (int)EnumNewContactType.CommonContact || Spe_Id == (int)EnumNewContactType.Professional)
                 {
                     name = PY[0].ToString().ToUpper();
                 }
@@ -163,7 +163,7 @@ namespace PocketDoctor
             Name = con.Name;
             Number = con.Number;
             NumberType = con.NumberType;
-            if (con.NumberType == 1 && con.Spe_Id != 3 && con.Spe_Id != 5)
+            if (con.NumberType == 1 && con.Spe_Id != (int)EnumNewContactType.Office && con.Spe_Id != (int)EnumNewContactType.Hospital)
             {
                 NumberTypeName = "移动";
             }
