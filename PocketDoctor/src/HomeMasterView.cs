@@ -51,7 +51,7 @@ namespace PocketDoctor
         /// Each page is created once and reused for later selections of the same menu type.
         /// </summary>
         HomePage t_home;
-        ToolPageTempp t_more ;
+        ToolPageTemp t_more ;
         PersonPage t_person;
         ContactsPage t_contact;
         /// <summary>
@@ -145,7 +145,7 @@ namespace PocketDoctor
                         break;
                     case MenuType.Tool:
                         if(t_more ==null)
-                            t_more = new ToolPageTempp();
+                            t_more = new ToolPageTemp();
                         PageSelection = t_more;
                         break;
                     case MenuType.Person:

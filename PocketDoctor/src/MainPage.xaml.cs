@@ -13,7 +13,7 @@ namespace PocketDoctor
             Children.Add(new HomePage());
             Children.Add(new ContactsPage());
             Children.Add(new PersonPage());
-            Children.Add(new ToolPageTempp());
+            Children.Add(new ToolPageTemp());
         }
     }
 }

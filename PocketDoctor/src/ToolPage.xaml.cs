@@ -10,10 +10,10 @@ using Toasts.Forms.Plugin.Abstractions;
 
 namespace PocketDoctor
 {
-    public partial class ToolPageTempp : ContentPage
+    public partial class ToolPageTemp : ContentPage
     {
         ToolViewModel viewmodel;
-        public ToolPageTempp()
+        public ToolPageTemp()
         {
             InitializeComponent();
             viewmodel = new ToolViewModel();

@@ -16,7 +16,7 @@ namespace PocketDoctor.Tests.Jobs
         {
             s.Do("menu");
             s.Tap("更多");
-            Assert.Contains("(ToolPageTempp) ==", s.Screen);
+            Assert.Contains("(ToolPageTemp) ==", s.Screen);
             return s;
         }
 
@@ -174,7 +174,7 @@ namespace PocketDoctor.Tests.Jobs
                     AppGlobal.IsContectedNet = true;
                     AppGlobal.Token = "";
                     Assert.Contains("用户未登录或授权过期", s.Tap("反馈中心"));
-                    Assert.Contains("(ToolPageTempp) ==", s.Screen);
+                    Assert.Contains("(ToolPageTemp) ==", s.Screen);
                     // An expired token: the server answers 401.
                     AppGlobal.Token = "Bearer expired";
                     var screen = s.Tap("发送错误日志");
