@@ -207,7 +207,7 @@ namespace PocketDoctor
                     }
                     else if (temptag.Equals("医学资讯"))
                     {
-                        await Navigation.PushAsync(new MedicalInfoo());
+                        await Navigation.PushAsync(new MedicalInfo());
                     }
                     else if (temptag.Equals("365党员志愿服务"))
                     {

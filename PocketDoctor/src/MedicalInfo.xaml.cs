@@ -7,12 +7,12 @@ using Toasts.Forms.Plugin.Abstractions;
 	
 namespace PocketDoctor
 {	
-	public partial class MedicalInfoo : ContentPage
+	public partial class MedicalInfo : ContentPage
 	{	
         private MedicalInfoViewModel viewmodel;
         private ExListView list_info;
 
-        public MedicalInfoo ()
+        public MedicalInfo ()
 		{
 			InitializeComponent ();
             this.Title = "医学资讯";
@@ -28,7 +28,7 @@ namespace PocketDoctor
                 MedicalInfoEntityy entity = e.Item as MedicalInfoEntityy;
                 if(entity != null)
                 {
-                    await Navigation.PushAsync(new MedicalInfooDetail(entity));
+                    await Navigation.PushAsync(new MedicalInfoDetail(entity));
                 }
                 ((ListView)sender).SelectedItem = null;
             };

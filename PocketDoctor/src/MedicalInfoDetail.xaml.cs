@@ -4,18 +4,18 @@ using Toasts.Forms.Plugin;
 using Toasts.Forms.Plugin.Abstractions;
 namespace PocketDoctor
 {
-	public partial class MedicalInfooDetail : ContentPage
+	public partial class MedicalInfoDetail : ContentPage
     {
         private MedicalInfoViewModel viewmodel;
         private ToolbarItem tool_Orig;
         private MedicalInfoEntityy TagMedical = new MedicalInfoEntityy();
         private MedicalInfoDetailEntity TagMedicalDetail = new MedicalInfoDetailEntity();
-        public MedicalInfooDetail ()
+        public MedicalInfoDetail ()
 		{
 			InitializeComponent ();
             this.Title = "资讯详情";
         }
-        public MedicalInfooDetail(MedicalInfoEntityy entity):this()
+        public MedicalInfoDetail(MedicalInfoEntityy entity):this()
         {
             viewmodel = new MedicalInfoViewModel("detail");
             this.BindingContext = viewmodel;
