@@ -7,7 +7,7 @@ using Ralnerex.Framework;
 
 namespace PocketDoctor
 {
-    public class WexiXinApi
+    public class WeiXinApi
     {
        
 
