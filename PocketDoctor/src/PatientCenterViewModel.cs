@@ -164,11 +164,11 @@ namespace PocketDoctor
             }
             catch (ApiException e)
             {
-                if ((int)e.StatusCode == 401)
+                if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
                     resultFlag = 1;
                 }
-                else if ((int)e.StatusCode == 504)
+                else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
                     resultFlag = 2;
                 }
@@ -255,11 +255,11 @@ namespace PocketDoctor
             }
             catch (ApiException e)
             {
-                if ((int)e.StatusCode == 401)
+                if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
                     resultFlag = 1;
                 }
-                else if ((int)e.StatusCode == 504)
+                else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
                     resultFlag = 2;
                 }
@@ -305,9 +305,9 @@ namespace PocketDoctor
                         App.Database.ClearUserDept();
                         foreach (UserDeptPermissions item in lists)
                         {
-                        dbUserDeptPermissions obj = item.ParseUserDeptPermissions();
+                        dbUserDeptPermissions userDept = item.ParseUserDeptPermissions();
                         
-                        App.Database.SaveUserDept(obj);
+                        App.Database.SaveUserDept(userDept);
                     }
                     }
             }
@@ -348,11 +348,11 @@ namespace PocketDoctor
             }
             catch (ApiException e)
             {
-                if ((int)e.StatusCode == 401)
+                if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
                     resultFlag = 1;
                 }
-                else if ((int)e.StatusCode == 504)
+                else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
                     resultFlag = 2;
                 }
@@ -434,11 +434,11 @@ namespace PocketDoctor
                 }
                 catch (ApiException e)
                 {
-                    if ((int)e.StatusCode == 401)
+                    if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
                         resultFlag = 1;
                     }
-                    if ((int)e.StatusCode == 504)
+                    if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                     {
                         resultFlag = 2;
                     }
@@ -519,11 +519,11 @@ namespace PocketDoctor
                     }
                     catch (ApiException e)
                     {
-                        if ((int)e.StatusCode == 401)
+                        if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
                             resultFlag = 1;
                         }
-                        if ((int)e.StatusCode == 504)
+                        if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                         {
                             resultFlag = 2;
                         }
@@ -650,11 +650,11 @@ namespace PocketDoctor
                     }
                     catch (ApiException e)
                     {
-                        if ((int)e.StatusCode == 401)
+                        if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
                             resultFlag = 1;
                         }
-                        if ((int)e.StatusCode == 504)
+                        if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                         {
                             resultFlag = 2;
                         }
@@ -735,11 +735,11 @@ namespace PocketDoctor
                         }
                         catch (ApiException e)
                         {
-                            if ((int)e.StatusCode == 401)
+                            if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                             {
                                 resultFlag = 1;
                             }
-                            if ((int)e.StatusCode == 504)
+                            if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                             {
                                 resultFlag = 2;
                             }
@@ -800,11 +800,11 @@ namespace PocketDoctor
                             }
                             catch (ApiException e)
                             {
-                                if ((int)e.StatusCode == 401)
+                                if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                                 {
                                     resultFlag = 1;
                                 }
-                                if ((int)e.StatusCode == 504)
+                                if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                                 {
                                     resultFlag = 2;
                                 }
@@ -893,11 +893,11 @@ namespace PocketDoctor
                 }
                 catch (ApiException e)
                 {
-                    if ((int)e.StatusCode == 401)
+                    if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
                         resultFlag = 1;
                     }
-                    else if ((int)e.StatusCode == 504)
+                    else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                     {
                         resultFlag = 2;
                     }
@@ -974,11 +974,11 @@ namespace PocketDoctor
                 }
                 catch (ApiException e)
                 {
-                    if ((int)e.StatusCode == 401)
+                    if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
                         resultFlag = 1;
                     }
-                    else if ((int)e.StatusCode == 504)
+                    else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                     {
                         resultFlag = 2;
                     }
@@ -1065,11 +1065,11 @@ namespace PocketDoctor
                     }
                     catch (ApiException e)
                     {
-                        if ((int)e.StatusCode == 401)
+                        if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
                             resultFlag = 1;
                         }
-                        else if ((int)e.StatusCode == 504)
+                        else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                         {
                             resultFlag = 2;
                         }
@@ -1115,11 +1115,11 @@ namespace PocketDoctor
                     }
                     catch (ApiException e)
                     {
-                        if ((int)e.StatusCode == 401)
+                        if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
                             resultFlag = 1;
                         }
-                        else if ((int)e.StatusCode == 504)
+                        else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                         {
                             resultFlag = 2;
                         }
