@@ -559,9 +559,9 @@ namespace PocketDoctor
                             
                                 }
 
-                                foreach (var aa in patientadvice)//last adv
+                                foreach (var advice in patientadvice)//last adv
                                 {
-                                    patient_advicedis.Add(aa);
+                                    patient_advicedis.Add(advice);
                                 }
                     }
                 }
@@ -740,11 +740,11 @@ namespace PocketDoctor
                         patientin_lastsign.Add(entity);          
                     }
 
-                    foreach (var ss in patientin_lastsign)
+                    foreach (var sign in patientin_lastsign)
                     {
-                        if (!lastSignDic.Keys.Contains(ss.VitalSignId))
+                        if (!lastSignDic.Keys.Contains(sign.VitalSignId))
                         {
-                            lastSignDic.Add(ss.VitalSignId, ss.VitalSignValue);
+                            lastSignDic.Add(sign.VitalSignId, sign.VitalSignValue);
                         }
                     }
                     return;
@@ -1832,7 +1832,7 @@ namespace PocketDoctor
 
         public async Task<int> AttentionPatientAdd(PatientFavor entity)
         {
-           int flag = 0;
+           int savedRows = 0;
             List<PatientFavor> _tempModelList = new List<PatientFavor>();
             _tempModelList.Add(entity);
             try
@@ -1840,7 +1840,7 @@ namespace PocketDoctor
                 dbApiMessage<List<PatientFavor>> result = await patientCenterApi.AttentionPatientAdd(_tempModelList, AppGlobal.Token);
                 if (result != null && result.MessageType.Equals("0"))
                 {
-                    flag = App.Database.SavePatientFavor(entity.ParseTodb());
+                    savedRows = App.Database.SavePatientFavor(entity.ParseTodb());
                 }
             }
             catch (Refit.ApiException e)
@@ -1853,12 +1853,12 @@ namespace PocketDoctor
             catch (Exception e)
             {
             }
-            return flag;
+            return savedRows;
         }
 
         public async Task<int> AttentionPatientdelete(PatientFavor entity)
         {
-           int flag = 0;
+           int removedRows = 0;
             List<PatientFavor> _tempModelList = new List<PatientFavor>();
             _tempModelList.Add(entity);
             try
@@ -1866,7 +1866,7 @@ namespace PocketDoctor
                 dbApiMessage<string> result = await patientCenterApi.AttentionPatientdelete(_tempModelList, AppGlobal.Token);
                 if (result != null && result.MessageType.Equals("0"))
                 {
-                    flag = App.Database.RemovePatientFavor(entity.ParseTodb());
+                    removedRows = App.Database.RemovePatientFavor(entity.ParseTodb());
                 }
             }
             catch (Refit.ApiException e)
@@ -1880,7 +1880,7 @@ namespace PocketDoctor
             {
             }
 
-            return flag;
+            return removedRows;
         }
 
         async void ShowToast(ToastNotificationType type, string msg)
