@@ -16,7 +16,7 @@ namespace PocketDoctor
 
         public string SexDesc
         {
-            get { return Sex == 1 ? "男" : "女"; }
+            get { return Sex == (int)GenderEnum.male ? "男" : "女"; }
         }
 
         public int Sex { get; set; }
@@ -95,7 +95,7 @@ namespace PocketDoctor
             PatId = entity.PatId;
             ClinicNo = entity.ClinicNo;
             Name = entity.Name;
-            Sex = entity.Sex == "男" ? 1 : 2;
+            Sex = entity.Sex == "男" ? (int)GenderEnum.male : (int)GenderEnum.female;
             Age = entity.Age;
             BirthDay = entity.Birthday;
             Type = 1;
@@ -138,7 +138,7 @@ namespace PocketDoctor
             Id = entity.ClinicNo;
             ClinicNo = entity.ClinicNo;
             Name = entity.Name;
-            Sex = entity.Sex == "男" ? 1 : 2;
+            Sex = entity.Sex == "男" ? (int)GenderEnum.male : (int)GenderEnum.female;
             Age = entity.Age;
             BirthDay = entity.Birthday;
             Type = 2;
@@ -160,7 +160,7 @@ namespace PocketDoctor
             CureStatus = "";
             PatientType = "";
             Diagnosis = entity.DiagnosisName;
-            Balance = (decimal?)0;
+            Balance = 0;
             DrugAllergy = "";
 
             Registration = entity.Registration;

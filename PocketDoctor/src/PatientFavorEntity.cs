@@ -24,7 +24,7 @@ namespace PocketDoctor
         
 		public string SexDesc
 		{
-			get { return Sex == 1 ? "男" : "女"; }
+			get { return Sex == (int)GenderEnum.male ? "男" : "女"; }
 		}
 
 		public string SexSource { get; set; }
