@@ -103,9 +103,9 @@ namespace DaldeTec
 				case NotifyCollectionChangedAction.Add:
 
 					int i = e.NewStartingIndex;
-					foreach (TSourceItemType type in e.NewItems)
+					foreach (TSourceItemType item in e.NewItems)
 					{
-						object mediator = _createMediator(type);
+						object mediator = _createMediator(item);
 
 						// Items landing at the end go through the add callback and the others
 						// through the insert callback. For example, two items added at index 5 to
@@ -130,14 +130,13 @@ namespace DaldeTec
 					// The index is not advanced because each removal shifts later items down, so
 					// removing two items from index 3 removes at 3 twice. Each mediator is
 					// destroyed before its target entry goes.
-					int mr = e.OldStartingIndex;
-					foreach (TSourceItemType typeme in e.OldItems)
+					int removeIndex = e.OldStartingIndex;
+					foreach (TSourceItemType item in e.OldItems)
 					{
-						TSourceItemType type = typeme;
-						object m = this._mediators[mr];
+						object m = this._mediators[removeIndex];
 						this._destroyMediator(m);
-						_removeTargetItemAt(mr);
-						this._mediators.RemoveAt(mr);
+						_removeTargetItemAt(removeIndex);
+						this._mediators.RemoveAt(removeIndex);
 
 					}
 
@@ -147,23 +146,22 @@ namespace DaldeTec
 
 					// Replace is handled as removal of the old items at their index, followed by
 					// inserts of the new ones that always use the insert callback.
-					int mrr = e.OldStartingIndex;
-					foreach (TSourceItemType typeme in e.OldItems)
+					int replaceIndex = e.OldStartingIndex;
+					foreach (TSourceItemType item in e.OldItems)
 					{
-						TSourceItemType type = typeme;
-						object m = this._mediators[mrr];
+						object m = this._mediators[replaceIndex];
 						this._destroyMediator(m);
-						_removeTargetItemAt(mrr);
-						this._mediators.RemoveAt(mrr);
+						_removeTargetItemAt(replaceIndex);
+						this._mediators.RemoveAt(replaceIndex);
 
 					}
-					int o = e.NewStartingIndex;
-					foreach (TSourceItemType type in e.NewItems)
+					int insertIndex = e.NewStartingIndex;
+					foreach (TSourceItemType item in e.NewItems)
 					{
-						object mediator = _createMediator(type);
-						_insertTargetItem(o, _getTarget(mediator));
-						this._mediators.Insert(o, mediator);
-						o++;
+						object mediator = _createMediator(item);
+						_insertTargetItem(insertIndex, _getTarget(mediator));
+						this._mediators.Insert(insertIndex, mediator);
+						insertIndex++;
 					}
 					break;
 
@@ -181,12 +179,12 @@ namespace DaldeTec
 						_removeTargetItemAt(e.OldStartingIndex);
 						this._mediators.RemoveAt(e.OldStartingIndex);
 					}
-					int mv = e.NewStartingIndex;
+					int moveIndex = e.NewStartingIndex;
 					foreach (object m in moved)
 					{
-						_insertTargetItem(mv, _getTarget(m));
-						this._mediators.Insert(mv, m);
-						mv++;
+						_insertTargetItem(moveIndex, _getTarget(m));
+						this._mediators.Insert(moveIndex, m);
+						moveIndex++;
 					}
 					break;
 

@@ -44,8 +44,7 @@ namespace DaldeTec
 			// stops reporting. A null source gets no listener. Any assignment triggers a full rebuild.
 			set
 			{
-				IEnumerable old = _itemsSource;
-				if (old != null)
+				if (_itemsSource != null)
 				{
 					_listener.Destroy();
 					_listener = null;
@@ -112,21 +111,21 @@ namespace DaldeTec
 				switch (pathTypes[i])
 				{
 					case MemberPathType.DateValue:
-						newBoundValues.Add(new DateTime[((System.Collections.ICollection)list).Count]);
+						newBoundValues.Add(new DateTime[list.Count]);
 						break;
 					case MemberPathType.DoubleValue:
-						newBoundValues.Add(new double[((System.Collections.ICollection)list).Count]);
+						newBoundValues.Add(new double[list.Count]);
 						break;
 					case MemberPathType.IntValue:
-						newBoundValues.Add(new int[((System.Collections.ICollection)list).Count]);
+						newBoundValues.Add(new int[list.Count]);
 						break;
 					case MemberPathType.StringValue:
-						newBoundValues.Add(new string[((System.Collections.ICollection)list).Count]);
+						newBoundValues.Add(new string[list.Count]);
 						break;
 				}
 			}
 
-			for (var i = 0; i < ((System.Collections.ICollection)list).Count; i++)
+			for (var i = 0; i < list.Count; i++)
 			{
 				for (int k = 0; k < pathTypes.Length; k++)
 				{
@@ -248,9 +247,9 @@ namespace DaldeTec
 				return list.IndexOf(item);
 			}
 			int index = 0;
-			foreach (object item2 in itemsSource)
+			foreach (object current in itemsSource)
 			{
-				if (item2 == item)
+				if (current == item)
 				{
 					return index;
 				}

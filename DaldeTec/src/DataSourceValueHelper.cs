@@ -144,9 +144,7 @@ namespace DaldeTec
 		{
 			DateTime epoch_zero = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-			long elapsedTimeInEpoch = (long)(date - epoch_zero).TotalMilliseconds;
-
-			return elapsedTimeInEpoch;
+			return (long)(date - epoch_zero).TotalMilliseconds;
 		}
 
 		public static DateTime ToDateValue(object date)
