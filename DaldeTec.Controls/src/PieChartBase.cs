@@ -61,7 +61,7 @@ namespace DaldeTec.Controls
         public static readonly BindableProperty FontSizeProperty;
         public static readonly BindableProperty FontAttributesProperty;
         /// <summary>
-        /// Backing field for SliceClickHandled. The shown code writes it only through that
+        /// Backing field for SliceClickHandled. This class writes it only through that
         /// property, so every change goes through OnPropertyChanged.
         /// </summary>
         private bool _sliceClickHandled;
@@ -444,7 +444,7 @@ namespace DaldeTec.Controls
         static PieChartBase()
         {
             // The default is 0 and the validator is the only callback.
-            InnerExtentProperty = BindableProperty.Create((PieChartBase p) => p.InnerExtent, (double) 0, BindingMode.OneWay, ValidateInnerExtent, null, null, null, null);
+            InnerExtentProperty = BindableProperty.Create((PieChartBase p) => p.InnerExtent, 0d, BindingMode.OneWay, ValidateInnerExtent, null, null, null, null);
             ValueMemberPathProperty = BindableProperty.Create((PieChartBase p) => p.ValueMemberPath, null, BindingMode.OneWay, ValidateValueMemberPath, null, null, null, null);
             LabelMemberPathProperty = BindableProperty.Create((PieChartBase p) => p.LabelMemberPath, null, BindingMode.OneWay, ValidateLabelMemberPath, null, null, null, null);
             LabelsPositionProperty = BindableProperty.Create((PieChartBase p) => p.LabelsPosition, LabelsPosition.None, BindingMode.OneWay, ValidateLabelsPosition, null, null, null, null);
@@ -469,14 +469,14 @@ namespace DaldeTec.Controls
             FontBrushProperty = BindableProperty.Create((PieChartBase p) => p.FontBrush, null, BindingMode.OneWay, ValidateFontBrush, null, null, null, null);
             // No validator is passed here, which is why ItemsSource is the one setting never
             // reported to MarkHasValue.
-            ItemsSourceProperty = BindableProperty.Create((PieChartBase p) => p.ItemsSource, (IEnumerable) null, BindingMode.OneWay, null, null, null, null, null);
-            ExplodedSlicesProperty = BindableProperty.Create((PieChartBase p) => p.ExplodedSlices, (IndexCollection) null, BindingMode.OneWay, ValidateExplodedSlices, null, null, null, null);
-            SelectedSlicesProperty = BindableProperty.Create((PieChartBase p) => p.SelectedSlices, (IndexCollection) null, BindingMode.OneWay, ValidateSelectedSlices, null, null, null, null);
+            ItemsSourceProperty = BindableProperty.Create((PieChartBase p) => p.ItemsSource, null, BindingMode.OneWay, null, null, null, null, null);
+            ExplodedSlicesProperty = BindableProperty.Create((PieChartBase p) => p.ExplodedSlices, null, BindingMode.OneWay, ValidateExplodedSlices, null, null, null, null);
+            SelectedSlicesProperty = BindableProperty.Create((PieChartBase p) => p.SelectedSlices, null, BindingMode.OneWay, ValidateSelectedSlices, null, null, null, null);
             FontProperty = BindableProperty.Create((PieChartBase p) => p.Font, Font.Default, BindingMode.OneWay, ValidateFont, null, null, null, null);
-            FontFamilyProperty = BindableProperty.Create((PieChartBase p) => p.FontFamily, (string) null, BindingMode.OneWay, ValidateFontFamily, null, null, null, null);
-            FontSizeProperty = BindableProperty.Create((PieChartBase p) => p.FontSize, (double) -1, BindingMode.OneWay, ValidateFontSize, null, null, null, null);
+            FontFamilyProperty = BindableProperty.Create((PieChartBase p) => p.FontFamily, null, BindingMode.OneWay, ValidateFontFamily, null, null, null, null);
+            FontSizeProperty = BindableProperty.Create((PieChartBase p) => p.FontSize, -1d, BindingMode.OneWay, ValidateFontSize, null, null, null, null);
             FontAttributesProperty = BindableProperty.Create((PieChartBase p) => p.FontAttributes, FontAttributes.None, BindingMode.OneWay, ValidateFontAttributes, null, null, null, null);
-            LegendProperty = BindableProperty.Create((PieChartBase p) => p.Legend, (LegendBase) null, BindingMode.OneWay, ValidateLegend, null, null, null, null);
+            LegendProperty = BindableProperty.Create((PieChartBase p) => p.Legend, null, BindingMode.OneWay, ValidateLegend, null, null, null, null);
         }
         /// <summary>
         /// Each validator casts the bindable object to PieChartBase, passes its property's name to

@@ -41,7 +41,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateBrush(BindableObject o, Brush v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("Brush");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("Brush");
             // Returning false would make SetValue throw an ArgumentException. Returning true
             // unconditionally means any brush, null included, is accepted, and the callback runs
             // only for its side effect.
@@ -96,7 +96,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateDashArray(BindableObject o, DoubleCollection v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("DashArray");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("DashArray");
             return true;
         }
 
@@ -141,7 +141,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateDashCap(BindableObject o, PenLineCap v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("DashCap");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("DashCap");
             return true;
         }
 
@@ -185,7 +185,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateIsDropShadowEnabled(BindableObject o, bool v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("IsDropShadowEnabled");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("IsDropShadowEnabled");
             return true;
         }
 
@@ -226,7 +226,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateShadowBlur(BindableObject o, double v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("ShadowBlur");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("ShadowBlur");
             return true;
         }
 
@@ -270,7 +270,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateShadowColor(BindableObject o, Color v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("ShadowColor");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("ShadowColor");
             return true;
         }
 
@@ -312,7 +312,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateUseSingleShadow(BindableObject o, bool v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("UseSingleShadow");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("UseSingleShadow");
             return true;
         }
 
@@ -353,7 +353,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateShadowOffsetX(BindableObject o, double v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("ShadowOffsetX");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("ShadowOffsetX");
             return true;
         }
 
@@ -395,7 +395,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateShadowOffsetY(BindableObject o, double v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("ShadowOffsetY");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("ShadowOffsetY");
             return true;
         }
 
@@ -437,7 +437,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateEndCap(BindableObject o, PenLineCap v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("EndCap");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("EndCap");
             return true;
         }
 
@@ -478,7 +478,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateIsHitTestVisible(BindableObject o, bool v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("IsHitTestVisible");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("IsHitTestVisible");
             return true;
         }
 
@@ -505,7 +505,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateLegendItemVisibility(BindableObject o, Visibility v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("LegendItemVisibility");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("LegendItemVisibility");
             return true;
         }
 
@@ -547,7 +547,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateMarkerBrush(BindableObject o, Brush v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("MarkerBrush");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("MarkerBrush");
             return true;
         }
 
@@ -588,7 +588,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateMarkerOutline(BindableObject o, Brush v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("MarkerOutline");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("MarkerOutline");
             return true;
         }
 
@@ -629,7 +629,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateMarkerStyle(BindableObject o, PrimitiveStyle v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("MarkerStyle");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("MarkerStyle");
             return true;
         }
 
@@ -655,7 +655,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateMarkerType(BindableObject o, MarkerType v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("MarkerType");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("MarkerType");
             return true;
         }
 
@@ -697,7 +697,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateName(BindableObject o, string v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("Name");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("Name");
             return true;
         }
 
@@ -723,7 +723,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateOpacity(BindableObject o, double v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("Opacity");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("Opacity");
             return true;
         }
 
@@ -766,7 +766,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateOpacityMask(BindableObject o, Brush v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("OpacityMask");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("OpacityMask");
             return true;
         }
 
@@ -807,7 +807,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateOutline(BindableObject o, Brush v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("Outline");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("Outline");
             return true;
         }
 
@@ -848,7 +848,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateAreaFillOpacity(BindableObject o, double v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("AreaFillOpacity");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("AreaFillOpacity");
             return true;
         }
 
@@ -890,7 +890,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateRadiusX(BindableObject o, double v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("RadiusX");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("RadiusX");
             return true;
         }
 
@@ -932,7 +932,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateRadiusY(BindableObject o, double v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("RadiusY");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("RadiusY");
             return true;
         }
 
@@ -973,7 +973,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateStartCap(BindableObject o, PenLineCap v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("StartCap");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("StartCap");
             return true;
         }
 
@@ -1014,7 +1014,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateThickness(BindableObject o, double v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("Thickness");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("Thickness");
             return true;
         }
 
@@ -1057,7 +1057,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateTitle(BindableObject o, object v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("Title");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("Title");
             return true;
         }
 
@@ -1074,7 +1074,7 @@ namespace DaldeTec.Controls
         public object Title
         {
             // Title has no Actual counterpart; whatever object was stored is returned.
-            get { return (object)(GetValue(TitleProperty)); }
+            get { return GetValue(TitleProperty); }
             set { SetValue(TitleProperty, value); }
         }
 
@@ -1083,7 +1083,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateToolTip(BindableObject o, object v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("ToolTip");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("ToolTip");
             return true;
         }
 
@@ -1099,7 +1099,7 @@ namespace DaldeTec.Controls
         /// <value>The property value.</value>
         public object ToolTip
         {
-            get { return (object)(GetValue(ToolTipProperty)); }
+            get { return GetValue(ToolTipProperty); }
             set { SetValue(ToolTipProperty, value); }
         }
 
@@ -1124,7 +1124,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateUseLightweightMarkers(BindableObject o, bool v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("UseLightweightMarkers");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("UseLightweightMarkers");
             return true;
         }
 
@@ -1166,7 +1166,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateValueMemberPath(BindableObject o, string v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("ValueMemberPath");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("ValueMemberPath");
             return true;
         }
 
@@ -1192,7 +1192,7 @@ namespace DaldeTec.Controls
         /// </summary>
         private static bool ValidateVisibility(BindableObject o, Visibility v)
         {
-            ((DaldeTec.Controls.StackedFragmentSeries)(object)o).MarkHasValue("Visibility");
+            ((DaldeTec.Controls.StackedFragmentSeries)o).MarkHasValue("Visibility");
             return true;
         }
 

@@ -216,8 +216,7 @@ namespace DaldeTec.Controls
 	
 		/// <summary>
 		/// The four brush collections default to null. The constructor then assigns a new empty
-		/// collection to Brushes, Outlines and MarkerBrushes, so these start empty rather than
-		/// null. MarkerOutlines keeps the null default.
+		/// collection to each of them, so they start empty rather than null.
 		/// </summary>
 		public static readonly BindableProperty BrushesProperty = BindableProperty
             .Create<XFDataChart, BrushCollection>(p => p.Brushes, null, validateValue: (o, v) => {
