@@ -8,7 +8,7 @@ namespace PocketDoctor.TDroid
     {
         public void UpdateAPPVersion()
         {
-            VellelinUpdateManager.Register((Android.App.Activity)Forms.Context);
+            PgyUpdateManager.Register((Android.App.Activity)Forms.Context);
         }
 
         public UpdateVersion()

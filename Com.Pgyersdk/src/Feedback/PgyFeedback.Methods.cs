@@ -3,12 +3,12 @@ using Android.Runtime;
 
 namespace Com.Pgyersdk.Feedback
 {
-		// The methods of VellelinFeedback whose native callbacks are in VellelinFeedback.cs.
-		public partial class VellelinFeedback
+		// The methods of PgyFeedback whose native callbacks are in PgyFeedback.cs.
+		public partial class PgyFeedback
 		{
 				const string sig_sendFeedback = "(Landroid/content/Context;Ljava/lang/String;Ljava/lang/String;Ljava/io/File;Ljava/lang/String;Ljava/lang/Boolean;)V";
-				const string sig_setGLSurface = "(Z)Lcom/pgyersdk/feedback/VellelinFeedback;";
-				const string sig_setTheme = "(I)Lcom/pgyersdk/feedback/VellelinFeedback;";
+				const string sig_setGLSurface = "(Z)Lcom/pgyersdk/feedback/PgyFeedback;";
+				const string sig_setTheme = "(I)Lcom/pgyersdk/feedback/PgyFeedback;";
 				const string sig_showActiivty = "(Landroid/content/Context;)V";
 
 				IntPtr CallObject (ref IntPtr methodId, string name, string signature, params JValue[] args)
@@ -47,15 +47,15 @@ namespace Com.Pgyersdk.Feedback
 				}
 
 				[Register ("setGLSurface", sig_setGLSurface, "GetSetGLSurface_ZHandler")]
-				public virtual VellelinFeedback SetGLSurface (bool p0)
+				public virtual PgyFeedback SetGLSurface (bool p0)
 				{
-						return Java.Lang.Object.GetObject<VellelinFeedback> (CallObject (ref id_setGLSurface_Z, "setGLSurface", sig_setGLSurface, new JValue (p0)), JniHandleOwnership.TransferLocalRef);
+						return Java.Lang.Object.GetObject<PgyFeedback> (CallObject (ref id_setGLSurface_Z, "setGLSurface", sig_setGLSurface, new JValue (p0)), JniHandleOwnership.TransferLocalRef);
 				}
 
 				[Register ("setTheme", sig_setTheme, "GetSetTheme_IHandler")]
-				public virtual VellelinFeedback SetTheme (int p0)
+				public virtual PgyFeedback SetTheme (int p0)
 				{
-						return Java.Lang.Object.GetObject<VellelinFeedback> (CallObject (ref id_setTheme_I, "setTheme", sig_setTheme, new JValue (p0)), JniHandleOwnership.TransferLocalRef);
+						return Java.Lang.Object.GetObject<PgyFeedback> (CallObject (ref id_setTheme_I, "setTheme", sig_setTheme, new JValue (p0)), JniHandleOwnership.TransferLocalRef);
 				}
 
 				[Register ("showActiivty", sig_showActiivty, "GetShowActiivty_Landroid_content_Context_Handler")]

@@ -4,8 +4,8 @@ using Java.Lang;
 
 namespace Com.Pgyersdk.Feedback
 {
-		[Register ("com/pgyersdk/feedback/VellelinFeedback", DoNotGenerateAcw = true)]
-		public partial class VellelinFeedback : Java.Lang.Object
+		[Register ("com/pgyersdk/feedback/PgyFeedback", DoNotGenerateAcw = true)]
+		public partial class PgyFeedback : Java.Lang.Object
 		{
 				static IntPtr glSurface_jfieldId;
 				internal static IntPtr java_class_handle;
@@ -22,17 +22,17 @@ namespace Com.Pgyersdk.Feedback
 				static Delegate cb_showActiivty_Landroid_content_Context_;
 				static IntPtr id_showActiivty_Landroid_content_Context_;
 
-				protected VellelinFeedback (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
+				protected PgyFeedback (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 				{
 				}
 
 				[Register (".ctor", "()V", "")]
-				public VellelinFeedback () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+				public PgyFeedback () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 				{
 						if (Handle != IntPtr.Zero)
 								return;
 
-						if (GetType () != typeof (VellelinFeedback)) {
+						if (GetType () != typeof (PgyFeedback)) {
 								SetHandle (JNIEnv.StartCreateInstance (GetType (), "()V", new JValue [0]), JniHandleOwnership.TransferLocalRef);
 								JNIEnv.FinishCreateInstance (Handle, "()V", new JValue [0]);
 								return;
@@ -59,7 +59,7 @@ namespace Com.Pgyersdk.Feedback
 				}
 
 				internal static IntPtr class_ref {
-						get { return JNIEnv.FindClass ("com/pgyersdk/feedback/VellelinFeedback", ref java_class_handle); }
+						get { return JNIEnv.FindClass ("com/pgyersdk/feedback/PgyFeedback", ref java_class_handle); }
 				}
 
 				protected override IntPtr ThresholdClass {
@@ -67,15 +67,15 @@ namespace Com.Pgyersdk.Feedback
 				}
 
 				protected override Type ThresholdType {
-						get { return typeof (VellelinFeedback); }
+						get { return typeof (PgyFeedback); }
 				}
 
-				public static VellelinFeedback Instance {
-						[Register ("getInstance", "()Lcom/pgyersdk/feedback/VellelinFeedback;", "GetGetInstanceHandler")]
+				public static PgyFeedback Instance {
+						[Register ("getInstance", "()Lcom/pgyersdk/feedback/PgyFeedback;", "GetGetInstanceHandler")]
 						get {
 								if (id_getInstance == IntPtr.Zero)
-										id_getInstance = JNIEnv.GetStaticMethodID (class_ref, "getInstance", "()Lcom/pgyersdk/feedback/VellelinFeedback;");
-								return Java.Lang.Object.GetObject<VellelinFeedback> (JNIEnv.CallStaticObjectMethod (class_ref, id_getInstance), JniHandleOwnership.TransferLocalRef);
+										id_getInstance = JNIEnv.GetStaticMethodID (class_ref, "getInstance", "()Lcom/pgyersdk/feedback/PgyFeedback;");
+								return Java.Lang.Object.GetObject<PgyFeedback> (JNIEnv.CallStaticObjectMethod (class_ref, id_getInstance), JniHandleOwnership.TransferLocalRef);
 						}
 				}
 
@@ -88,7 +88,7 @@ namespace Com.Pgyersdk.Feedback
 
 				static void n_Destroy (IntPtr jnienv, IntPtr native__this)
 				{
-						VellelinFeedback __this = Java.Lang.Object.GetObject<VellelinFeedback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+						PgyFeedback __this = Java.Lang.Object.GetObject<PgyFeedback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
 						__this.Destroy ();
 				}
 
@@ -112,7 +112,7 @@ namespace Com.Pgyersdk.Feedback
 
 				static void n_SendFeedback_Landroid_content_Context_Ljava_lang_String_Ljava_lang_String_Ljava_io_File_Ljava_lang_String_Ljava_lang_Boolean_ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0, IntPtr native_p1, IntPtr native_p2, IntPtr native_p3, IntPtr native_p4, IntPtr native_p5)
 				{
-						VellelinFeedback __this = Java.Lang.Object.GetObject<VellelinFeedback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+						PgyFeedback __this = Java.Lang.Object.GetObject<PgyFeedback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
 						global::Android.Content.Context p0 = Java.Lang.Object.GetObject<global::Android.Content.Context> (native_p0, JniHandleOwnership.DoNotTransfer);
 						string p1 = JNIEnv.GetString (native_p1, JniHandleOwnership.DoNotTransfer);
 						string p2 = JNIEnv.GetString (native_p2, JniHandleOwnership.DoNotTransfer);
@@ -131,7 +131,7 @@ namespace Com.Pgyersdk.Feedback
 
 				static IntPtr n_SetGLSurface_Z (IntPtr jnienv, IntPtr native__this, bool p0)
 				{
-						VellelinFeedback __this = Java.Lang.Object.GetObject<VellelinFeedback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+						PgyFeedback __this = Java.Lang.Object.GetObject<PgyFeedback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
 						return JNIEnv.ToLocalJniHandle (__this.SetGLSurface (p0));
 				}
 
@@ -144,7 +144,7 @@ namespace Com.Pgyersdk.Feedback
 
 				static IntPtr n_SetTheme_I (IntPtr jnienv, IntPtr native__this, int p0)
 				{
-						VellelinFeedback __this = Java.Lang.Object.GetObject<VellelinFeedback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+						PgyFeedback __this = Java.Lang.Object.GetObject<PgyFeedback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
 						return JNIEnv.ToLocalJniHandle (__this.SetTheme (p0));
 				}
 
@@ -157,7 +157,7 @@ namespace Com.Pgyersdk.Feedback
 
 				static void n_ShowActiivty_Landroid_content_Context_ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0)
 				{
-						VellelinFeedback __this = Java.Lang.Object.GetObject<VellelinFeedback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+						PgyFeedback __this = Java.Lang.Object.GetObject<PgyFeedback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
 						global::Android.Content.Context p0 = Java.Lang.Object.GetObject<global::Android.Content.Context> (native_p0, JniHandleOwnership.DoNotTransfer);
 						__this.ShowActiivty (p0);
 				}

@@ -3,24 +3,24 @@ using Android.Runtime;
 
 namespace Com.Pgyersdk.Feedback
 {
-		[Register ("com/pgyersdk/feedback/VellelinFeedbackShakeManager", DoNotGenerateAcw = true)]
-		public class VellelinFeedbackShakeManager : Java.Lang.Object
+		[Register ("com/pgyersdk/feedback/PgyFeedbackShakeManager", DoNotGenerateAcw = true)]
+		public class PgyFeedbackShakeManager : Java.Lang.Object
 		{
 				internal static IntPtr java_class_handle;
 				static IntPtr id_ctor;
 				static IntPtr id_unregister;
 
-				protected VellelinFeedbackShakeManager (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
+				protected PgyFeedbackShakeManager (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 				{
 				}
 
 				[Register (".ctor", "()V", "")]
-				public VellelinFeedbackShakeManager () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+				public PgyFeedbackShakeManager () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 				{
 						if (Handle != IntPtr.Zero)
 								return;
 
-						if (GetType () != typeof (VellelinFeedbackShakeManager)) {
+						if (GetType () != typeof (PgyFeedbackShakeManager)) {
 								SetHandle (JNIEnv.StartCreateInstance (GetType (), "()V", new JValue [0]), JniHandleOwnership.TransferLocalRef);
 								JNIEnv.FinishCreateInstance (Handle, "()V", new JValue [0]);
 								return;
@@ -33,7 +33,7 @@ namespace Com.Pgyersdk.Feedback
 				}
 
 				internal static IntPtr class_ref {
-						get { return JNIEnv.FindClass ("com/pgyersdk/feedback/VellelinFeedbackShakeManager", ref java_class_handle); }
+						get { return JNIEnv.FindClass ("com/pgyersdk/feedback/PgyFeedbackShakeManager", ref java_class_handle); }
 				}
 
 				protected override IntPtr ThresholdClass {
@@ -41,7 +41,7 @@ namespace Com.Pgyersdk.Feedback
 				}
 
 				protected override Type ThresholdType {
-						get { return typeof (VellelinFeedbackShakeManager); }
+						get { return typeof (PgyFeedbackShakeManager); }
 				}
 
 				[Register ("unregister", "()V", "")]

@@ -5,11 +5,11 @@ using Android.Widget;
 
 namespace Com.Pgyersdk.Update
 {
-		public static class VellelinUpdateManager
+		public static class PgyUpdateManager
 		{
 				public static void Register (global::Android.App.Activity activity)
 				{
-						Log.Info ("VellelinUpdateManager", "no update server: no update");
+						Log.Info ("PgyUpdateManager", "no update server: no update");
 						Toast.MakeText (activity, "当前已是最新版本", ToastLength.Short).Show ();
 				}
 		}
