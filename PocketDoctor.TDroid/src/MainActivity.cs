@@ -41,7 +41,7 @@ namespace PocketDoctor.TDroid
             DependencyService.Register<LockService_Android>();
             DependencyService.Register<BaseUrl_Android>();
             DependencyService.Register<SystemCamera>();
-            DependencyService.Register<SystemDownloadFilee>();
+            DependencyService.Register<SystemDownloadFile>();
             DependencyService.Register<RecordAudio>();
 
             ToastNotificatorImplementation.Init(this);

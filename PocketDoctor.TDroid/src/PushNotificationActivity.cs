@@ -25,7 +25,7 @@ namespace PocketDoctor.TDroid
             titleTv = (TextView)FindViewById(Resource.Id.text_view1);
             wv = (WebView)FindViewById(Resource.Id.webview);
 
-            wv.SetWebViewClient(new MyWebClientt());
+            wv.SetWebViewClient(new MyWebClient());
             wv.Settings.JavaScriptEnabled = true;
             wv.LoadUrl(Host + person_url);
         }

@@ -7,12 +7,12 @@ using System.IO;
 
 namespace PocketDoctor.TDroid
 {
-    public class SystemDownloadFilee:Java.Lang.Object,ISystemDownloadFile
+    public class SystemDownloadFile:Java.Lang.Object,ISystemDownloadFile
     {
         DownloadManager downloadManager;
         long downloadId;
         string filename;
-        public SystemDownloadFilee()
+        public SystemDownloadFile()
         {
             initData();
         }

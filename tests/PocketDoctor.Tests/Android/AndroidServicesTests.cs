@@ -77,7 +77,7 @@ namespace PocketDoctor.Tests.Android
         {
             Xamarin.Forms.Forms.Init(new global::Android.App.Activity(), null);
             Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Documents"));   // the app's data folder, as on a device
-            new SystemDownloadFilee().DownloadThread("http://127.0.0.1/files/guide.pdf", "");
+            new SystemDownloadFile().DownloadThread("http://127.0.0.1/files/guide.pdf", "");
             var manager = (global::Android.App.DownloadManager)Xamarin.Forms.Forms.Context.GetSystemService(global::Android.Content.Context.DownloadService);
             var request = manager.Requests[manager.Requests.Count - 1];
             Assert.Equal(("Download", "guide.pdf"), (request.DestinationDirType, request.DestinationSubPath));
