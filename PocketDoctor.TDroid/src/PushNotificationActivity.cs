@@ -32,8 +32,7 @@ namespace PocketDoctor.TDroid
 
         public override void OnBackPressed()
         {
-            Intent it = new Intent(this, typeof(MainActivity));
-            this.StartActivity(it);
+            this.StartActivity(new Intent(this, typeof(MainActivity)));
             Finish();
         }
     }

@@ -20,10 +20,10 @@ namespace PocketDoctor.TDroid
         public void DownloadThread(string strUrl, string str1)
         {
             getFilename(strUrl);
-            string s1 =System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-            if (!Directory.Exists(s1))
+            string dataFolder =System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+            if (!Directory.Exists(dataFolder))
             {
-                Directory.CreateDirectory(s1);
+                Directory.CreateDirectory(dataFolder);
             }
             var request = new DownloadManager.Request(Android.Net.Uri.Parse(strUrl));
             request.SetDestinationInExternalPublicDir(Android.OS.Environment.DirectoryDownloads, filename);

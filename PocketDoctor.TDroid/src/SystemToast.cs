@@ -6,8 +6,7 @@ namespace PocketDoctor.TDroid
     {
         public void DisplayToast(string message)
         {
-            var toaShort = Android.Widget.Toast.MakeText(Android.App.Application.Context,message, Android.Widget.ToastLength.Short);
-            toaShort.Show();
+            Android.Widget.Toast.MakeText(Android.App.Application.Context,message, Android.Widget.ToastLength.Short).Show();
         }
 
         public SystemToast()

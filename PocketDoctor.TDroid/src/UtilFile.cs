@@ -10,8 +10,7 @@ namespace PocketDoctor.TDroid
         public string GetLogFilePath()
         {
             string path = Android.OS.Environment.ExternalStorageDirectory + "/" + "RENNETRO/Log/";
-            DirectoryInfo directorytTemp = Directory.CreateDirectory(path);
-            return directorytTemp.FullName;
+            return Directory.CreateDirectory(path).FullName;
         }
 
         public List<string> GetFileList()

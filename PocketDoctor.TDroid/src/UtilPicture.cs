@@ -118,8 +118,7 @@ namespace PocketDoctor.TDroid
             options.InJustDecodeBounds = true;//设置只刷新状态，处于获取宽高
             Bitmap bitmap = BitmapFactory.DecodeFile(imagePath, options);
             options.InJustDecodeBounds = false;//取消刷新状态
-            int SampleSize = calculateInSampleSize(options, width, height);
-            options.InSampleSize = SampleSize;
+            options.InSampleSize = calculateInSampleSize(options, width, height);
             bitmap = BitmapFactory.DecodeFile(imagePath, options);
 
             Bitmap thumbBipmap = compressImage(bitmap, bytecount);
