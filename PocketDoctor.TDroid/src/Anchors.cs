@@ -1,4 +1,4 @@
-// Namespaces that 006 files import but take nothing from: each holds an empty anchor so that the import resolves.
+// Namespaces that the Android app's files import but take nothing from: each holds an empty anchor so that the import resolves.
 namespace MenuTools
 {
     static class Anchor { }
