@@ -25,15 +25,14 @@ namespace PocketDoctor.TDroid
             titleTv = (TextView)FindViewById(Resource.Id.text_view1);
             wv = (WebView)FindViewById(Resource.Id.webview);
 
-            wv.SetWebViewClient(new MyWebClientt());
+            wv.SetWebViewClient(new MyWebClient());
             wv.Settings.JavaScriptEnabled = true;
             wv.LoadUrl(Host + person_url);
         }
 
         public override void OnBackPressed()
         {
-            Intent it = new Intent(this, typeof(MainActivity));
-            this.StartActivity(it);
+            this.StartActivity(new Intent(this, typeof(MainActivity)));
             Finish();
         }
     }
