@@ -61,7 +61,7 @@ namespace PocketDoctor
             TagPatient = entity;
 
             DateTime now = DateTime.Now;
-            DateTime pasttime = DateTime.ParseExact (TagPatient.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture); ;
+            DateTime pasttime = DateTime.ParseExact (TagPatient.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
             TimeSpan ts = now - pasttime;
             float tsday = (int)ts.TotalDays / 365.0f;
 
@@ -114,8 +114,8 @@ namespace PocketDoctor
                     LabelLocation = AxisLabelsLocation.OutsideBottom, 
                     LabelExtent = 40 };
 
-                LastSignData data2 = new LastSignData();
-                LastSignData data3 = new LastSignData();
+                LastSignData lowData = new LastSignData();
+                LastSignData heightData = new LastSignData();
 
                 if (sevenSign[0] != null)
                 {
@@ -126,12 +126,12 @@ namespace PocketDoctor
                         if (sevenSignLow != "")
                         {
                             foreach (SignData item in sevenSign[0]) {
-                                data2.Add(new SignData (){
+                                lowData.Add(new SignData (){
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignLow),
                                 });
 
-                                data3.Add (new SignData {
+                                heightData.Add (new SignData {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignHeight),
                                 });
@@ -166,7 +166,7 @@ namespace PocketDoctor
                 LineSeries lowLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data2,
+                    ItemsSource = lowData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -177,7 +177,7 @@ namespace PocketDoctor
                 LineSeries heightLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data3,
+                    ItemsSource = heightData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -230,8 +230,8 @@ namespace PocketDoctor
                     LabelExtent = 40 };
                 NumericYAxis yAxis1 = new NumericYAxis();
 
-                LastSignData data2 = new LastSignData();
-                LastSignData data3 = new LastSignData();
+                LastSignData lowData = new LastSignData();
+                LastSignData heightData = new LastSignData();
 
                 if (sevenSign[0] != null)
                 {
@@ -243,13 +243,13 @@ namespace PocketDoctor
                         {
                             foreach (SignData item in sevenSign[0])
                             {
-                                data2.Add(new SignData
+                                lowData.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignLow),
                                 });
 
-                                data3.Add(new SignData
+                                heightData.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignHeight),
@@ -286,7 +286,7 @@ namespace PocketDoctor
                 LineSeries lowLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data2,
+                    ItemsSource = lowData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -297,7 +297,7 @@ namespace PocketDoctor
                 LineSeries heightLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data3,
+                    ItemsSource = heightData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -351,8 +351,8 @@ namespace PocketDoctor
                     LabelExtent = 40 };
                 NumericYAxis yAxis1 = new NumericYAxis();
 
-                LastSignData data2 = new LastSignData();
-                LastSignData data3 = new LastSignData();
+                LastSignData lowData = new LastSignData();
+                LastSignData heightData = new LastSignData();
 
                 if (sevenSign[0] != null)
                 {
@@ -363,13 +363,13 @@ namespace PocketDoctor
                         {
                             foreach (SignData item in sevenSign[0])
                             {
-                                data2.Add(new SignData
+                                lowData.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignLow),
                                 });
 
-                                data3.Add(new SignData
+                                heightData.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignHeight),
@@ -406,7 +406,7 @@ namespace PocketDoctor
                 LineSeries lowLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data2,
+                    ItemsSource = lowData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -417,7 +417,7 @@ namespace PocketDoctor
                 LineSeries heightLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data3,
+                    ItemsSource = heightData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -475,11 +475,11 @@ namespace PocketDoctor
 
                 chartSign.Axes.Add(xAxis1);
 
-                LastSignData data2 = new LastSignData();
-                LastSignData data3 = new LastSignData();
+                LastSignData lowData = new LastSignData();
+                LastSignData heightData = new LastSignData();
 
-                LastSignData datar2 = new LastSignData();
-                LastSignData datar3 = new LastSignData();
+                LastSignData lowDataTwo = new LastSignData();
+                LastSignData heightDataTwo = new LastSignData();
 
                 if (sevenSign[0] != null)
                 {
@@ -491,13 +491,13 @@ namespace PocketDoctor
                         {
                             if (sevenSignLow != "")
                             {
-                                data2.Add(new SignData
+                                lowData.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignLow),
                                 });
 
-                                data3.Add(new SignData
+                                heightData.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignHeight),
@@ -506,13 +506,13 @@ namespace PocketDoctor
 
                             if (sevenSignLow1 != "")
                             {
-                                datar2.Add(new SignData
+                                lowDataTwo.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignLow1),
                                 });
 
-                                datar3.Add(new SignData
+                                heightDataTwo.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignHeight1),
@@ -585,7 +585,7 @@ namespace PocketDoctor
                 LineSeries lowLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data2,
+                    ItemsSource = lowData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -596,7 +596,7 @@ namespace PocketDoctor
                 LineSeries heightLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data3,
+                    ItemsSource = heightData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -608,7 +608,7 @@ namespace PocketDoctor
                 LineSeries lowLineTwo = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = datar2,
+                    ItemsSource = lowDataTwo,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -619,7 +619,7 @@ namespace PocketDoctor
                 LineSeries heightLineTwo = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = datar3,
+                    ItemsSource = heightDataTwo,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
