@@ -46,14 +46,14 @@ namespace PocketDoctor
 		void Viewmodel_RefreshDataEvent ()
 		{
 			if (viewmodel.resultFlag == (int)ErrorCode.success) {
-				if (viewmodel.listNurseDocuementCode == null || viewmodel.listNurseDocuementCode.Count == 0) {
+				if (viewmodel.listNurseDocumentCode == null || viewmodel.listNurseDocumentCode.Count == 0) {
 					ShowToast (ToastNotificationType.Success, "暂无数据", 0.5);
 					return;
 				}
 				displayNurse.Add (new NurseEntity ("护理计划单", ""));
 				foreach (NurseEntity nurse in obserNurse) {
-					for (int i = 0; i < viewmodel.listNurseDocuementCode.Count; i++) {
-						if (nurse.NuserNum.Equals (viewmodel.listNurseDocuementCode[i])) {
+					for (int i = 0; i < viewmodel.listNurseDocumentCode.Count; i++) {
+						if (nurse.NurseNum.Equals (viewmodel.listNurseDocumentCode[i])) {
 							displayNurse.Add (nurse);
 						}
 					}
@@ -96,14 +96,14 @@ namespace PocketDoctor
 		async void ListviewMedical_ItemTapped (object sender, ItemTappedEventArgs e)
 		{
 			NurseEntity item = e.Item as NurseEntity;
-			if (string.IsNullOrEmpty (item.NuserNum)) {
+			if (string.IsNullOrEmpty (item.NurseNum)) {
 				await Navigation.PushAsync (new PatientInNursePlanList (this.TagPatient));
-			} else if (item.NuserNum ==  "H025"){
+			} else if (item.NurseNum ==  "H025"){
 				await Navigation.PushAsync (new PatientInNurseWebDocument (this.TagPatient, item));
 			}else{
 				await Navigation.PushAsync (new PatientInNurseDocument (this.TagPatient, item));
 			}
-			await viewmodel.applicationService.PostModuleUseLog("患者管理－我的住院－患者详情－护理",item.Content + " " + item.NuserNum,TagPatient.Name,TagPatient.PatId);
+			await viewmodel.applicationService.PostModuleUseLog("患者管理－我的住院－患者详情－护理",item.Content + " " + item.NurseNum,TagPatient.Name,TagPatient.PatId);
 		}
 	}
 
@@ -219,13 +219,13 @@ namespace PocketDoctor
 				listNursePlan = new ObservableCollection<NursePlanEntity>();
 			}else if(type.Equals("nurse"))
 			{
-				listNurseDocuementCode = new List<string> ();
+				listNurseDocumentCode = new List<string> ();
 			}
 		}
 		public ObservableCollection<NursePlanEntity> listNursePlan;
 		public ObservableCollection<NurseDocumentEntity> listNurseDocument;
 		public ObservableCollection<NurseDocument> listNurseDocumentforweb;
-		public List<string> listNurseDocuementCode;
+		public List<string> listNurseDocumentCode;
 
 		public int resultFlag { get; set;} // 状态 .是否发生错误. > 0 发生错误. 0 正常
 		public delegate void RefreshDataDelegate();
@@ -241,11 +241,11 @@ namespace PocketDoctor
 				using (UserDialogs.Instance.Loading ("加载中")) {
 					dbApiMessage<List<NursePlanEntity>> result = await patientService.GetNursePlan (patid);
 					if (result != null && result.Result != null) {
-						foreach(NursePlanEntity tt in result.Result)
+						foreach(NursePlanEntity plan in result.Result)
 						{
-							if(tt.NurseProblem!="换页")
+							if(plan.NurseProblem!="换页")
 							{
-								listNursePlan.Add(tt);
+								listNursePlan.Add(plan);
 							}
 						}
 					}
@@ -284,7 +284,7 @@ namespace PocketDoctor
 				using (UserDialogs.Instance.Loading ("加载中")) {
 					dbApiMessage<List<string>> result = await patientApi.GetDocumentListByPatid(patid,AppGlobal.Token);
 					if (result != null && result.Result != null) {
-						listNurseDocuementCode=result.Result;
+						listNurseDocumentCode=result.Result;
 							
 					}
 				}
@@ -315,11 +315,11 @@ namespace PocketDoctor
 				using (UserDialogs.Instance.Loading ("加载中")) {
 					dbApiMessage<List<NurseDocument>> result = await patientService.GetNurseDocumentList(patid,documentcode);
 					if (result != null && result.Result != null) {
-						foreach(NurseDocument tt in result.Result)
+						foreach(NurseDocument document in result.Result)
 						{
-							if(tt.Item.Count!=0)
+							if(document.Item.Count!=0)
 							{
-								listNurseDocument.Add(new NurseDocumentEntity(tt));
+								listNurseDocument.Add(new NurseDocumentEntity(document));
 							}
 						}
 					}
@@ -353,11 +353,11 @@ namespace PocketDoctor
 				using (UserDialogs.Instance.Loading ("加载中")) {
 					dbApiMessage<List<NurseDocument>> result = await patientService.GetNurseDocumentList(patid,documentcode);
 					if (result != null && result.Result != null) {
-						foreach(NurseDocument tt in result.Result)
+						foreach(NurseDocument document in result.Result)
 						{
-							if(tt.Item.Count!=0)
+							if(document.Item.Count!=0)
 							{
-								listNurseDocumentforweb.Add(tt);
+								listNurseDocumentforweb.Add(document);
 							}
 						}
 					}

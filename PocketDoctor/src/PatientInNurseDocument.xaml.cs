@@ -42,7 +42,7 @@ namespace PocketDoctor
                 XAlign = TextAlignment.Center,
                 YAlign = TextAlignment.Center
             };
-            viewmodel.GetDocumentList(TagPatient.PatId, nurse.NuserNum);
+            viewmodel.GetDocumentList(TagPatient.PatId, nurse.NurseNum);
             this.listnursedocument.ItemTemplate = new DataTemplate(typeof(NurseDocumentCellView));
             if (Device.OS == TargetPlatform.Android)
             {
@@ -153,14 +153,14 @@ namespace PocketDoctor
     public class NurseEntity
     {
         public string Content { get; set; }
-        public string NuserNum { get; set; }
+        public string NurseNum { get; set; }
         public NurseEntity()
         {
         }
         public NurseEntity(string content,string nursenum)
         {
             this.Content = content;
-            this.NuserNum = nursenum;
+            this.NurseNum = nursenum;
         }
     }
 

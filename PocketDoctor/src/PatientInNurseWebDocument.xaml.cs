@@ -29,7 +29,7 @@ namespace PocketDoctor
             this.BindingContext = viewmodel;
             viewmodel.RefreshDataEvent += Viewmodel_RefreshDataEvent;
 
-            viewmodel.GetDocumentListForWeb(TagPatient.PatId, nurse.NuserNum);
+            viewmodel.GetDocumentListForWeb(TagPatient.PatId, nurse.NurseNum);
         }
         private void Viewmodel_RefreshDataEvent()
         {
