@@ -72,7 +72,7 @@ namespace PocketDoctor
                     var answer = await DisplayActionSheet("附件", null, null, new string[] { "图片", "拍照" });
                     if (answer != null)
                     {
-                        switch ((answer).ToString())
+                        switch (answer)
                         {
                             case "图片":
                                 try
@@ -129,7 +129,7 @@ namespace PocketDoctor
                         var answer = await DisplayActionSheet("附件", null, null, new string[] { "图片", "拍照" });
                         if (answer != null)
                         {
-                            switch ((answer).ToString())
+                            switch (answer)
                             {
                                 case "图片":
                                     try

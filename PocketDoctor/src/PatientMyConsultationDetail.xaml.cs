@@ -60,10 +60,10 @@ namespace PocketDoctor
                 try
                 {
                     var patientsearch = await this.patientCenterApi.GetPatientInByPatientId(userId, consulZyh, AppGlobal.Token);
-                    var search2 = patientsearch.Result;
-                    if (search2.Count > 0)
+                    var patients = patientsearch.Result;
+                    if (patients.Count > 0)
                     {
-                        PatientInEntity patientEntity = new PatientInEntity(search2[0]);
+                        PatientInEntity patientEntity = new PatientInEntity(patients[0]);
                         await this.Navigation.PushAsync(new PatientInDetail(patientEntity));
                     }
                 }

@@ -17,8 +17,8 @@ namespace PocketDoctor
 {
     public partial class PatientOutCenter : ContentPage
     {
-		List<dbUserInfo> UserInfoo;
-		dbUserInfo userInfoo;
+		List<dbUserInfo> UserInfo;
+		dbUserInfo userInfo;
         private List<string> seglist_patientout = new List<string>() { "当前候诊", "已经就诊" };
         /// <summary>
         /// 分段
@@ -31,8 +31,8 @@ namespace PocketDoctor
         public PatientOutCenter()
         {
             InitializeComponent();
-			UserInfoo = App.Database.GetUserInfo();
-			userInfoo = UserInfoo[0];
+			UserInfo = App.Database.GetUserInfo();
+			userInfo = UserInfo[0];
 
             viewmodel = new PatientCenterViewModel("out", string.Empty, string.Empty);
 

@@ -44,10 +44,10 @@ namespace PocketDoctor
 						                      && c.Name == _name).ToList();
 			
 
-			int tfavor_id = App.Database.GetPatientFavor().Where(c => c.ClinicNo == _id).ToList().Count;//标志关注
+			int favorCount = App.Database.GetPatientFavor().Where(c => c.ClinicNo == _id).ToList().Count;//标志关注
 			bar_fav = new ToolbarItem
 			{
-				Text = tfavor_id > 0? "取消关注" : "关注",
+				Text = favorCount > 0? "取消关注" : "关注",
 			};
 			bar_fav.Command = new Command(async () =>
 			{
@@ -61,7 +61,7 @@ namespace PocketDoctor
 							PatientFavor pat = new PatientFavor(TagPatientout);
 							if (await viewmodel.AttentionPatientAdd(pat) != 0)
 							{
-								await viewmodel.applicationService.PostModuleUseLog("患者管理－我的门诊－病人详情", bar_fav.Text.ToString(), TagPatientout.Name, TagPatientout.ClinicNo);
+								await viewmodel.applicationService.PostModuleUseLog("患者管理－我的门诊－病人详情", bar_fav.Text, TagPatientout.Name, TagPatientout.ClinicNo);
 								bar_fav.Text = "取消关注";
 							}
 							bar_fav_IsEnabled = true;
@@ -72,7 +72,7 @@ namespace PocketDoctor
 							App.Database.RemovePatientFavor(pat.ParseTodb());
 							if (await viewmodel.AttentionPatientdelete(pat) != 0)
 							{
-								await viewmodel.applicationService.PostModuleUseLog("患者管理－我的门诊－病人详情", bar_fav.Text.ToString(), TagPatientout.Name, TagPatientout.ClinicNo);
+								await viewmodel.applicationService.PostModuleUseLog("患者管理－我的门诊－病人详情", bar_fav.Text, TagPatientout.Name, TagPatientout.ClinicNo);
 								bar_fav.Text = "关注";
 							}
 							bar_fav_IsEnabled = true;
@@ -92,26 +92,25 @@ namespace PocketDoctor
 		private async void Btn_Clicked(object sender, EventArgs e)
 		{
 			string txt = ((XLabs.Forms.Controls.ImageButton)sender).Text;
-			switch (txt.ToString())
+			switch (txt)
 			{
 				case "处方":
 					await Navigation.PushAsync(new PatientOutRecipe(TagPatientout, "cf"));
 					break;
 				case "检验":
-					await Navigation.PushAsync(new PatientOutObservation(TagPatientout, "jy", txt.ToString()));
+					await Navigation.PushAsync(new PatientOutObservation(TagPatientout, "jy", txt));
 					break;
 				case "检查":
-					await Navigation.PushAsync(new PatientOutObservation(TagPatientout, "jc", txt.ToString()));
+					await Navigation.PushAsync(new PatientOutObservation(TagPatientout, "jc", txt));
 					break;
 			}
-			await viewmodel.applicationService.PostModuleUseLog("患者管理－我的门诊－病人详情", txt.ToString(), TagPatientout.Name, TagPatientout.ClinicNo);
+			await viewmodel.applicationService.PostModuleUseLog("患者管理－我的门诊－病人详情", txt, TagPatientout.Name, TagPatientout.ClinicNo);
 		}
 		private void RefreshHandler()
 		{
 			if (viewmodel.resultFlag == 0)
 			{
 				TagPatientoutDetail = viewmodel.outDetailModel;
-				var detail = TagPatientoutDetail;
 				var tapImageGesture = new TapGestureRecognizer
 				{
 				};
@@ -139,7 +138,7 @@ namespace PocketDoctor
 				patient_sexandage.Text = TagPatientout.Sex + " " + TagPatientout.Age;
 				image_tell.Source = "dianh_icon_2.png";
 				patient_symp.Text = "症状: " + TagPatientout.DiagnosisName;
-				patient_healthcare.Text = "已用金额: " + detail.Cost + "元";
+				patient_healthcare.Text = "已用金额: " + TagPatientoutDetail.Cost + "元";
 				patient_time.Text = "挂号时间: " + TagPatientout.RegistrationDatee;
 				patient_indent.Text = "门诊号: " + TagPatientout.ClinicNo;
 				gard_person.Text = "监护人: " + TagPatientout.Contacts;

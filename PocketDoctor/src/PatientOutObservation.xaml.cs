@@ -41,16 +41,16 @@ namespace PocketDoctor
 		{
 			var entityTemp = (ApiClinicObservation)e.Item;
 
-			var hashcode = DependencyService.Get<ISHAHelper> ();
-			string sign = hashcode.HMACSHA256Helper (entityTemp.ReportNum, "HMAC_KEY_PLACEHOLDER");
+			var shaHelper = DependencyService.Get<ISHAHelper> ();
+			string sign = shaHelper.HMACSHA256Helper (entityTemp.ReportNum, "HMAC_KEY_PLACEHOLDER");
 			switch (entityTemp.Flag) {
 			case 1://检验报告;
 				string jianyanurl = AppGlobal.Host + string.Format (AppGlobal.patient_clinicjy, entityTemp.ReportNum, sign);
 				await Navigation.PushAsync (new WebViewShow (jianyanurl, "检验详情-" + entityTemp.ReportName, "webpage"));
 				break;
 			case 2://检查报告
-				string jianchakurl = AppGlobal.Host + string.Format (AppGlobal.patient_incheckurl, entityTemp.ReportNum, "", "", entityTemp.studyUID, sign);
-				await Navigation.PushAsync (new WebViewShow (jianchakurl, "检查详情-" + entityTemp.ReportName, "webpage"));
+				string jianchaurl = AppGlobal.Host + string.Format (AppGlobal.patient_incheckurl, entityTemp.ReportNum, "", "", entityTemp.studyUID, sign);
+				await Navigation.PushAsync (new WebViewShow (jianchaurl, "检查详情-" + entityTemp.ReportName, "webpage"));
 				break;
 			case 3://微生物
 				string weishengwuurl = AppGlobal.Host + string.Format (AppGlobal.patient_clinicwsw, entityTemp.ReportNum, sign);
