@@ -2,6 +2,7 @@ using Acr.UserDialogs;
 using Ralnerex.Core;
 using Ralnerex.Framework.Entities;
 using Ralnerex.Framework.Patients;
+using Ralnerex.Framework.Model;
 using PocketDoctor.Common;
 using PocketDoctor.Interfaces;
 using Refit;
@@ -49,20 +50,20 @@ namespace PocketDoctor
 
 		private void Viewmodel_RefreshDataEvent ()
 		{
-			if (viewmodel.resultFlag == 0) {
+			if (viewmodel.resultFlag == (int)ErrorCode.success) {
 				if(viewmodel.list_memotodo == null || viewmodel.list_memotodo.Count != 0){
 					listMemo.ItemsSource=viewmodel.list_memotodo;
 				}
-			} else if (viewmodel.resultFlag == 1) {
+			} else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized) {
 				ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "用户未登录或授权过期");
 				this.Navigation.PushAsync( new LoginPage());
-			} else if (viewmodel.resultFlag == 2) {
+			} else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout) {
 				ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络超时");
 			}
-			else if (viewmodel.resultFlag == 3) {
+			else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception) {
 				ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络异常");
 			} 
-			else if (viewmodel.resultFlag == 4) {
+			else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception) {
 				ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "数据获取异常");
 			} 
 		}

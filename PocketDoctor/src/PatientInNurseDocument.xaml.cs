@@ -2,6 +2,7 @@ using System;
 using Xamarin.Forms;
 
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Ralnerex.Core;
 
 using Toasts.Forms.Plugin.Abstractions;
@@ -51,7 +52,7 @@ namespace PocketDoctor
         }
         private void Viewmodel_RefreshDataEvent()
         {
-            if (viewmodel.resultFlag == 0)//queryState
+            if (viewmodel.resultFlag == (int)ErrorCode.success)//queryState
             {
                 if (viewmodel.listNurseDocument != null && viewmodel.listNurseDocument.Count != 0)
                 {
@@ -61,21 +62,21 @@ namespace PocketDoctor
             }
             else
             {
-                if (viewmodel.resultFlag == 1)
+                if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
                 {
                     this.ShowToast(ToastNotificationType.Error, "用户未登录或授权过期");
                     this.Navigation.PushAsync(new LoginPage());
                 }
 
-                if (viewmodel.resultFlag == 2)
+                if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
                 {
                     this.ShowToast(ToastNotificationType.Error, "网络超时");
                 }
-                if (viewmodel.resultFlag == 3)
+                if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
                 {
                     this.ShowToast(ToastNotificationType.Error, "网络异常");
                 }
-                if (viewmodel.resultFlag == 4)
+                if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
                 {
                     this.ShowToast(ToastNotificationType.Error, "数据获取异常");
                 }

@@ -1,6 +1,7 @@
 using Xamarin.Forms;
 
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Ralnerex.Core;
 
 using Xamarin.Forms.Xaml;
@@ -33,7 +34,7 @@ namespace PocketDoctor
         }
         private void Viewmodel_RefreshDataEvent()
         {
-            if (viewmodel.resultFlag == 0)//queryState
+            if (viewmodel.resultFlag == (int)ErrorCode.success)//queryState
             {
                 if (viewmodel.listNurseDocumentforweb != null && viewmodel.listNurseDocumentforweb.Count != 0)
                 {
@@ -59,21 +60,21 @@ namespace PocketDoctor
             }
             else
             {
-                if (viewmodel.resultFlag == 1)
+                if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
                 {
                     this.ShowToast(ToastNotificationType.Error, "用户未登录或授权过期");
                     this.Navigation.PushAsync(new LoginPage());
                 }
 
-                if (viewmodel.resultFlag == 2)
+                if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
                 {
                     this.ShowToast(ToastNotificationType.Error, "网络超时");
                 }
-                if (viewmodel.resultFlag == 3)
+                if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
                 {
                     this.ShowToast(ToastNotificationType.Error, "网络异常");
                 }
-                if (viewmodel.resultFlag == 4)
+                if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
                 {
                     this.ShowToast(ToastNotificationType.Error, "数据获取异常");
                 }

@@ -11,6 +11,7 @@ using XLabs.Forms.Controls;
 using Ralnerex.Framework;
 using Ralnerex.Framework.MedAdvice;
 using Ralnerex.Framework.MedReport;
+using Ralnerex.Framework.Model;
 using Ralnerex.Core;
 
 namespace PocketDoctor
@@ -115,19 +116,19 @@ namespace PocketDoctor
 
 		void refreshHandler ()
 		{
-			if (viewmodel.resultFlag == 0) {
+			if (viewmodel.resultFlag == (int)ErrorCode.success) {
 				if (viewmodel.patient_inreport_all.Count != 0) {
 					listreport.HeightRequest = viewmodel.patient_inreport_all.Count * 50;
 					listreport.ItemsSource = viewmodel.patient_inreport_all;
 				}
-			} else if (viewmodel.resultFlag == 1) {
+			} else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized) {
 				ShowToast (ToastNotificationType.Error, "用户未登录或授权过期");
 				Navigation.PushAsync (new LoginPage ());
-			} else if (viewmodel.resultFlag == 2) {
+			} else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout) {
 				ShowToast (ToastNotificationType.Error, "网络超时");
-			} else if (viewmodel.resultFlag == 3) {
+			} else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception) {
 				ShowToast (ToastNotificationType.Error, "网络异常");
-			} else if (viewmodel.resultFlag == 4) {
+			} else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception) {
 				ShowToast (ToastNotificationType.Error, "数据获取异常");
 			}
 		}

@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using System;
 using System.Collections.Generic;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using DaldeTec;
 using DaldeTec.Controls;
 
@@ -729,7 +730,7 @@ namespace PocketDoctor
         
         void Viewmodel_RefreshDataEvent ()
 		{
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
 
                 if (viewmodel.sevenPatientSign != null)
@@ -882,22 +883,22 @@ namespace PocketDoctor
             }
 			else 
 			{
-                if (viewmodel.resultFlag == 1)
+                if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
                 {
                     ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "用户未登录或授权过期");
 					return;
 				}
-			else if (viewmodel.resultFlag == 2)
+			else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
 				{
                     ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络超时");
 					return;
 				}
-			else if (viewmodel.resultFlag == 3)
+			else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
 				{
                     ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络异常");
 					return;
 				}
-			else if (viewmodel.resultFlag == 4)
+			else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
 				{
 					ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "数据获取异常");
 				}

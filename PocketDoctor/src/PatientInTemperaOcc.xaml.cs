@@ -10,6 +10,7 @@ using Ralnerex.Core;
 using Newtonsoft.Json;
 using System;
 using Xamarin.Forms;
+using Ralnerex.Framework.Model;
 
 namespace PocketDoctor
 {
@@ -62,7 +63,7 @@ namespace PocketDoctor
         {
 
             // A resultFlag outside 0 to 4 matches no branch and changes nothing on the page.
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
                 // An empty result adds nothing to layout_content and shows no notice.
                 if (viewmodel.list_temperaocc.Count != 0)
@@ -71,21 +72,21 @@ namespace PocketDoctor
                     this.layout_content.Children.Add(listview_temp);
                 }
             }
-            else if (viewmodel.resultFlag == 1)
+            else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
             {
                 //跳转到登录页
                 ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Warning, "用户未登录或授权过期");
                 Navigation.PushAsync(new LoginPage());
             }
-            else if (viewmodel.resultFlag == 2)
+            else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
             {
                 ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Warning, "网络超时");
             }
-            else if (viewmodel.resultFlag == 3)
+            else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
             {
                 ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Warning, "网络异常");
             }
-            else if (viewmodel.resultFlag == 4)
+            else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
             {
                 ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Warning, "数据获取异常");
             }

@@ -2,6 +2,7 @@ using Acr.UserDialogs;
 using PocketDoctor.RestApi.ProductionInterface;
 using System;
 using Xamarin.Forms;
+using Ralnerex.Framework.Model;
 
 namespace PocketDoctor
 {
@@ -69,7 +70,7 @@ namespace PocketDoctor
 		}
 		private void Viewmodel_RefreshDataEvent()
 		{
-			if (viewmodel.resultFlag == 0)
+			if (viewmodel.resultFlag == (int)ErrorCode.success)
 			{
 				if (viewmodel.list_patientfavor != null && viewmodel.list_patientfavor.Count != 0)
 				{
@@ -79,21 +80,21 @@ namespace PocketDoctor
 				}
 	
 			}
-			else if (viewmodel.resultFlag == 1)
+			else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
 			{
 				this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "用户未登录或授权过期");
 				AppGlobal.LoginStatus = false;
 				Navigation.PushAsync(new LoginPage());
 			}
-			else if (viewmodel.resultFlag == 2)
+			else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
 			{
 				this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络超时");
 			}
-			else if (viewmodel.resultFlag == 3)
+			else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
 			{
 				this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络异常");
 			}
-			else if (viewmodel.resultFlag == 4)
+			else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
 			{
 				this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "数据获取异常");
 			}

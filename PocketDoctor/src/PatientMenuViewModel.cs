@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using Refit;
+using Ralnerex.Framework.Model;
 
 namespace PocketDoctor
 {
@@ -39,7 +40,7 @@ namespace PocketDoctor
         /// </summary>
         public async void GetPatientFavor()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             try
             {
                 var result = await patientCenterApi.GetAttentionPatient(AppGlobal.Token);

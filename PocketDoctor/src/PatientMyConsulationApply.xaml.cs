@@ -1,5 +1,6 @@
 using Ralnerex.Core;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using System;
 using System.Collections.Generic;
 using Toasts.Forms.Plugin.Abstractions;
@@ -160,7 +161,7 @@ namespace PocketDoctor
 
         void RefreshHandler()
         {
-            if (viewModel.resultFlag == 0)
+            if (viewModel.resultFlag == (int)ErrorCode.success)
             {
                 if (viewModel.listConsultation.Count != 0)
                 {
@@ -170,18 +171,18 @@ namespace PocketDoctor
                 }
 
             }
-            else if (viewModel.resultFlag == 1)
+            else if (viewModel.resultFlag == (int)ErrorCode.unauthorized)
             {
                 ShowToast(ToastNotificationType.Error, "用户未登录或授权过期");
 
                 Navigation.PushAsync(new LoginPage());
 
             }
-            else if (viewModel.resultFlag == 2)
+            else if (viewModel.resultFlag == (int)ErrorCode.GatewayTimeout)
             {
                 ShowToast(ToastNotificationType.Error, "网络超时");
             }
-            else if (viewModel.resultFlag == 3 || viewModel.resultFlag == 4)
+            else if (viewModel.resultFlag == (int)ErrorCode.Other_Exception || viewModel.resultFlag == (int)ErrorCode.General_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "获取数据失败");
             }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Ralnerex.Core;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 using XLabs.Forms.Controls;
@@ -204,7 +205,7 @@ namespace PocketDoctor
 
         private void RefreshHandler()
         {
-            if (viewModel.resultFlag == 0)
+            if (viewModel.resultFlag == (int)ErrorCode.success)
             {
                 if (viewModel.listConsultation.Count != 0)
                 {
@@ -215,26 +216,26 @@ namespace PocketDoctor
             }
             else
             {
-                if (viewModel.resultFlag == 1)
+                if (viewModel.resultFlag == (int)ErrorCode.unauthorized)
                 {
                     ShowToast(ToastNotificationType.Warning, "用户未登录或授权过期");
                     Navigation.PushAsync(new LoginPage());
                 }
                 else
                 {
-                    if (viewModel.resultFlag == 2)
+                    if (viewModel.resultFlag == (int)ErrorCode.GatewayTimeout)
                     {
                         ShowToast(ToastNotificationType.Warning, "网络超时");
                     }
                     else
                     {
-                        if (viewModel.resultFlag == 3)
+                        if (viewModel.resultFlag == (int)ErrorCode.Other_Exception)
                         {
                             ShowToast(ToastNotificationType.Warning, "网络异常");
                         }
                         else
                         {
-                            if (viewModel.resultFlag == 4)
+                            if (viewModel.resultFlag == (int)ErrorCode.General_Exception)
                             {
                                 ShowToast(ToastNotificationType.Warning, "数据获取异常");
                             }

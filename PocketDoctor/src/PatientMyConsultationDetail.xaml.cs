@@ -1,4 +1,5 @@
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Refit;
 using System;
 using System.Collections.Generic;
@@ -76,7 +77,7 @@ namespace PocketDoctor
 
         private void Viewmodel_RefreshDataEvent()
         {
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
                 if ((viewmodel.listConsultation == null) || (viewmodel.listConsultation.Count != 0))
                 {
@@ -85,20 +86,20 @@ namespace PocketDoctor
             }
             else
             {
-                if (viewmodel.resultFlag == 1)
+                if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
                 {
                     ShowToast(ToastNotificationType.Warning, "用户未登录或授权过期");
                     Navigation.PushAsync(new LoginPage());
                 }
                 else
                 {
-                    if (viewmodel.resultFlag == 2)
+                    if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
                     {
                         ShowToast(ToastNotificationType.Warning, "网络超时");
                     }
                     else
                     {
-                        if (viewmodel.resultFlag == 3)
+                        if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
                         {
                             ShowToast(ToastNotificationType.Warning, "获取数据失败");
                         }

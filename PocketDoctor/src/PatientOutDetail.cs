@@ -4,6 +4,7 @@ using PocketDoctor.RestApi.ProductionInterface;
 using System;
 using System.Linq;
 using Xamarin.Forms;
+using Ralnerex.Framework.Model;
 
 namespace PocketDoctor
 {
@@ -108,7 +109,7 @@ namespace PocketDoctor
 		}
 		private void RefreshHandler()
 		{
-			if (viewmodel.resultFlag == 0)
+			if (viewmodel.resultFlag == (int)ErrorCode.success)
 			{
 				TagPatientoutDetail = viewmodel.outDetailModel;
 				var tapImageGesture = new TapGestureRecognizer
@@ -151,20 +152,20 @@ namespace PocketDoctor
 				}
 				else { gard_address.Text += TagPatientout.Address; }
 			}
-			else if (viewmodel.resultFlag == 1)
+			else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
 			{
 				this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "用户未登录或授权过期");
 				Navigation.PushAsync(new LoginPage());
 			}
-			else if (viewmodel.resultFlag == 2)
+			else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
 			{
 				this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络超时");
 			}
-			else if (viewmodel.resultFlag == 3)
+			else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
 			{
 				this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络异常");
 			}
-			else if (viewmodel.resultFlag == 4)
+			else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
 			{
 				this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "数据获取异常");
 			}

@@ -5,6 +5,7 @@ using Toasts.Forms.Plugin.Abstractions;
 using Ralnerex.Core;
 using Ralnerex.Framework;
 using Ralnerex.Framework.ViewModels;
+using Ralnerex.Framework.Model;
 
 
 namespace PocketDoctor
@@ -29,7 +30,7 @@ namespace PocketDoctor
 
         private void Viewmodel_RefreshDataEvent()
         {
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
                 if (viewmodel.list_cliadvice.Count != 0)
                 {
@@ -40,20 +41,20 @@ namespace PocketDoctor
                     return;
                 }
             }
-            else if (viewmodel.resultFlag == 1)
+            else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
             {
                 ShowToast(ToastNotificationType.Error, "用户未登录或授权过期");
                 this.Navigation.PushAsync(new LoginPage());
             }
-            else if (viewmodel.resultFlag == 2)
+            else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
             {
                 ShowToast(ToastNotificationType.Error, "网络超时");
             }
-            else if (viewmodel.resultFlag == 3)
+            else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "网络异常");
             }
-            else if (viewmodel.resultFlag == 4)
+            else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "数据获取异常");
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using Acr.UserDialogs;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Refit;
 
 namespace PocketDoctor
@@ -35,7 +36,7 @@ namespace PocketDoctor
         /// <param name="ysdm">医生代码</param>
         public async void GetEmploySchedule(string kssj, string jzsj, string ysdm)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             try
             {
                 using (UserDialogs.Instance.Loading("加载中"))
