@@ -39,7 +39,7 @@ namespace PocketDoctor
 			initListData ();
 			this.Title = TagPatient.Name + "*" + TagPatient.PatId + "*" +TagPatient.BedNo;
 			listnurse.ItemTemplate = new DataTemplate (typeof(PatientInNurseCellView));
-			listnurse.ItemTapped += ListviewMedical_ItemTapped;
+			listnurse.ItemTapped += Listnurse_ItemTapped;
 
 		}
 
@@ -93,7 +93,7 @@ namespace PocketDoctor
 			obserNurse.Add (new NurseEntity ("病人转运交接记录单", "H028"));
 		}
 
-		async void ListviewMedical_ItemTapped (object sender, ItemTappedEventArgs e)
+		async void Listnurse_ItemTapped (object sender, ItemTappedEventArgs e)
 		{
 			NurseEntity item = e.Item as NurseEntity;
 			if (string.IsNullOrEmpty (item.NurseNum)) {

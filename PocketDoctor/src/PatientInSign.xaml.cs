@@ -62,36 +62,36 @@ namespace PocketDoctor
             TagPatient = entity;
 
             DateTime now = DateTime.Now;
-            DateTime pasttime = DateTime.ParseExact (TagPatient.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
-            TimeSpan ts = now - pasttime;
-            float tsday = (int)ts.TotalDays / 365.0f;
+            DateTime birthday = DateTime.ParseExact (TagPatient.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
+            TimeSpan ts = now - birthday;
+            float ageYears = (int)ts.TotalDays / 365.0f;
 
             currentType = type;
             Title = entity.Name + "*" + type;
 
             if (type == "体温")
             {
-                viewmodel.GetHospSevenSignNew(entity.PatId, tsday.ToString("0.0"), currentType);
+                viewmodel.GetHospSevenSignNew(entity.PatId, ageYears.ToString("0.0"), currentType);
             }
 
             else if (type == "脉搏")
             {
-                viewmodel.GetHospSevenSignNew(entity.PatId, tsday.ToString("0.0"), currentType);
+                viewmodel.GetHospSevenSignNew(entity.PatId, ageYears.ToString("0.0"), currentType);
             }
 
             else if (type == "呼吸")
             {
-                viewmodel.GetHospSevenSignNew(entity.PatId, tsday.ToString("0.0"), currentType);
+                viewmodel.GetHospSevenSignNew(entity.PatId, ageYears.ToString("0.0"), currentType);
             }
 
             else if (type == "血压")
             {
-                viewmodel.GetHospSevenSignNew(entity.PatId, tsday.ToString("0.0"), currentType);
+                viewmodel.GetHospSevenSignNew(entity.PatId, ageYears.ToString("0.0"), currentType);
             }
 
             else if (type == "体重")
             {
-                viewmodel.GetHospSevenSignNew(entity.PatId, tsday.ToString("0.0"), currentType);
+                viewmodel.GetHospSevenSignNew(entity.PatId, ageYears.ToString("0.0"), currentType);
             }
         }
 
