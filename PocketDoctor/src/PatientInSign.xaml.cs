@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using System;
 using System.Collections.Generic;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using DaldeTec;
 using DaldeTec.Controls;
 
@@ -61,36 +62,36 @@ namespace PocketDoctor
             TagPatient = entity;
 
             DateTime now = DateTime.Now;
-            DateTime pasttime = DateTime.ParseExact (TagPatient.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture); ;
-            TimeSpan ts = now - pasttime;
-            float tsday = (int)ts.TotalDays / 365.0f;
+            DateTime birthday = DateTime.ParseExact (TagPatient.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
+            TimeSpan ts = now - birthday;
+            float ageYears = (int)ts.TotalDays / 365.0f;
 
             currentType = type;
             Title = entity.Name + "*" + type;
 
             if (type == "体温")
             {
-                viewmodel.GetHospSevenSignNew(entity.PatId, tsday.ToString("0.0"), currentType);
+                viewmodel.GetHospSevenSignNew(entity.PatId, ageYears.ToString("0.0"), currentType);
             }
 
             else if (type == "脉搏")
             {
-                viewmodel.GetHospSevenSignNew(entity.PatId, tsday.ToString("0.0"), currentType);
+                viewmodel.GetHospSevenSignNew(entity.PatId, ageYears.ToString("0.0"), currentType);
             }
 
             else if (type == "呼吸")
             {
-                viewmodel.GetHospSevenSignNew(entity.PatId, tsday.ToString("0.0"), currentType);
+                viewmodel.GetHospSevenSignNew(entity.PatId, ageYears.ToString("0.0"), currentType);
             }
 
             else if (type == "血压")
             {
-                viewmodel.GetHospSevenSignNew(entity.PatId, tsday.ToString("0.0"), currentType);
+                viewmodel.GetHospSevenSignNew(entity.PatId, ageYears.ToString("0.0"), currentType);
             }
 
             else if (type == "体重")
             {
-                viewmodel.GetHospSevenSignNew(entity.PatId, tsday.ToString("0.0"), currentType);
+                viewmodel.GetHospSevenSignNew(entity.PatId, ageYears.ToString("0.0"), currentType);
             }
         }
 
@@ -114,8 +115,8 @@ namespace PocketDoctor
                     LabelLocation = AxisLabelsLocation.OutsideBottom, 
                     LabelExtent = 40 };
 
-                LastSignData data2 = new LastSignData();
-                LastSignData data3 = new LastSignData();
+                LastSignData lowData = new LastSignData();
+                LastSignData heightData = new LastSignData();
 
                 if (sevenSign[0] != null)
                 {
@@ -126,12 +127,12 @@ namespace PocketDoctor
                         if (sevenSignLow != "")
                         {
                             foreach (SignData item in sevenSign[0]) {
-                                data2.Add(new SignData (){
+                                lowData.Add(new SignData (){
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignLow),
                                 });
 
-                                data3.Add (new SignData {
+                                heightData.Add (new SignData {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignHeight),
                                 });
@@ -166,7 +167,7 @@ namespace PocketDoctor
                 LineSeries lowLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data2,
+                    ItemsSource = lowData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -177,7 +178,7 @@ namespace PocketDoctor
                 LineSeries heightLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data3,
+                    ItemsSource = heightData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -230,8 +231,8 @@ namespace PocketDoctor
                     LabelExtent = 40 };
                 NumericYAxis yAxis1 = new NumericYAxis();
 
-                LastSignData data2 = new LastSignData();
-                LastSignData data3 = new LastSignData();
+                LastSignData lowData = new LastSignData();
+                LastSignData heightData = new LastSignData();
 
                 if (sevenSign[0] != null)
                 {
@@ -243,13 +244,13 @@ namespace PocketDoctor
                         {
                             foreach (SignData item in sevenSign[0])
                             {
-                                data2.Add(new SignData
+                                lowData.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignLow),
                                 });
 
-                                data3.Add(new SignData
+                                heightData.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignHeight),
@@ -286,7 +287,7 @@ namespace PocketDoctor
                 LineSeries lowLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data2,
+                    ItemsSource = lowData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -297,7 +298,7 @@ namespace PocketDoctor
                 LineSeries heightLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data3,
+                    ItemsSource = heightData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -351,8 +352,8 @@ namespace PocketDoctor
                     LabelExtent = 40 };
                 NumericYAxis yAxis1 = new NumericYAxis();
 
-                LastSignData data2 = new LastSignData();
-                LastSignData data3 = new LastSignData();
+                LastSignData lowData = new LastSignData();
+                LastSignData heightData = new LastSignData();
 
                 if (sevenSign[0] != null)
                 {
@@ -363,13 +364,13 @@ namespace PocketDoctor
                         {
                             foreach (SignData item in sevenSign[0])
                             {
-                                data2.Add(new SignData
+                                lowData.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignLow),
                                 });
 
-                                data3.Add(new SignData
+                                heightData.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignHeight),
@@ -406,7 +407,7 @@ namespace PocketDoctor
                 LineSeries lowLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data2,
+                    ItemsSource = lowData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -417,7 +418,7 @@ namespace PocketDoctor
                 LineSeries heightLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data3,
+                    ItemsSource = heightData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -475,11 +476,11 @@ namespace PocketDoctor
 
                 chartSign.Axes.Add(xAxis1);
 
-                LastSignData data2 = new LastSignData();
-                LastSignData data3 = new LastSignData();
+                LastSignData lowData = new LastSignData();
+                LastSignData heightData = new LastSignData();
 
-                LastSignData datar2 = new LastSignData();
-                LastSignData datar3 = new LastSignData();
+                LastSignData lowDataTwo = new LastSignData();
+                LastSignData heightDataTwo = new LastSignData();
 
                 if (sevenSign[0] != null)
                 {
@@ -491,13 +492,13 @@ namespace PocketDoctor
                         {
                             if (sevenSignLow != "")
                             {
-                                data2.Add(new SignData
+                                lowData.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignLow),
                                 });
 
-                                data3.Add(new SignData
+                                heightData.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignHeight),
@@ -506,13 +507,13 @@ namespace PocketDoctor
 
                             if (sevenSignLow1 != "")
                             {
-                                datar2.Add(new SignData
+                                lowDataTwo.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignLow1),
                                 });
 
-                                datar3.Add(new SignData
+                                heightDataTwo.Add(new SignData
                                 {
                                     Date = item.Date,
                                     Value = decimal.Parse(sevenSignHeight1),
@@ -585,7 +586,7 @@ namespace PocketDoctor
                 LineSeries lowLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data2,
+                    ItemsSource = lowData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -596,7 +597,7 @@ namespace PocketDoctor
                 LineSeries heightLine = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = data3,
+                    ItemsSource = heightData,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -608,7 +609,7 @@ namespace PocketDoctor
                 LineSeries lowLineTwo = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = datar2,
+                    ItemsSource = lowDataTwo,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -619,7 +620,7 @@ namespace PocketDoctor
                 LineSeries heightLineTwo = new LineSeries
                 {
                     ValueMemberPath = "Value",
-                    ItemsSource = datar3,
+                    ItemsSource = heightDataTwo,
                     XAxis = xAxis1,
                     YAxis = yAxis1,
                     Resolution = 1.5
@@ -729,7 +730,7 @@ namespace PocketDoctor
         
         void Viewmodel_RefreshDataEvent ()
 		{
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
 
                 if (viewmodel.sevenPatientSign != null)
@@ -882,22 +883,22 @@ namespace PocketDoctor
             }
 			else 
 			{
-                if (viewmodel.resultFlag == 1)
+                if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
                 {
                     ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "用户未登录或授权过期");
 					return;
 				}
-			else if (viewmodel.resultFlag == 2)
+			else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
 				{
                     ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络超时");
 					return;
 				}
-			else if (viewmodel.resultFlag == 3)
+			else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
 				{
                     ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络异常");
 					return;
 				}
-			else if (viewmodel.resultFlag == 4)
+			else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
 				{
 					ShowToast (Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "数据获取异常");
 				}

@@ -1,5 +1,6 @@
 using System;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Xamarin.Forms;
 using Toasts.Forms.Plugin.Abstractions;
 
@@ -41,16 +42,16 @@ namespace PocketDoctor
 		{
 			var entityTemp = (ApiClinicObservation)e.Item;
 
-			var hashcode = DependencyService.Get<ISHAHelper> ();
-			string sign = hashcode.HMACSHA256Helper (entityTemp.ReportNum, "HMAC_KEY_PLACEHOLDER");
+			var shaHelper = DependencyService.Get<ISHAHelper> ();
+			string sign = shaHelper.HMACSHA256Helper (entityTemp.ReportNum, "HMAC_KEY_PLACEHOLDER");
 			switch (entityTemp.Flag) {
 			case 1://检验报告;
 				string jianyanurl = AppGlobal.Host + string.Format (AppGlobal.patient_clinicjy, entityTemp.ReportNum, sign);
 				await Navigation.PushAsync (new WebViewShow (jianyanurl, "检验详情-" + entityTemp.ReportName, "webpage"));
 				break;
 			case 2://检查报告
-				string jianchakurl = AppGlobal.Host + string.Format (AppGlobal.patient_incheckurl, entityTemp.ReportNum, "", "", entityTemp.studyUID, sign);
-				await Navigation.PushAsync (new WebViewShow (jianchakurl, "检查详情-" + entityTemp.ReportName, "webpage"));
+				string jianchaurl = AppGlobal.Host + string.Format (AppGlobal.patient_incheckurl, entityTemp.ReportNum, "", "", entityTemp.studyUID, sign);
+				await Navigation.PushAsync (new WebViewShow (jianchaurl, "检查详情-" + entityTemp.ReportName, "webpage"));
 				break;
 			case 3://微生物
 				string weishengwuurl = AppGlobal.Host + string.Format (AppGlobal.patient_clinicwsw, entityTemp.ReportNum, sign);
@@ -66,21 +67,21 @@ namespace PocketDoctor
 
 		private void Viewmodel_RefreshDataEvent ()
 		{
-			if (viewmodel.resultFlag == 0) {
+			if (viewmodel.resultFlag == (int)ErrorCode.success) {
 				if (viewmodel.patientout_observation.Count > 0) {
 					listview_observa.ItemsSource = viewmodel.patientout_observation;
 				}
-			} else if(viewmodel.resultFlag == 1){
+			} else if(viewmodel.resultFlag == (int)ErrorCode.unauthorized){
 				ShowToast (ToastNotificationType.Error, "用户未登录或授权过期");
 				Navigation.PushAsync (new LoginPage ());
 
-			}else if(viewmodel.resultFlag == 2){
+			}else if(viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout){
 				ShowToast (ToastNotificationType.Error, "网络超时");
 
-			}else if(viewmodel.resultFlag == 3){
+			}else if(viewmodel.resultFlag == (int)ErrorCode.Other_Exception){
 				ShowToast (ToastNotificationType.Error, "网络异常");
 
-			}else if(viewmodel.resultFlag == 4){
+			}else if(viewmodel.resultFlag == (int)ErrorCode.General_Exception){
 				ShowToast (ToastNotificationType.Error, "数据获取异常");
 			}
 		}
