@@ -1,157 +1,159 @@
-using System;
-using System.Collections.Generic;
-using Refit;
-
-using Newtonsoft.Json;
-using Acr.UserDialogs;
-using Xamarin.Forms;
-using System.Reactive.Subjects;
-using Connectivity.Plugin;
 using Ralnerex.Framework;
+using System;
+using System.Threading.Tasks;
+using Toasts.Forms.Plugin.Abstractions;
+using Xamarin.Forms;
 
 namespace PocketDoctor
 {
-    public class EmployTrainEntity
-    {
-        public int Id { get; set; }
-        public string zt { get; set; }
-        public string ztdisplay { get; set; }
-        public string nr { get; set; }
-        public string nrdisplay { get; set; }
-        public string lx { get; set; }
-        public string lxmc { get; set; }
-        public DateTime? tjsj { get; set; }
-        public string tjsjdisplay { get; set; }
-        public string tjr { get; set; }
-        public string tjid { get; set; }
-        public string shbz { get; set; }
-        public string shr { get; set; }
-        public DateTime? hfsj { get; set; }
-        public string hfsjdisplay { get; set; }
-        public string hfr { get; set; }
-        public string hfbz { get; set; }
-        public string hfbzdisplay { get; set; }
-        public string hfnr { get; set; }
-        public DateTime? shsj { get; set; }
-        public string shsjdisplay { get; set; }
-        public DateTime? cjsj { get; set; }
-        public string cjsjdisplay { get; set; }
-        public List<ApiAfficheAttach> Affiches { get; set; }
+	public partial class EmployTrain : BaseLoginPage
+	{
+        EmployTrainViewModel viewmodel;
+        ToolbarItem tool_Add;
+        bool isLoading = false;
+        public EmployTrain()
+		{
+			InitializeComponent();
+            this.Title = "员工直通车";
 
-        public EmployTrainEntity()
-        {
+            tool_Add=new ToolbarItem { Text = "新建" };
+            this.ToolbarItems.Add(tool_Add);
 
-        }
+            viewmodel=new EmployTrainViewModel("employtrain");
+            this.BindingContext = viewmodel;
+            viewmodel.RefreshDataEvent += Viewmodel_RefreshDataEvent;
+            viewmodel.GetEmployTrain(0, 20);
 
-        public EmployTrainEntity(ApiEmployTrain entity)
-        {
-            this.Id = entity.Id;
-            this.zt = entity.zt;
-            if (!string.IsNullOrEmpty(entity.zt) && entity.zt.Length > 15)
+            //新增员工直通车
+            tool_Add.Command = new Command(async () =>
             {
-                ztdisplay = this.zt.Substring(0, 15) + "...";
-            }
-            else
-            {
-                ztdisplay = entity.zt;
-            }
-            this.nr = entity.nr;
-            if (!string.IsNullOrEmpty(entity.nr) && entity.nr.Length > 45)
-            {
-                nrdisplay = entity.nr.Substring(0, 45) + "...";
-            }
-            else
-            {
-                nrdisplay = entity.nr;
-            }
+                EmployTrainAdd page = new EmployTrainAdd();
+                page.saveorupdateevent += EmployTrainAdd_saveorupdateevent;
+                await this.Navigation.PushAsync(page);
 
-            this.lx = entity.lx;
-            this.lxmc = entity.lxmc;
-            this.tjsj = entity.tjsj;
-            if (entity.tjsj.HasValue)
-            {
-                this.tjsjdisplay = Convert.ToDateTime(entity.tjsj).ToString("yyyy/MM/dd HH:mm");
-            }
-            else
-            {
-                this.tjsjdisplay = "";
-            }
-            this.tjr = entity.tjr;
-            this.tjid = entity.tjid;
-            this.shbz = entity.shbz;
-            this.shr = entity.shr;
-            this.hfsj = entity.hfsj;
-            if (entity.hfsj.HasValue)
-            {
-                this.hfsjdisplay = Convert.ToDateTime(entity.hfsj).ToString("yyyy/MM/dd HH:mm");
-            }
-            else
-            {
-                this.hfsjdisplay = "";
-            }
-            this.hfr = entity.hfr;
-            this.hfbz = entity.hfbz;
+                await viewmodel.applicationService.PostModuleUseLog("员工直通车", "新建", "", "");
+            });
 
-            if (!string.IsNullOrEmpty(entity.hfbz))
-            {
-                if (entity.hfbz.Equals("1"))
+            listEmploy.ItemTemplate = new DataTemplate(typeof(EmployTrainCellView));
+            listEmploy.ItemsSource = viewmodel.list_employtrain;
+            listEmploy.ItemTapped += this.ListEmploy_ItemTapped;
+
+            listEmploy.IsPullToRefreshEnabled = true;
+            listEmploy.Refreshing += (sender, e) =>  {
+                viewmodel.RefreshListView();
+                if (Device.OS == TargetPlatform.iOS)
                 {
-                    this.hfbzdisplay = "已回复";
+                    if (viewmodel.list_employtrain != null && viewmodel.list_employtrain.Count > 0)
+                    {
+                        listEmploy.ScrollTo(viewmodel.list_employtrain[0], ScrollToPosition.MakeVisible, false);
+                    }
                 }
-                else if (entity.hfbz.Equals("0"))
-                {
-                    this.hfbzdisplay = "未回复";
-                }
-            }
-            else
-            {
-                this.hfbzdisplay = "未回复";
-            }
-            this.hfnr = entity.hfnr;
-            this.shsj = entity.shsj;
-            if (entity.shsj.HasValue)
-            {
-                this.shsjdisplay = Convert.ToDateTime(entity.shsj).ToString("yyyy/MM/dd HH:mm");
-            }
-            else
-            {
-                this.shsjdisplay = "";
-            }
-            this.cjsj = entity.cjsj;
-            if (entity.cjsj.HasValue)
-            {
-                this.cjsjdisplay = Convert.ToDateTime(entity.cjsj).ToString("yyyy/MM/dd HH:mm");
-            }
-            else
-            {
-                this.cjsjdisplay = "";
-            }
-            this.Affiches = entity.Affiches;
-        }
-
-        public ApiEmployTrain ParseTrain()
-        {
-            var result = new ApiEmployTrain()
-            {
-                Id = 0,
-                zt = this.zt,
-                nr = this.nr,
-                lx = "",
-                lxmc = "",
-                tjsj = this.tjsj,
-                tjr = this.tjr,
-                tjid = this.tjid,
-                shbz = "",
-                shr = "",
-                hfsj = new DateTime?(DateTime.Now),
-                hfr = "",
-                hfbz = "",
-                hfnr = "",
-                shsj = new DateTime?(DateTime.Now),
-                cjsj = this.cjsj,
-                Affiches = Affiches
+                listEmploy.IsRefreshing = false;
             };
-            return result;
+
+            listEmploy.ItemAppearing+= (sender, e) => {
+                if (isLoading)
+                    return;
+
+                if (viewmodel.list_employtrain.Count == 0)
+                    return;
+                
+
+                var item = e.Item as EmployTrainEntity;
+                // hit bottom!
+
+                if (item.Id == viewmodel.list_employtrain[viewmodel.list_employtrain.Count - 1].Id)
+                {
+                   
+                   LoadItems();
+                   
+
+                } 
+            };
+
         }
+
+        private void EmployTrainAdd_saveorupdateevent()
+        {
+            viewmodel.GetEmployTrain(0, 20);
+        }
+
+        private async Task  LoadItems()
+        {
+            isLoading = true;
+           await viewmodel.LoasNextPage();
+            
+            isLoading = false;
+        }
+
+        /// <summary>
+        /// 单击列表项
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private async void ListEmploy_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            EmployTrainEntity entity = e.Item as EmployTrainEntity;
+
+            EmployTrainDetail page = new EmployTrainDetail(entity);
+            page.saveorupdateevent += EmployTrainDetail_saveorupdateevent;
+            await this.Navigation.PushAsync(page);
+           listEmploy.SelectedItem = null;
+
+            await viewmodel.applicationService.PostModuleUseLog("员工直通车", entity.zt, "", "");
+        }
+
+        private void EmployTrainDetail_saveorupdateevent()
+        {
+            viewmodel.GetEmployTrain(0, 20);
+        }
+
+        private void Viewmodel_RefreshDataEvent()
+        {
+            
+            if (viewmodel.resultFlag == 0)
+            {
+                if (viewmodel.list_employtrain.Count == 0)
+                {
+                    listEmploy.ItemsSource = viewmodel.list_employtrain;
+                }
+                else {
+                    listEmploy.ItemsSource = viewmodel.list_employtrain;
+                }
+
+            }
+            else if (viewmodel.resultFlag == 1)
+            {
+                ShowToast(ToastNotificationType.Error, "用户未登录或授权过期", 0.5);
+                this.Navigation.PushAsync(new LoginPage());
+            }
+            else if (viewmodel.resultFlag == 2)
+            {
+                ShowToast(ToastNotificationType.Error, "网络超时", 0.5);
+            }
+            else if (viewmodel.resultFlag == 3)
+            {
+                ShowToast(ToastNotificationType.Error, "网络异常", 0.5);
+            }
+            else if (viewmodel.resultFlag == 4)
+            {
+                ShowToast(ToastNotificationType.Error, "数据获取异常", 0.5);
+            }
+        }
+
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            viewmodel.DeleteAllUploadedFile();
+        }
+
+
+        protected override void OnDisappearing()
+        {
+            viewmodel.DeleteAllUploadedFile();
+            base.OnDisappearing();
+        }
+
     }
 }
