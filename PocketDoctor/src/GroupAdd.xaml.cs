@@ -29,13 +29,13 @@ namespace PocketDoctor
 
 			ToolbarItem toolbarItem = new Xamarin.Forms.ToolbarItem();
 			toolbarItem.Name = "保存";
-			toolbarItem.Command = (ICommand)new Xamarin.Forms.Command((Action<object>)(async c =>
+			toolbarItem.Command = new Xamarin.Forms.Command(async c =>
 			{
 				if (!string.IsNullOrEmpty(ent_name.Text))
 					SaveGroup();
 				else
 					await DisplayAlert("选择", "请输入群组名！", "取消");
-			}));
+			});
 			ToolbarItems.Add(toolbarItem);
 			
 			this._viewmodel = new ContactViewModel("cantactadd");
@@ -56,11 +56,11 @@ namespace PocketDoctor
 
 		private async void SaveGroup()
 		{
-			bool flag = true;
+			bool isNewName = true;
 			
 			listContactMember.Clear();
-			List<NewContactEntity> list = list_contatsentity.Where(d => d.isChecked == "√").ToList();
-			foreach (NewContactEntity item in list)
+			List<NewContactEntity> checkedContacts = list_contatsentity.Where(d => d.isChecked == "√").ToList();
+			foreach (NewContactEntity item in checkedContacts)
 			{
 				listContactMember.Add(item.ParseToApi());
 			}
@@ -76,16 +76,16 @@ namespace PocketDoctor
 			{
 				if (!dbcontactgroup.group_name.Equals(ent_name.Text.Trim()))
 				{
-					flag = true;
+					isNewName = true;
 				}
 				else
 				{
-					flag = false;
+					isNewName = false;
 					break;
 				}
 			}
 
-			if (flag == true)
+			if (isNewName == true)
 			{
 				if (await this._viewmodel.SaveOrUpdateContact(this.apiContactGroup))
 				{
@@ -103,41 +103,41 @@ namespace PocketDoctor
 
 		private void searchContact(object sender, EventArgs e)
 		{
-			string text = ent_search.Text;
-			if (text != null && text.Trim().Length > 0)
+			string keyword = ent_search.Text;
+			if (keyword != null && keyword.Trim().Length > 0)
 			{
-				List<NewContactEntity> list_contatsentity = new List<NewContactEntity>();
+				List<NewContactEntity> matchingContacts = new List<NewContactEntity>();
 				foreach (NewContactEntity contact in this.list_contatsentity)
 				{
-					if (!string.IsNullOrEmpty(contact.Name) && !string.IsNullOrEmpty(contact.PY) && (contact.Name.IndexOf(text) == 0 || contact.PY.IndexOf(text) == 0))
-						list_contatsentity.Add(contact);
+					if (!string.IsNullOrEmpty(contact.Name) && !string.IsNullOrEmpty(contact.PY) && (contact.Name.IndexOf(keyword) == 0 || contact.PY.IndexOf(keyword) == 0))
+						matchingContacts.Add(contact);
 				}
-				this.listview1.ItemsSource = (IEnumerable)list_contatsentity;
+				this.listview1.ItemsSource = matchingContacts;
 			}
 			else
 			{
-				this.listview1.ItemsSource = (IEnumerable)this.list_contatsentity;
+				this.listview1.ItemsSource = this.list_contatsentity;
 			}
 		}
 
 		private void initData()
 		{
-			this.list_alldbcontacts = App.Database.GetContacts().Where<dbContacts>((Func<dbContacts, bool>)(p => p.MemberId != "0")).ToList<dbContacts>();
+			this.list_alldbcontacts = App.Database.GetContacts().Where(p => p.MemberId != "0").ToList();
 			foreach (dbContacts alldbcontacts in this.list_alldbcontacts)
 				this.list_contatsentity.Add(new NewContactEntity(alldbcontacts)
 				{
 					isChecked = "+"
 				});
 			this.listview1.ItemTemplate = new DataTemplate(typeof(AddContactCellView));
-			this.listview1.ItemTapped += (EventHandler<ItemTappedEventArgs>)((sender, args) =>
+			this.listview1.ItemTapped += (sender, args) =>
 			{
 				NewContactEntity newContactEntity = (NewContactEntity)args.Item;
 				if (newContactEntity.isChecked == "+")
 					newContactEntity.isChecked = "√";
 				else
 					newContactEntity.isChecked = "+";
-			});
-			this.listview1.ItemsSource = (IEnumerable)this.list_contatsentity;
+			};
+			this.listview1.ItemsSource = this.list_contatsentity;
 		}
 
 		private void _viewmodel_RefreshDataEvent()
@@ -153,7 +153,7 @@ namespace PocketDoctor
 
 		private async void ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType type, string msg)
 		{
-			await DependencyService.Get<Toasts.Forms.Plugin.Abstractions.IToastNotificator>().Notify(type, "操作 " + type.ToString().ToLower(), msg, TimeSpan.FromSeconds(1.0), (object)null);
+			await DependencyService.Get<Toasts.Forms.Plugin.Abstractions.IToastNotificator>().Notify(type, "操作 " + type.ToString().ToLower(), msg, TimeSpan.FromSeconds(1.0), null);
 		}
 	}
 }

@@ -11,8 +11,8 @@ namespace PocketDoctor
 {
 	public partial class GroupDetail : ContentPage
 	{
-		private List<dbUserInfo> UserInfoo;
-		private dbUserInfo userInfoo;
+		private List<dbUserInfo> listUserInfo;
+		private dbUserInfo userInfo;
 		private ContactViewModel viewmodel;
 		private dbContactGroup editentity;
 		public event GroupDetail.saveorupdatedelegate saveorupdateevent;
@@ -34,32 +34,30 @@ namespace PocketDoctor
 			this.viewmodel = new ContactViewModel();
 			this.viewmodel.RefreshDataEvent += new ContactViewModel.RefreshDataDelegate(Viewmodel_RefreshDataEvent);
 			this.Title = TagContactGroup.Name;
-			this.UserInfoo = App.Database.GetUserInfo();
-			if (this.UserInfoo != null && this.UserInfoo.Count != 0)
-				this.userInfoo = this.UserInfoo[0];
-			ToolbarItem toolbarItem1 = new ToolbarItem();
-			toolbarItem1.Text = "编辑";
-			ToolbarItem toolbarItem2 = toolbarItem1;
-			toolbarItem2.Command = (ICommand)new Xamarin.Forms.Command((Action<object>)(c =>
+			this.listUserInfo = App.Database.GetUserInfo();
+			if (this.listUserInfo != null && this.listUserInfo.Count != 0)
+				this.userInfo = this.listUserInfo[0];
+			ToolbarItem tool_edit = new ToolbarItem();
+			tool_edit.Text = "编辑";
+			tool_edit.Command = new Xamarin.Forms.Command(c =>
 			{
-				if (this.userInfoo != null && this.TagContactGroup.MemberId == this.userInfoo.MemberId)
+				if (this.userInfo != null && this.TagContactGroup.MemberId == this.userInfo.MemberId)
 				{
 					GroupEdit groupEdit = new GroupEdit(this.TagContactGroup);
 					groupEdit.saveorupdateevent += new GroupEdit.saveorupdatedelegate(Editpage_saveorupdateevent);
-					this.Navigation.PushAsync((Page)groupEdit);
+					this.Navigation.PushAsync(groupEdit);
 				}
 				else
 					this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Info, "没有权限");
-			}));
-			ToolbarItem toolbarItem3 = new ToolbarItem();
-			toolbarItem3.Text = "删除";
-			ToolbarItem toolbarItem4 = toolbarItem3;
-			toolbarItem4.Command = (ICommand)new Xamarin.Forms.Command((Action<object>)(c =>
+			});
+			ToolbarItem tool_delete = new ToolbarItem();
+			tool_delete.Text = "删除";
+			tool_delete.Command = new Xamarin.Forms.Command(c =>
 			{
 				this.viewmodel.DeleteContactGroup(this.TagContactGroup.Id);
-			}));
-			this.ToolbarItems.Add((ToolbarItem)toolbarItem2);
-			this.ToolbarItems.Add((ToolbarItem)toolbarItem4);
+			});
+			this.ToolbarItems.Add(tool_edit);
+			this.ToolbarItems.Add(tool_delete);
 			this.listview1.ItemTemplate = new DataTemplate(typeof(ContactMemberCellView));
 			this.messageBtn.Clicked += new EventHandler(MessageBtn_Clicked);
 			this.initData();
@@ -67,7 +65,7 @@ namespace PocketDoctor
 
 		private void MessageBtn_Clicked(object sender, EventArgs e)
 		{
-			this.Navigation.PushAsync((Page) new SendMessage(this.TagContactGroup));
+			this.Navigation.PushAsync(new SendMessage(this.TagContactGroup));
 		}
 
 		private void Viewmodel_RefreshDataEvent()
@@ -94,12 +92,12 @@ namespace PocketDoctor
 			{
 				listContactMembers.Add(contact);
 			}
-			this.listview1.ItemsSource = (IEnumerable)this.listContactMembers;
+			this.listview1.ItemsSource = this.listContactMembers;
 		}
 
 		private async void ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType type, string msg)
 		{
-			await DependencyService.Get<Toasts.Forms.Plugin.Abstractions.IToastNotificator>().Notify(type, "操作 " + type.ToString().ToLower(), msg, TimeSpan.FromSeconds(1.0), (object)null);
+			await DependencyService.Get<Toasts.Forms.Plugin.Abstractions.IToastNotificator>().Notify(type, "操作 " + type.ToString().ToLower(), msg, TimeSpan.FromSeconds(1.0), null);
 		}
     }
 }

@@ -16,20 +16,19 @@ namespace PocketDoctor
 		{
 			InitializeComponent();
 			this.viewmodel = new ContactViewModel("contactgroup");
-			this.BindingContext = (object)this.viewmodel;
+			this.BindingContext = this.viewmodel;
 			this.viewmodel.RefreshDataEvent += new ContactViewModel.RefreshDataDelegate(this.Viewmodel_RefreshDataEvent);
-			GroupMain groupMain = this;
 			ToolbarItem toolbarItem = new ToolbarItem();
 			toolbarItem.Text = "新建";
-			toolbarItem.Command = (ICommand)new Xamarin.Forms.Command((Action)(() => this.Navigation.PushAsync((Page)new GroupAdd())));
-			groupMain.tool_new = toolbarItem;
+			toolbarItem.Command = new Xamarin.Forms.Command(() => this.Navigation.PushAsync(new GroupAdd()));
+			this.tool_new = toolbarItem;
 			this.ToolbarItems.Add(this.tool_new);
 			this.list_group.ItemTemplate = new DataTemplate(typeof(ContactGroupCellView));
-			this.list_group.ItemTapped += (EventHandler<ItemTappedEventArgs>)((sender, e) =>
+			this.list_group.ItemTapped += (sender, e) =>
 			{
 				ApiContactGroup contactGroup=e.Item as ApiContactGroup;
 				this.Navigation.PushAsync(new GroupDetail(contactGroup));
-			});
+			};
 		}
 
 		private void AddGroup_saveorupdateevent()
@@ -43,7 +42,7 @@ namespace PocketDoctor
 			{
 				if (this.viewmodel.listContactGroup.Count != 0)
 				{
-					this.list_group.ItemsSource = (IEnumerable)this.viewmodel.listContactGroup;
+					this.list_group.ItemsSource = this.viewmodel.listContactGroup;
 				}
 			}
 			else if (this.viewmodel.resultFlag == 1)
@@ -58,16 +57,15 @@ namespace PocketDoctor
 
 		private void groupupdatehandler()
 		{
-			ObservableCollection<NavEntity> observableCollection = new ObservableCollection<NavEntity>();
+			ObservableCollection<NavEntity> groupItems = new ObservableCollection<NavEntity>();
 			foreach (dbContactGroup dbcontactgroup in App.Database.GetContactGroup())
 			{
-				string str = App.Database.GetContactGroupDetail(dbcontactgroup.Id).Count.ToString();
-                ObservableCollection<NavEntity> collection = observableCollection;
-                NavEntity navEntity = new NavEntity("gj_duoyong_icon", dbcontactgroup.group_name + "(" + str + ")", "left_liebiao");
-                navEntity.Tag=(object)dbcontactgroup;
-                collection.Add(navEntity);
+				string memberCount = App.Database.GetContactGroupDetail(dbcontactgroup.Id).Count.ToString();
+                NavEntity navEntity = new NavEntity("gj_duoyong_icon", dbcontactgroup.group_name + "(" + memberCount + ")", "left_liebiao");
+                navEntity.Tag=dbcontactgroup;
+                groupItems.Add(navEntity);
 			}
-			this.list_group.ItemsSource = (IEnumerable)observableCollection;
+			this.list_group.ItemsSource = groupItems;
 		}
 
 		protected override void OnAppearing()
@@ -77,7 +75,7 @@ namespace PocketDoctor
 
 		private async void ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType type, string msg)
 		{
-			await DependencyService.Get<Toasts.Forms.Plugin.Abstractions.IToastNotificator>().Notify(type, "操作 " + type.ToString().ToLower(), msg, TimeSpan.FromSeconds(1.0), (object)null);
+			await DependencyService.Get<Toasts.Forms.Plugin.Abstractions.IToastNotificator>().Notify(type, "操作 " + type.ToString().ToLower(), msg, TimeSpan.FromSeconds(1.0), null);
 		}
 	}
 }
