@@ -100,7 +100,7 @@ namespace PocketDoctor
         {
             this.PatientId = entity.PatId;
             this.PatientName = entity.Name;
-            this.PatientGender = entity.Sex == "男" ? 1 : 2;
+            this.PatientGender = entity.Sex == "男" ? (int)GenderEnum.male : (int)GenderEnum.female;
             this.PatientPhone = phone;
             this.Type = 2;
             this.DepartId = entity.DeptCode;
@@ -148,7 +148,7 @@ namespace PocketDoctor
             int year = days / 365;
             this.PatientAge = year;
 
-            this.PatientGender = entity.Sex == "男" ? 1 : 2;
+            this.PatientGender = entity.Sex == "男" ? (int)GenderEnum.male : (int)GenderEnum.female;
             this.PatientPhone = entity.ContactsTele;
             this.Type = 1;
             this.DepartId = "";

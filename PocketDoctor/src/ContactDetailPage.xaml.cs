@@ -68,7 +68,7 @@ namespace PocketDoctor
             selectedContact = TagContact;
             lab_name.Text = selectedContact.Name;
             //个人信息：员工 默认职业显示
-            if (selectedContact.Spe_Id == 1 || selectedContact.Spe_Id == 2)
+            if (selectedContact.Spe_Id == (int)EnumNewContactType.CommonContact || selectedContact.Spe_Id == (int)EnumNewContactType.Professional)
             {
                 lab_zhiye.Text = "员工";
             }
@@ -257,7 +257,7 @@ namespace PocketDoctor
         /// <param name="imagesource">图片</param>
         private void AddDuanHaoStr(NewContactEntity entity, string name, string number, string imagesource)
         {
-            if (TagContact.Spe_Id != 5 && TagContact.Spe_Id != 3)
+            if (TagContact.Spe_Id != (int)EnumNewContactType.Hospital && TagContact.Spe_Id != (int)EnumNewContactType.Office)
             {
                 if (name.Equals("移动"))
                 {

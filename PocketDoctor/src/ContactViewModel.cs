@@ -532,7 +532,7 @@ namespace PocketDoctor
                 {
                     if (entity.Spe_Name.Equals("员工"))
                     {
-                        if (tmp.Spe_Id == entity.Spe_Id || tmp.Spe_Id == 2)
+                        if (tmp.Spe_Id == entity.Spe_Id || tmp.Spe_Id == (int)EnumNewContactType.Professional)
                         {
                             contacts_display.Add(new NewContactEntity(tmp));
                         }
