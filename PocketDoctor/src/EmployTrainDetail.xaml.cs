@@ -186,12 +186,10 @@ namespace PocketDoctor
 
         HtmlWebViewSource GetHtmlWebViewSource(string str)
         {
-            HtmlWebViewSource source = new HtmlWebViewSource()
+            return new HtmlWebViewSource()
             {
                 Html = "<html><body>" + str + "</body></html>"
             };
-
-            return source;
         }
 
     }

@@ -131,7 +131,7 @@ namespace PocketDoctor
 
         public ApiEmployTrain ParseTrain()
         {
-            var result = new ApiEmployTrain()
+            return new ApiEmployTrain()
             {
                 Id = 0,
                 zt = this.zt,
@@ -143,15 +143,14 @@ namespace PocketDoctor
                 tjid = this.tjid,
                 shbz = "",
                 shr = "",
-                hfsj = new DateTime?(DateTime.Now),
+                hfsj = DateTime.Now,
                 hfr = "",
                 hfbz = "",
                 hfnr = "",
-                shsj = new DateTime?(DateTime.Now),
+                shsj = DateTime.Now,
                 cjsj = this.cjsj,
                 Affiches = Affiches
             };
-            return result;
         }
     }
 }
