@@ -28,10 +28,10 @@ namespace PocketDoctor
             adverseParentDepart.ItemTemplate = new DataTemplate(typeof(AdverseTypeCellView));
             adverseParentDepart.ItemTapped += (sender, e) =>
             {
-                var msg = e.Item as AdverseEventTypeEntity;
+                var depart = e.Item as AdverseEventTypeEntity;
                 if (saveorupdateevent != null)
                 {
-                    saveorupdateevent(msg.TypeContent);
+                    saveorupdateevent(depart.TypeContent);
                 }
                 Navigation.PopAsync();
             };

@@ -37,15 +37,15 @@ namespace PocketDoctor
              adverseParentType.ItemTapped += (sender,e)=>
               {
                   TagType = "";
-                  var msg = e.Item as AdverseEventTypeEntity;
-                  TagType = TagType + msg.TypeContent;
-                  viewmodel.GetAdverseEventChildType(msg.TypeId);
+                  var typeEntity = e.Item as AdverseEventTypeEntity;
+                  TagType = TagType + typeEntity.TypeContent;
+                  viewmodel.GetAdverseEventChildType(typeEntity.TypeId);
                   
               };
              adverseChildType.ItemTapped += (sender, e) =>
                {
-                   var msg = e.Item as AdverseEventTypeEntity;
-                   TagType = TagType + "-" + msg.TypeContent;
+                   var typeEntity = e.Item as AdverseEventTypeEntity;
+                   TagType = TagType + "-" + typeEntity.TypeContent;
                    if (saveorupdateevent != null)
                    {
                        saveorupdateevent(TagType);

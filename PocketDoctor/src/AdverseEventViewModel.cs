@@ -80,9 +80,9 @@ namespace PocketDoctor
                     resultFlag = 2;
                 return result;
             }
-            catch (WebException webExcepction)
+            catch (WebException webException)
             {
-                if (webExcepction.Status == WebExceptionStatus.Timeout)
+                if (webException.Status == WebExceptionStatus.Timeout)
                     resultFlag = 3;
                 return result;
             }
@@ -112,9 +112,9 @@ namespace PocketDoctor
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                     resultFlag = 2;
             }
-            catch (WebException webExcepction)
+            catch (WebException webException)
             {
-                if (webExcepction.Status == WebExceptionStatus.Timeout)
+                if (webException.Status == WebExceptionStatus.Timeout)
                     resultFlag = 3;
             }
             catch (Exception exception)
@@ -171,9 +171,9 @@ namespace PocketDoctor
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                     resultFlag = 2;
             }
-            catch (WebException webExcepction)
+            catch (WebException webException)
             {
-                if (webExcepction.Status == WebExceptionStatus.Timeout)
+                if (webException.Status == WebExceptionStatus.Timeout)
                     resultFlag = 3;
             }
             catch (Exception exception)
@@ -207,9 +207,9 @@ namespace PocketDoctor
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                     resultFlag = 2;
             }
-            catch (WebException webExcepction)
+            catch (WebException webException)
             {
-                if (webExcepction.Status == WebExceptionStatus.Timeout)
+                if (webException.Status == WebExceptionStatus.Timeout)
                     resultFlag = 3;
             }
             catch (Exception exception)
@@ -258,9 +258,9 @@ namespace PocketDoctor
                 string filename = DependencyService.Get<IUtilFile>().RenameFileName(file.Path);
                 list_Image = DependencyService.Get<IUtilPicture>().ResizeBitmap(filename);
                 IsImageSelected = false;
-                foreach (string str in list_memo_image)
+                foreach (string filepath in list_memo_image)
                 {
-                    if (str.Equals(list_Image[0]))
+                    if (filepath.Equals(list_Image[0]))
                     {
                         IsImageSelected = true;
                         break;
@@ -290,11 +290,11 @@ namespace PocketDoctor
         {
             string path = "";
             string filename = GetFileNameFromPath(imagePath);
-            foreach (string str in list_memo_image)
+            foreach (string filepath in list_memo_image)
             {
-                if (str.Contains(filename))
+                if (filepath.Contains(filename))
                 {
-                    path = str;
+                    path = filepath;
                     break;
                 }
             }

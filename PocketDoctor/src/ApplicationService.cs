@@ -25,11 +25,11 @@ namespace PocketDoctor
             entity.UserCode = AppGlobal.CurrentUserNo;
             entity.QueryCondition = query;
 
-            var data = RestService.For<IApplicationApi>(AppGlobal.GetHttpclient());
+            var applicationApi = RestService.For<IApplicationApi>(AppGlobal.GetHttpclient());
 
             try
             {
-                await data.PostRecordLog(entity,AppGlobal.Token);
+                await applicationApi.PostRecordLog(entity,AppGlobal.Token);
             }
             catch (Exception)
             {
@@ -120,8 +120,8 @@ namespace PocketDoctor
 
             this.Diagnosis = entity.Diagnosis;
             DateTime oDateTime = DateTime.Now;
-            DateTime t2 = DateTime.ParseExact(entity.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
-            TimeSpan ts = oDateTime - t2;
+            DateTime birthday = DateTime.ParseExact(entity.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
+            TimeSpan ts = oDateTime - birthday;
             int days = (int)ts.TotalDays;
             int year = days / 365;
             this.PatientAge = year;
@@ -142,8 +142,8 @@ namespace PocketDoctor
             this.PatientId = entity.ClinicNo;
             this.PatientName = entity.Name;
             DateTime oDateTime = DateTime.Now;
-            DateTime t2 = DateTime.ParseExact( entity.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
-            TimeSpan ts = oDateTime - t2;
+            DateTime birthday = DateTime.ParseExact( entity.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
+            TimeSpan ts = oDateTime - birthday;
             int days = (int)ts.TotalDays;
             int year = days / 365;
             this.PatientAge = year;

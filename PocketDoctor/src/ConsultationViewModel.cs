@@ -23,7 +23,7 @@ namespace PocketDoctor
         public ApiConsultationDetail apiApplyEntity;
         public string currentType{get;set;}
 
-        int pagesizee = 20;
+        int pagesize = 20;
 
         int consultationPage;
 
@@ -45,25 +45,25 @@ namespace PocketDoctor
             {
                 currentType = "consultation";
                 listConsultation = new ObservableCollection<ConsultationEntity>();
-                GetConsultation(deptcode, deptname, consultationPage, pagesizee, applystatus);
+                GetConsultation(deptcode, deptname, consultationPage, pagesize, applystatus);
             }
             else if (title == "申请会诊-医生")
             {
                 currentType = "apply";
                 listConsultation = new ObservableCollection<ConsultationEntity>();
-                GetConsultation("", "", consultationPage, pagesizee, applystatus);
+                GetConsultation("", "", consultationPage, pagesize, applystatus);
             }
             else if (title == "接收会诊-医生")
             {
                 currentType = "invit";
                 listConsultation = new ObservableCollection<ConsultationEntity>();
-                GetConsultation("", "", consultationPage, pagesizee, applystatus);
+                GetConsultation("", "", consultationPage, pagesize, applystatus);
             }
             else if (title == "接收会诊-科室")
             {
                 currentType = "receive";
                 listConsultation = new ObservableCollection<ConsultationEntity>();
-                GetConsultation(deptcode, deptname, consultationPage, pagesizee, applystatus);
+                GetConsultation(deptcode, deptname, consultationPage, pagesize, applystatus);
             }
         }
 
@@ -339,7 +339,7 @@ namespace PocketDoctor
         {
             consultationPage = 0;
             listConsultation.Clear();
-            GetConsultation(deptcode, deptname, consultationPage, pagesizee, applyStatus);
+            GetConsultation(deptcode, deptname, consultationPage, pagesize, applyStatus);
         }
 
         /// <summary>
@@ -354,7 +354,7 @@ namespace PocketDoctor
             {
                 if (currentType.Equals("consultation"))
                 {
-                        var Result = await consultationApi.GetMyDeptMobileConsultation(deptcode, deptname, consultationPage, pagesizee, applyStatus, AppGlobal.UA, AppGlobal.Token);
+                        var Result = await consultationApi.GetMyDeptMobileConsultation(deptcode, deptname, consultationPage, pagesize, applyStatus, AppGlobal.UA, AppGlobal.Token);
                         if (Result != null)
                         {
                             if (Result.Result != null)
@@ -374,7 +374,7 @@ namespace PocketDoctor
                 }
                 else if (currentType.Equals("apply"))
                 {
-                        var Result = await consultationApi.GetMobileConsultationApplyToMe(consultationPage, pagesizee, applyStatus, AppGlobal.UA, AppGlobal.Token);
+                        var Result = await consultationApi.GetMobileConsultationApplyToMe(consultationPage, pagesize, applyStatus, AppGlobal.UA, AppGlobal.Token);
                         if (Result != null)
                         {
                             if (Result.Result != null)
@@ -394,7 +394,7 @@ namespace PocketDoctor
                 }
                 else if (currentType.Equals("receive"))
                 {
-                        var Result = await consultationApi.GetMyDeptMobileConsultationInvited(deptcode, deptname, consultationPage, pagesizee, applyStatus, AppGlobal.UA, AppGlobal.Token);
+                        var Result = await consultationApi.GetMyDeptMobileConsultationInvited(deptcode, deptname, consultationPage, pagesize, applyStatus, AppGlobal.UA, AppGlobal.Token);
                         if (Result != null)
                         {
                             if (Result.Result != null)
@@ -414,7 +414,7 @@ namespace PocketDoctor
                 }
                 else if (currentType.Equals("invit"))
                 {
-                        var Result = await consultationApi.GetMobileConsultationInvitedToMe(consultationPage, pagesizee, applyStatus, AppGlobal.Token);
+                        var Result = await consultationApi.GetMobileConsultationInvitedToMe(consultationPage, pagesize, applyStatus, AppGlobal.Token);
                         if (Result != null)
                         {
                             if (Result.Result != null)

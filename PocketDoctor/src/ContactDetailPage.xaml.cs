@@ -129,14 +129,14 @@ namespace PocketDoctor
                                     case 508:
                                         break;
                                     default:
-                                        bool flag = false;
-                                        foreach (var item1 in listContactViewDisplay) {
-                                            if (item1.PhoneValue.Equals(item.Para_Value))
+                                        bool isListed = false;
+                                        foreach (var listed in listContactViewDisplay) {
+                                            if (listed.PhoneValue.Equals(item.Para_Value))
                                             {
-                                                flag = true;
+                                                isListed = true;
                                             }
                                         }
-                                        if (!flag)
+                                        if (!isListed)
                                         {
                                             AddDuanHaoStr(TagContact, con.Para_Name, item.Para_Value, "lxr_dianhua_icon.png");
                                         }

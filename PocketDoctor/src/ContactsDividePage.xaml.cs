@@ -100,18 +100,18 @@ namespace PocketDoctor
                         }
                     }
                 }
-                var names = new List<string>();
+                var systemPhones = new List<string>();
 
-                names = DependencyService.Get<ISystemContact>().GetPhoneByName(entity.Name);
+                systemPhones = DependencyService.Get<ISystemContact>().GetPhoneByName(entity.Name);
                 foreach (var item in phones)
                 {
-                    if (names.Contains(item))
+                    if (systemPhones.Contains(item))
                     {
-                        names.Remove(item);
+                        systemPhones.Remove(item);
                     }
                 }
 
-                foreach (var item in names)
+                foreach (var item in systemPhones)
                 {
                     phones.Add(item);
                 }
@@ -128,9 +128,8 @@ namespace PocketDoctor
             else if (stype == "message")
             {
                 string[] phones = new string[] { entity.Number };
-                var myaction = DisplayActionSheet("发送", "取消", null, phones);
 
-                var result = await myaction;
+                var result = await DisplayActionSheet("发送", "取消", null, phones);
                 if (result != null && result == phones[0])
                 {
                     DependencyService.Get<ISystemSms>().SendSms(phones[0], "");

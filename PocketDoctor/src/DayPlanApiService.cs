@@ -15,9 +15,9 @@ namespace PocketDoctor
             var nativeHandler = new NativeMessageHandler { AutomaticDecompression = DecompressionMethods.GZip };
             var Httpclient = new HttpClient(nativeHandler) { BaseAddress = new Uri(AppGlobal.Host) };
 
-            var applicationApi = RestService.For<IDayPlanApi>(Httpclient);
+            var dayPlanApi = RestService.For<IDayPlanApi>(Httpclient);
 
-            return await applicationApi.GetDayPlans(st,et,AppGlobal.Token);
+            return await dayPlanApi.GetDayPlans(st,et,AppGlobal.Token);
         }
 
         public async Task<dbApiMessage<int>> RemoteAddOrUpdateDayPlan(DayPlanEntity entity)
@@ -25,9 +25,9 @@ namespace PocketDoctor
             var nativeHandler = new NativeMessageHandler { AutomaticDecompression = DecompressionMethods.GZip };
             var Httpclient = new HttpClient(nativeHandler) { BaseAddress = new Uri(AppGlobal.Host) };
 
-            var applicationApi = RestService.For<IDayPlanApi>(Httpclient);
+            var dayPlanApi = RestService.For<IDayPlanApi>(Httpclient);
 
-            return await applicationApi.AddOrUpdateDayPlan(entity, AppGlobal.Token);
+            return await dayPlanApi.AddOrUpdateDayPlan(entity, AppGlobal.Token);
         }
     }
 }

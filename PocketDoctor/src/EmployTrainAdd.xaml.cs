@@ -72,12 +72,12 @@ namespace PocketDoctor
 								entity.cjsj = DateTime.Now;
 
 								for (int i = 0; i < viewmodel.list_memo_image.Count; i++) {
-									ApiAfficheAttach aa = new ApiAfficheAttach ();
+									ApiAfficheAttach attach = new ApiAfficheAttach ();
 
 
-									aa.PersonId = AppGlobal.CurrentUserNo;
-									aa.Name = (viewmodel.GetFileNameFromPath (viewmodel.list_memo_image [i]));
-									entity.Affiches.Add (aa);
+									attach.PersonId = AppGlobal.CurrentUserNo;
+									attach.Name = (viewmodel.GetFileNameFromPath (viewmodel.list_memo_image [i]));
+									entity.Affiches.Add (attach);
 								}
 
 								if (entity.Affiches.Count == 0) //无附件

@@ -138,8 +138,8 @@ namespace PocketDoctor
                                     //上传图片
                                     if (viewmodel.list_memo_image.Count != 0)
                                     {
-                                        bool result2 = await viewmodel.UploadFile();
-                                        if (result2)
+                                        bool uploaded = await viewmodel.UploadFile();
+                                        if (uploaded)
                                         {
                                             ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Info, "保存成功");
                                             TagEntity.Affiches = _entity.Affiches;
