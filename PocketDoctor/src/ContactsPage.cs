@@ -169,7 +169,7 @@ namespace PocketDoctor
 
             var source = new ObservableCollection<dbContacts>(App.Database.GetContacts().ToList());
 
-            int k = 0;
+            int matchCount = 0;
 
             if (keyword != null && keyword.Length > 0)
             {
@@ -191,7 +191,7 @@ namespace PocketDoctor
                     if (contact.Name.Contains(keyword) || contact.PY.Contains(keyword))
                     {
                         listSearchContact.ItemTemplate = new DataTemplate(typeof(ContactSearchCellView1));
-                        k++;
+                        matchCount++;
                         search_result.Add(new NewContactEntity(contact));
                     }
                     else if (contact.Number.Contains(keyword))
@@ -199,10 +199,10 @@ namespace PocketDoctor
 
                         listSearchContact.ItemTemplate = new DataTemplate(typeof(ContactSearchCellView2));
                         search_result.Add(new NewContactEntity(contact));
-                        k++;
+                        matchCount++;
 
                     }
-                    if (k > 20)
+                    if (matchCount > 20)
                     {
                         search_result.Add(new NewContactEntity() { Name = "......", Number = "......" });
                         break;
