@@ -25,11 +25,11 @@ namespace PocketDoctor
             entity.UserCode = AppGlobal.CurrentUserNo;
             entity.QueryCondition = query;
 
-            var data = RestService.For<IApplicationApi>(AppGlobal.GetHttpclient());
+            var applicationApi = RestService.For<IApplicationApi>(AppGlobal.GetHttpclient());
 
             try
             {
-                await data.PostRecordLog(entity,AppGlobal.Token);
+                await applicationApi.PostRecordLog(entity,AppGlobal.Token);
             }
             catch (Exception)
             {
@@ -100,7 +100,7 @@ namespace PocketDoctor
         {
             this.PatientId = entity.PatId;
             this.PatientName = entity.Name;
-            this.PatientGender = entity.Sex == "男" ? 1 : 2;
+            this.PatientGender = entity.Sex == "男" ? (int)GenderEnum.male : (int)GenderEnum.female;
             this.PatientPhone = phone;
             this.Type = 2;
             this.DepartId = entity.DeptCode;
@@ -120,8 +120,8 @@ namespace PocketDoctor
 
             this.Diagnosis = entity.Diagnosis;
             DateTime oDateTime = DateTime.Now;
-            DateTime t2 = DateTime.ParseExact(entity.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
-            TimeSpan ts = oDateTime - t2;
+            DateTime birthday = DateTime.ParseExact(entity.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
+            TimeSpan ts = oDateTime - birthday;
             int days = (int)ts.TotalDays;
             int year = days / 365;
             this.PatientAge = year;
@@ -142,13 +142,13 @@ namespace PocketDoctor
             this.PatientId = entity.ClinicNo;
             this.PatientName = entity.Name;
             DateTime oDateTime = DateTime.Now;
-            DateTime t2 = DateTime.ParseExact( entity.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
-            TimeSpan ts = oDateTime - t2;
+            DateTime birthday = DateTime.ParseExact( entity.Birthday, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
+            TimeSpan ts = oDateTime - birthday;
             int days = (int)ts.TotalDays;
             int year = days / 365;
             this.PatientAge = year;
 
-            this.PatientGender = entity.Sex == "男" ? 1 : 2;
+            this.PatientGender = entity.Sex == "男" ? (int)GenderEnum.male : (int)GenderEnum.female;
             this.PatientPhone = entity.ContactsTele;
             this.Type = 1;
             this.DepartId = "";
