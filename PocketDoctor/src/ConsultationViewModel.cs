@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using System.Net;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
@@ -79,7 +80,7 @@ namespace PocketDoctor
 
             var consultationApi = RestService.For<IEmployConsultationApi>(AppGlobal.GetHttpclient());
             listConsultation.Clear();
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
 
             switch (currentType)
             {
@@ -101,17 +102,17 @@ namespace PocketDoctor
                         {
                             if (apiexe.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                             {
-                                resultFlag = 1;
+                                resultFlag = (int)ErrorCode.unauthorized;
                                 return;
                             }
 
                             if (apiexe.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                             {
-                                resultFlag = 2;
+                                resultFlag = (int)ErrorCode.GatewayTimeout;
                             }
                             else
                             {
-                                resultFlag = 4;
+                                resultFlag = (int)ErrorCode.General_Exception;
                             }
                             
                         }
@@ -119,16 +120,16 @@ namespace PocketDoctor
                         {
                             if (weexe.Status == WebExceptionStatus.Timeout)
                             {
-                                resultFlag = 3;
+                                resultFlag = (int)ErrorCode.Other_Exception;
                             }
                             else
                             {
-                                resultFlag = 4;
+                                resultFlag = (int)ErrorCode.General_Exception;
                             }
                         }
                         catch (Exception exe)
                         {
-                            resultFlag = 4;
+                            resultFlag = (int)ErrorCode.General_Exception;
                         }
                         finally
                         {
@@ -148,24 +149,24 @@ namespace PocketDoctor
                                 {
                                     listConsultation.Add(new ConsultationEntity(item));
                                 }
-                                resultFlag = 0;
+                                resultFlag = (int)ErrorCode.success;
                             }
                         }
                         catch (ApiException apiexe)
                         {
                             if (apiexe.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                             {
-                                resultFlag = 1;
+                                resultFlag = (int)ErrorCode.unauthorized;
                                 return;
                             }
 
                             if (apiexe.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                             {
-                                resultFlag = 2;
+                                resultFlag = (int)ErrorCode.GatewayTimeout;
                             }
                             else
                             {
-                                resultFlag = 4;
+                                resultFlag = (int)ErrorCode.General_Exception;
                             }
 
                         }
@@ -173,16 +174,16 @@ namespace PocketDoctor
                         {
                             if (weexe.Status == WebExceptionStatus.Timeout)
                             {
-                                resultFlag = 3;
+                                resultFlag = (int)ErrorCode.Other_Exception;
                             }
                             else
                             {
-                                resultFlag = 4;
+                                resultFlag = (int)ErrorCode.General_Exception;
                             }
                         }
                         catch (Exception exe)
                         {
-                            resultFlag = 4;
+                            resultFlag = (int)ErrorCode.General_Exception;
                         }
                         finally
                         {
@@ -208,22 +209,22 @@ namespace PocketDoctor
                         {
                             if (apiexe.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                             {
-                                resultFlag = 1;
+                                resultFlag = (int)ErrorCode.unauthorized;
                                 return;
                             }
 
                             if (apiexe.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                             {
-                                resultFlag = 2;
+                                resultFlag = (int)ErrorCode.GatewayTimeout;
                             }
                             else
                             {
-                                resultFlag = 3;
+                                resultFlag = (int)ErrorCode.Other_Exception;
                             }
                         }
                         catch (Exception exe)
                         {
-                            resultFlag = 3;
+                            resultFlag = (int)ErrorCode.Other_Exception;
                         }
                         finally
                         {
@@ -249,33 +250,33 @@ namespace PocketDoctor
                         {
                             if (apiexe.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                             {
-                                resultFlag = 1;
+                                resultFlag = (int)ErrorCode.unauthorized;
                                 return;
                             }
 
                             if (apiexe.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                             {
-                                resultFlag = 2;
+                                resultFlag = (int)ErrorCode.GatewayTimeout;
                             }
                             else
                             {
-                                resultFlag = 4;
+                                resultFlag = (int)ErrorCode.General_Exception;
                             }
                         }
                         catch (WebException weexe)
                         {
                             if (weexe.Status == WebExceptionStatus.Timeout)
                             {
-                                resultFlag = 3;
+                                resultFlag = (int)ErrorCode.Other_Exception;
                             }
                             else
                             {
-                                resultFlag = 4;
+                                resultFlag = (int)ErrorCode.General_Exception;
                             }
                         }
                         catch (Exception exe)
                         {
-                            resultFlag = 4;
+                            resultFlag = (int)ErrorCode.General_Exception;
                         }
                         finally
                         {
@@ -294,7 +295,7 @@ namespace PocketDoctor
             {
                 try
                 {
-                    resultFlag = 0;
+                    resultFlag = (int)ErrorCode.success;
                     var Result = await consultationApi.GetConsultationApplyDetail(zyh, conno,AppGlobal.UA,AppGlobal.Token);
                     if (Result != null && Result.Result != null)
                     {
@@ -308,22 +309,22 @@ namespace PocketDoctor
                 {
                     if (apiexe.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
-                        resultFlag = 1;
+                        resultFlag = (int)ErrorCode.unauthorized;
                         return;
                     }
 
                     if (apiexe.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                     {
-                        resultFlag = 2;
+                        resultFlag = (int)ErrorCode.GatewayTimeout;
                     }
                     else
                     {
-                        resultFlag = 3;
+                        resultFlag = (int)ErrorCode.Other_Exception;
                     }
                 }
                 catch (Exception exe)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 finally
                 {
@@ -348,7 +349,7 @@ namespace PocketDoctor
         /// <returns></returns>
         public async Task<bool> LoadNextPage(string deptcode, string deptname)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             consultationPage++;
             try
             {
@@ -442,13 +443,13 @@ namespace PocketDoctor
             {
                 if (apiexe.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return false;
                 }
 
                 if (apiexe.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                     return false;
                 }
 
@@ -456,7 +457,7 @@ namespace PocketDoctor
             }
             catch (Exception exe)
             {
-                resultFlag = 3;
+                resultFlag = (int)ErrorCode.Other_Exception;
                 return false;
             }
         }

@@ -9,6 +9,7 @@ using System.Net;
 using System.Reactive.Linq;
 using Xamarin.Forms;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using System.Threading.Tasks;
 using Plugin.Connectivity;
 using XLabs.Forms.Mvvm;
@@ -119,7 +120,7 @@ namespace PocketDoctor
         /// </summary>
         public async Task<bool> GetContacts()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             bool isFlag = false;
             try
             {
@@ -137,11 +138,11 @@ namespace PocketDoctor
 
                 if (exception.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 RefreshDataEvent();
                 return isFlag;
@@ -150,14 +151,14 @@ namespace PocketDoctor
             {
                 if (webException.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 RefreshDataEvent();
                 return isFlag;
             }
             catch (Exception exception)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 RefreshDataEvent();
                 return isFlag;
             }
@@ -167,7 +168,7 @@ namespace PocketDoctor
         /// </summary>
         public async Task<bool> GetContactsSync()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             bool isFlag = false;
             try
             {
@@ -188,11 +189,11 @@ namespace PocketDoctor
 
                 if (exception.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 RefreshDataEvent();
                 return isFlag;
@@ -201,14 +202,14 @@ namespace PocketDoctor
             {
                 if (webException.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 RefreshDataEvent();
                 return isFlag;
             }
             catch (Exception exception)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 RefreshDataEvent();
                 return isFlag;
             }
@@ -218,7 +219,7 @@ namespace PocketDoctor
         /// </summary>
         public async Task<bool> GetContactsSupInfo()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             bool isFlag = false;
             try
             {
@@ -236,11 +237,11 @@ namespace PocketDoctor
 
                 if (exception.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 RefreshDataEvent();
                 return isFlag;
@@ -249,14 +250,14 @@ namespace PocketDoctor
             {
                 if (webException.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 RefreshDataEvent();
                 return isFlag;
             }
             catch (Exception exception)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return isFlag;
             }
         }
@@ -265,7 +266,7 @@ namespace PocketDoctor
         /// </summary>
         public async Task<bool> GetContactsSup()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             bool isFlag = false;
             try
             {
@@ -284,11 +285,11 @@ namespace PocketDoctor
 
                 if (exception.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 return isFlag;
             }
@@ -296,13 +297,13 @@ namespace PocketDoctor
             {
                 if (webException.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return isFlag;
             }
             catch (Exception exception)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return isFlag;
             }
         }
@@ -312,7 +313,7 @@ namespace PocketDoctor
         public async Task<bool> GetContactsSpecies()
         {
             bool isFlag = false;
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             try
             {
                 var result = await contactListApi.GetAllContactSpes("1", AppGlobal.Token);
@@ -329,11 +330,11 @@ namespace PocketDoctor
 
                 if (exception.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 return isFlag;
             }
@@ -341,20 +342,20 @@ namespace PocketDoctor
             {
                 if (webException.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return isFlag;
             }
             catch (Exception exception)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return isFlag;
             }
         }
 
         public async Task InitContactsSpecies()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             contact_species = new ObservableCollection<ContactSpeciesEntity>();
 
             var cores = App.Database.GetContactSpecies();
@@ -388,7 +389,7 @@ namespace PocketDoctor
         /// </summary>
         public async Task<bool> GetContactsVersion()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             bool isFlag = false;
             try
             {
@@ -409,11 +410,11 @@ namespace PocketDoctor
 
                 if (exception.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 return isFlag;
             }
@@ -421,13 +422,13 @@ namespace PocketDoctor
             {
                 if (webException.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return isFlag;
             }
             catch (Exception exception)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return isFlag;
             }
         }
@@ -437,7 +438,7 @@ namespace PocketDoctor
         public async Task<bool> CampareContactVersion()
         {
             var currentVersion = Acr.Settings.Settings.Local.Get<string>("contactVer");
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             if (!string.IsNullOrEmpty(currentVersion)) ///检查是否需要更新
             {
                 try
@@ -574,7 +575,7 @@ namespace PocketDoctor
         /// </summary>
         public async void GetContactGroup()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             try
             {
                 var result = await contactListApi.GetContactGroup(AppGlobal.Token);
@@ -597,20 +598,20 @@ namespace PocketDoctor
 
                 if (exception.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
             }
             catch (System.Net.WebException)
             {
-                resultFlag = 3;
+                resultFlag = (int)ErrorCode.Other_Exception;
             }
             catch (Exception exception)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {
@@ -622,7 +623,7 @@ namespace PocketDoctor
         /// </summary>
         public async Task<bool> SaveOrUpdateContact(ApiContactGroup entity)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             try
             {
                 var result = await contactListApi.SaveContactGroup(entity, AppGlobal.Token);
@@ -642,22 +643,22 @@ namespace PocketDoctor
 
                 if (exception.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 return false;
             }
             catch (System.Net.WebException)
             {
-                resultFlag = 3;
+                resultFlag = (int)ErrorCode.Other_Exception;
                 return false;
             }
             catch (Exception exception)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return false;
             }
         }
@@ -735,7 +736,7 @@ namespace PocketDoctor
         public async Task<bool> GetCommonContacts()
         {
             bool isFlag = false;
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             App.Database.ClearCommonContact();
             var getversion = Acr.Settings.Settings.Local.Get<string>("contactVer");
             try
@@ -775,7 +776,7 @@ namespace PocketDoctor
 
         public async Task InitCommonContact()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             contact_favor = new ObservableCollection<NewContactEntity>();
             var db_commoncontact = new List<dbCommonContact>();
             db_commoncontact = App.Database.GetCommonContact();

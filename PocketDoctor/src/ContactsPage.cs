@@ -1,4 +1,5 @@
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -357,7 +358,7 @@ namespace PocketDoctor
         {
             if (viewmodel.currentRefresh.Equals("species"))
             {
-                if (viewmodel.resultFlag == 0)
+                if (viewmodel.resultFlag == (int)ErrorCode.success)
                 {
                     if (viewmodel.contact_species.Count == 0)
                     {
@@ -373,7 +374,7 @@ namespace PocketDoctor
             }
             else if (viewmodel.currentRefresh.Equals("common"))
             {
-                if (viewmodel.resultFlag == 0)
+                if (viewmodel.resultFlag == (int)ErrorCode.success)
                 {
                     if (viewmodel.contact_favor.Count == 0)
                     {
@@ -389,24 +390,24 @@ namespace PocketDoctor
 
             if (viewmodel.currentRefresh.Equals("common") || viewmodel.currentRefresh.Equals("species"))
             {
-                if (viewmodel.resultFlag == 1)
+                if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
                 {
                     ShowToast(ToastNotificationType.Warning, "用户未登录或授权过期");
                     AppGlobal.LoginStatus = false;
                     Navigation.PushAsync(new LoginPage());
 
                 }
-                else if (viewmodel.resultFlag == 2)
+                else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
                 {
                     ShowToast(ToastNotificationType.Warning, "网络超时");
 
                 }
-                else if (viewmodel.resultFlag == 3)
+                else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
                 {
                     ShowToast(ToastNotificationType.Warning, "网络异常");
 
                 }
-                else if (viewmodel.resultFlag == 4)
+                else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
                 {
                     ShowToast(ToastNotificationType.Warning, "数据获取异常");
                 }

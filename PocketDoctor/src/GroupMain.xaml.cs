@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using System.Collections.ObjectModel;
 using System.Collections;
 
@@ -38,20 +39,20 @@ namespace PocketDoctor
 
 		private void Viewmodel_RefreshDataEvent()
 		{
-			if (this.viewmodel.resultFlag == 0)
+			if (this.viewmodel.resultFlag == (int)ErrorCode.success)
 			{
 				if (this.viewmodel.listContactGroup.Count != 0)
 				{
 					this.list_group.ItemsSource = this.viewmodel.listContactGroup;
 				}
 			}
-			else if (this.viewmodel.resultFlag == 1)
+			else if (this.viewmodel.resultFlag == (int)ErrorCode.unauthorized)
 				this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Warning, "用户未登录或授权过期");
-			else if (this.viewmodel.resultFlag == 2)
+			else if (this.viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
 				this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Warning, "网络超时");
-			else if (this.viewmodel.resultFlag == 3)
+			else if (this.viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
 				this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Warning, "网络异常");
-			else if (this.viewmodel.resultFlag == 4)
+			else if (this.viewmodel.resultFlag == (int)ErrorCode.General_Exception)
 				this.ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Warning, "数据获取异常");
 		}
 
