@@ -5,6 +5,7 @@ using Xamarin.Forms.Xaml;
 using System.IO;
 using System.Net.Http;
 using Ralnerex.Core;
+using Ralnerex.Framework.Model;
 using System.Threading.Tasks;
 using Media.Plugin;
 using Media.Plugin.Abstractions;
@@ -44,7 +45,7 @@ namespace PocketDoctor
                     await Navigation.PopAsync();
                 }
                 else
-                    ShowToast(ToastNotificationType.Error, viewmodel.resultFlag == 1 ? "用户未登录或授权过期" : "提交失败");
+                    ShowToast(ToastNotificationType.Error, viewmodel.resultFlag == (int)ErrorCode.unauthorized ? "用户未登录或授权过期" : "提交失败");
             });
             tagGesture.Tapped += TagGesture_Tapped;
             tagImageGesture.Tapped += TagImageGesture_Tapped;

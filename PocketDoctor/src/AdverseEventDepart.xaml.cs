@@ -5,6 +5,7 @@ using Ralnerex.Framework.Result;
 using System.Net.Http;
 using Ralnerex.Framework.Core;
 using Ralnerex.Framework.Service;
+using Ralnerex.Framework.Model;
 using Xamarin.Forms.Internals;
 using Ralnerex.Core;
 using Toasts.Forms.Plugin.Abstractions;
@@ -41,24 +42,24 @@ namespace PocketDoctor
         {
             if (viewmodel.currAdverse.Equals("depart"))
             {
-                if (viewmodel.resultFlag == 0)
+                if (viewmodel.resultFlag == (int)ErrorCode.success)
                 {
                     adverseParentDepart.ItemsSource = viewmodel.list_adversedepart;
                 }
-                else if (viewmodel.resultFlag == 1)
+                else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
                 {
                     ShowToast(ToastNotificationType.Warning, "用户未登录或授权过期");
                     Navigation.PushAsync(new LoginPage());
                 }
-                else if (viewmodel.resultFlag == 2)
+                else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
                 {
                     ShowToast(ToastNotificationType.Warning, "网络超时");
                 }
-                else if (viewmodel.resultFlag == 3)
+                else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
                 {
                     ShowToast(ToastNotificationType.Warning, "网络异常");
                 }
-                else if (viewmodel.resultFlag == 4)
+                else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
                 {
                     ShowToast(ToastNotificationType.Warning, "数据获取异常");
                 }

@@ -5,6 +5,7 @@ using Ralnerex.Framework.Result;
 using System.Net.Http;
 using Ralnerex.Framework.Core;
 using Ralnerex.Framework.Service;
+using Ralnerex.Framework.Model;
 using Xamarin.Forms.Internals;
 using Ralnerex.Core;
 using Toasts.Forms.Plugin.Abstractions;
@@ -58,7 +59,7 @@ namespace PocketDoctor
         {
             if (viewmodel.currAdverse.Equals("parent"))
             {
-                if (viewmodel.resultFlag == 0)
+                if (viewmodel.resultFlag == (int)ErrorCode.success)
                 {
                     adverseParentType.ItemsSource = viewmodel.list_adverseparent_type;
                 }
@@ -66,7 +67,7 @@ namespace PocketDoctor
             }
             else if (viewmodel.currAdverse.Equals("child"))
             {
-                if (viewmodel.resultFlag == 0)
+                if (viewmodel.resultFlag == (int)ErrorCode.success)
                 {
                     adverseChildType.ItemsSource = null;
                     adverseChildType.ItemsSource = viewmodel.list_adversechild_type;
@@ -74,20 +75,20 @@ namespace PocketDoctor
 
             }
 
-            if (viewmodel.resultFlag == 1)
+            if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
             {
                 ShowToast(ToastNotificationType.Warning, "用户未登录或授权过期");
                 Navigation.PushAsync(new LoginPage());
             }
-            else if (viewmodel.resultFlag == 2)
+            else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
             {
                 ShowToast(ToastNotificationType.Warning, "网络超时");
             }
-            else if (viewmodel.resultFlag == 3)
+            else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
             {
                 ShowToast(ToastNotificationType.Warning, "网络异常");
             }
-            else if (viewmodel.resultFlag == 4)
+            else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
             {
                 ShowToast(ToastNotificationType.Warning, "数据获取异常");
             }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Media.Plugin;
 using Media.Plugin.Abstractions;
 using Refit;
@@ -63,7 +64,7 @@ namespace PocketDoctor
 
         public async Task<int> PostAdverseEvent(ApiAdverseEvent entity)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             int result=-1;
             try
             {
@@ -75,20 +76,20 @@ namespace PocketDoctor
             catch (Refit.ApiException exception)
             {
                 if (exception.StatusCode == System.Net.HttpStatusCode.Unauthorized)
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 return result;
             }
             catch (WebException webException)
             {
                 if (webException.Status == WebExceptionStatus.Timeout)
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 return result;
             }
             catch (Exception exception)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return result;
             }
 
@@ -96,7 +97,7 @@ namespace PocketDoctor
 
         public async Task GetAdverseEventParentType()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             currAdverse = "parent";
             try
             {
@@ -108,18 +109,18 @@ namespace PocketDoctor
             catch (Refit.ApiException exception)
             {
                 if (exception.StatusCode == System.Net.HttpStatusCode.Unauthorized)
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
             }
             catch (WebException webException)
             {
                 if (webException.Status == WebExceptionStatus.Timeout)
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
             }
             catch (Exception exception)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {              
@@ -130,7 +131,7 @@ namespace PocketDoctor
 
         public async Task GetAdverseEventChildType(string parentid)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             currAdverse = "child";
             list_adversechild_type.Clear();
             try
@@ -167,18 +168,18 @@ namespace PocketDoctor
             catch (Refit.ApiException exception)
             {
                 if (exception.StatusCode == System.Net.HttpStatusCode.Unauthorized)
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
             }
             catch (WebException webException)
             {
                 if (webException.Status == WebExceptionStatus.Timeout)
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
             }
             catch (Exception exception)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {              
@@ -188,7 +189,7 @@ namespace PocketDoctor
 
         public async Task GetAdverseEventDepart()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             currAdverse = "depart";
             list_adversedepart.Clear();
             try
@@ -203,18 +204,18 @@ namespace PocketDoctor
             catch (Refit.ApiException exception)
             {
                 if (exception.StatusCode == System.Net.HttpStatusCode.Unauthorized)
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 else if (exception.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
             }
             catch (WebException webException)
             {
                 if (webException.Status == WebExceptionStatus.Timeout)
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
             }
             catch (Exception exception)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {

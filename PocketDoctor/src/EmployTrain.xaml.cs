@@ -1,4 +1,5 @@
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using System;
 using System.Threading.Tasks;
 using Toasts.Forms.Plugin.Abstractions;
@@ -111,7 +112,7 @@ namespace PocketDoctor
         private void Viewmodel_RefreshDataEvent()
         {
             
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
                 if (viewmodel.list_employtrain.Count == 0)
                 {
@@ -122,20 +123,20 @@ namespace PocketDoctor
                 }
 
             }
-            else if (viewmodel.resultFlag == 1)
+            else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
             {
                 ShowToast(ToastNotificationType.Error, "用户未登录或授权过期", 0.5);
                 this.Navigation.PushAsync(new LoginPage());
             }
-            else if (viewmodel.resultFlag == 2)
+            else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
             {
                 ShowToast(ToastNotificationType.Error, "网络超时", 0.5);
             }
-            else if (viewmodel.resultFlag == 3)
+            else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "网络异常", 0.5);
             }
-            else if (viewmodel.resultFlag == 4)
+            else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "数据获取异常", 0.5);
             }

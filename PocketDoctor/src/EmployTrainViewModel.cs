@@ -1,5 +1,6 @@
 using Acr.UserDialogs;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Media.Plugin;
 using Media.Plugin.Abstractions;
 using System;
@@ -94,7 +95,7 @@ namespace PocketDoctor
 
         public async void GetEmployTrain(int page,int pagesize)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             currentPage = 0;
             try
             {
@@ -108,7 +109,7 @@ namespace PocketDoctor
                         {
                             list_employtrain.Add(new EmployTrainEntity(entity));
                         }
-                        resultFlag = 0;
+                        resultFlag = (int)ErrorCode.success;
                     }
                 }
                
@@ -117,12 +118,12 @@ namespace PocketDoctor
             {
                 if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
 
                 }
                 else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
             }
@@ -130,12 +131,12 @@ namespace PocketDoctor
 
                 if (we.Status == WebExceptionStatus.ReceiveFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
             }
             catch (Exception ex)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally {
                 RefreshDataEvent();
@@ -144,7 +145,7 @@ namespace PocketDoctor
 
         public async Task< int> AddEmployTrain(ApiEmployTrain entity)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             int result = 0;
             try
             {
@@ -164,12 +165,12 @@ namespace PocketDoctor
             {
                 if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
 
                 }
                 else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 result = -1;
                 return result;
@@ -179,14 +180,14 @@ namespace PocketDoctor
 
                 if (we.Status == WebExceptionStatus.ReceiveFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 result = -1;
                 return result;
             }
             catch (Exception ex)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 result = -1;
                 return result;
             }
@@ -194,7 +195,7 @@ namespace PocketDoctor
 
         public async Task< int> UpdateEmployTrain(ApiEmployTrain entity)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             int result = -1;
             try
             {
@@ -211,12 +212,12 @@ namespace PocketDoctor
             {
                 if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
 
                 }
                 else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 return result;
             }
@@ -225,13 +226,13 @@ namespace PocketDoctor
 
                 if (we.Status == WebExceptionStatus.ReceiveFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return result;
             }
             catch (Exception ex)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return result;
             }
         }
@@ -242,7 +243,7 @@ namespace PocketDoctor
         /// <returns></returns>
         public async Task RefreshListView()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             currentPage = 0;
             try
             {
@@ -254,7 +255,7 @@ namespace PocketDoctor
                     {
                         list_employtrain.Add(new EmployTrainEntity(entity));
                     }
-                    resultFlag = 0;
+                    resultFlag = (int)ErrorCode.success;
                 }
                 
             }
@@ -262,12 +263,12 @@ namespace PocketDoctor
             {
                 if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
 
                 }
                 else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
             }
@@ -276,12 +277,12 @@ namespace PocketDoctor
 
                 if (we.Status == WebExceptionStatus.ReceiveFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
             }
             catch (Exception ex)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally {
                 RefreshDataEvent();
@@ -295,7 +296,7 @@ namespace PocketDoctor
         /// <returns></returns>
         public async Task<bool> LoasNextPage()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             bool result = false;
             try
             {
@@ -314,12 +315,12 @@ namespace PocketDoctor
             {
                 if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
 
                 }
                 else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
             }
@@ -327,12 +328,12 @@ namespace PocketDoctor
             {
                 if (we.Status == WebExceptionStatus.ReceiveFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
             }
             catch (Exception ex)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
 
             }
 
@@ -442,7 +443,7 @@ namespace PocketDoctor
         public async Task<bool> UploadFile()
         {
             bool isResult = false;
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             try
             {
                 for (int i = 0; i < list_memo_image.Count; i++)
@@ -478,12 +479,12 @@ namespace PocketDoctor
             {
                 if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
 
                 }
                 else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 return isResult;
             }
@@ -492,13 +493,13 @@ namespace PocketDoctor
 
                 if (we.Status == WebExceptionStatus.ReceiveFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return isResult;
             }
             catch (Exception ex)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return isResult;
             }
         }
