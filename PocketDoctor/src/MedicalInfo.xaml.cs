@@ -1,4 +1,5 @@
 using Ralnerex.Core;
+using Ralnerex.Framework.Model;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -62,7 +63,7 @@ namespace PocketDoctor
 
         private void RefreshHandler()
         {
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
                 if (viewmodel.listmedicalinfo.Count != 0)
                 {
@@ -74,20 +75,20 @@ namespace PocketDoctor
                     return;
                 }
             }
-            else if (viewmodel.resultFlag == 1)
+            else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
             {
                 ShowToast(ToastNotificationType.Error, "用户未登录或授权过期");
                 Navigation.PushAsync(new LoginPage());
             }
-            else if (viewmodel.resultFlag == 2)
+            else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
             {
                 ShowToast(ToastNotificationType.Error, "网络超时");
             }
-            else if (viewmodel.resultFlag == 3)
+            else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "网络异常");
             }
-            else if (viewmodel.resultFlag == 4)
+            else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "数据获取异常");
             }

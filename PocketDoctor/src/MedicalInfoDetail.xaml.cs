@@ -2,6 +2,7 @@ using System;
 using Xamarin.Forms;
 using Toasts.Forms.Plugin;
 using Toasts.Forms.Plugin.Abstractions;
+using Ralnerex.Framework.Model;
 namespace PocketDoctor
 {
 	public partial class MedicalInfoDetail : ContentPage
@@ -34,27 +35,27 @@ namespace PocketDoctor
 
         private void Viewmodel_RefreshDataEvent()
         {
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
                 TagMedicalDetail = viewmodel.medicalInfoDetail;
                 medicalTitle.Text = TagMedicalDetail.Title;
                 medicalContent.Text = TagMedicalDetail.Content;
                 medicalTime.Text = TagMedicalDetail.PublishDate.ToString();
             }
-            else if (viewmodel.resultFlag == 1)
+            else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
             {
                 ShowToast(ToastNotificationType.Error, "用户未登录或授权过期");
                 this.Navigation.PushAsync(new LoginPage());
             }
-            else if (viewmodel.resultFlag == 2)
+            else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
             {
                 ShowToast(ToastNotificationType.Error, "网络超时");
             }
-            else if (viewmodel.resultFlag == 3)
+            else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "网络异常");
             }
-            else if (viewmodel.resultFlag == 4)
+            else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "数据获取异常");
             }

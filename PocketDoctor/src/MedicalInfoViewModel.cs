@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 
 using Refit;
 
@@ -49,7 +50,7 @@ namespace PocketDoctor
         public MedicalInfoViewModel(string type)
         {
             apiMedicalInfo = RestService.For<IMedicalInfoApi>(MedicalHost);
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             if (type.Equals("medical"))
             {
 				listmedicalinfo = new ObservableCollection<MedicalInfoEntityy>();
@@ -70,7 +71,7 @@ namespace PocketDoctor
         {
 			try
 			{
-				resultFlag = 0;
+				resultFlag = (int)ErrorCode.success;
 				// 开启loading
 				using (UserDialogs.Instance.Loading("加载中"))
 				{
@@ -90,32 +91,32 @@ namespace PocketDoctor
 				//鉴权失败
 				if (ae.StatusCode == HttpStatusCode.Unauthorized)
 				{
-					resultFlag = 1;
+					resultFlag = (int)ErrorCode.unauthorized;
 				}
 				//网关超时
 				else if (ae.StatusCode == HttpStatusCode.GatewayTimeout)
 				{
-					resultFlag = 2;
+					resultFlag = (int)ErrorCode.GatewayTimeout;
 				}
 				else
 				{
-					resultFlag = 4;
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			}
 			catch (WebException we)
 			{//网络状态异常
 				if (we.Status == WebExceptionStatus.ConnectFailure)
 				{
-					resultFlag = 3; 
+					resultFlag = (int)ErrorCode.Other_Exception; 
 				}
 				else
 				{
-					resultFlag = 4;
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			}
 			catch (Exception)
 			{
-				resultFlag = 4;
+				resultFlag = (int)ErrorCode.General_Exception;
 			}
 			finally
 			{
@@ -132,7 +133,7 @@ namespace PocketDoctor
 		/// <param name="url"></param>
         public async void GetMedicalInfoText(string url)
 		{
-			resultFlag = 0;
+			resultFlag = (int)ErrorCode.success;
 			try
 			{
 				//开启loaing
@@ -149,32 +150,32 @@ namespace PocketDoctor
 			{
 				if (ae.StatusCode == HttpStatusCode.Unauthorized)
 				{
-					resultFlag = 1;
+					resultFlag = (int)ErrorCode.unauthorized;
 				}
 				//网关超时
 				else if (ae.StatusCode == HttpStatusCode.GatewayTimeout)
 				{
-					resultFlag = 2;
+					resultFlag = (int)ErrorCode.GatewayTimeout;
 				}
 				else
 				{
-					resultFlag = 4;
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			}
 			catch (WebException we)
 			{//网络状态异常
 				if (we.Status == WebExceptionStatus.ConnectFailure)
 				{
-					resultFlag = 3; 
+					resultFlag = (int)ErrorCode.Other_Exception; 
 				}
 				else
 				{
-					resultFlag = 4;
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			}
 			catch (Exception)
 			{
-				resultFlag = 4;
+				resultFlag = (int)ErrorCode.General_Exception;
 			}
 			finally
 			{
@@ -189,7 +190,7 @@ namespace PocketDoctor
 		/// </summary>
 		public async void RefreshCurrent()
 		{
-			resultFlag = 0;
+			resultFlag = (int)ErrorCode.success;
 			this.medicalPage = 1;
 			this.listmedicalinfo.Clear();
 			try
@@ -208,32 +209,32 @@ namespace PocketDoctor
 				//鉴权失败
 				if (ae.StatusCode == HttpStatusCode.Unauthorized)
 				{
-					resultFlag = 1;
+					resultFlag = (int)ErrorCode.unauthorized;
 				}
 				//网关超时
 				else if (ae.StatusCode == HttpStatusCode.GatewayTimeout)
 				{
-					resultFlag = 2;
+					resultFlag = (int)ErrorCode.GatewayTimeout;
 				}
 				else
 				{
-					resultFlag = 4;
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			}
 			catch (WebException we)
 			{//网络状态异常
 				if (we.Status == WebExceptionStatus.ConnectFailure)
 				{
-					resultFlag = 3; 
+					resultFlag = (int)ErrorCode.Other_Exception; 
 				}
 				else
 				{
-					resultFlag = 4;
+					resultFlag = (int)ErrorCode.General_Exception;
 				}
 			}
 			catch (Exception)
 			{
-				resultFlag = 4;
+				resultFlag = (int)ErrorCode.General_Exception;
 			}
 			finally{
 				//通知界面刷新
@@ -247,7 +248,7 @@ namespace PocketDoctor
 		/// <returns></returns>
 		public async Task<bool> LoadNextPage()
 		{
-			resultFlag = 0;
+			resultFlag = (int)ErrorCode.success;
 			this.medicalPage += 1;
 			try
 			{
@@ -265,24 +266,24 @@ namespace PocketDoctor
 			{
 				if (ae.StatusCode == HttpStatusCode.Unauthorized)
 				{
-					resultFlag = 1;
+					resultFlag = (int)ErrorCode.unauthorized;
 				}
 					//网关超时
 				else if (ae.StatusCode == HttpStatusCode.GatewayTimeout)
 				{
-					resultFlag = 2;
+					resultFlag = (int)ErrorCode.GatewayTimeout;
 				}
 			}
 			catch (WebException we)
 			{//网络状态异常
 				if (we.Status == WebExceptionStatus.ConnectFailure)
 				{
-					resultFlag = 3; 
+					resultFlag = (int)ErrorCode.Other_Exception; 
 				}
 			}
 			catch (Exception)
 			{
-				resultFlag = 4;
+				resultFlag = (int)ErrorCode.General_Exception;
 			}
 			this.medicalPage -= 1;
 			return false;

@@ -1,5 +1,6 @@
 using System;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 
@@ -72,24 +73,24 @@ namespace PocketDoctor
 
         private void Viewmodel_RefreshDataEvent()
         {
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
                 listview_notice.ItemsSource = viewmodel.affiche_entity;
             }
-            else if (viewmodel.resultFlag == 1)
+            else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
             {
                 ShowToast(ToastNotificationType.Error, "用户未登录或授权过期");
                 Navigation.PushAsync(new LoginPage());
             }
-            else if (viewmodel.resultFlag == 2)
+            else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
             {
                 ShowToast(ToastNotificationType.Error, "网络超时");
             }
-            else if (viewmodel.resultFlag == 3)
+            else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "网络异常");
             }
-            else if (viewmodel.resultFlag == 4)
+            else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "数据获取异常");
             }

@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Collections.ObjectModel;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Acr.UserDialogs;
 using Xamarin.Forms;
 using System.Threading.Tasks;
@@ -37,7 +38,7 @@ namespace PocketDoctor
         public ApplicationService applicationService = new ApplicationService();
         public MessageCenterViewModel()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             affiche_entity = new ObservableCollection<AfficheEntity>();
             api = new MessageCenterApiService();
         }
@@ -48,7 +49,7 @@ namespace PocketDoctor
         {
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 using (var dialog = UserDialogs.Instance.Loading("加载中"))
                 {
                     affiche_entity.Clear();
@@ -75,31 +76,31 @@ namespace PocketDoctor
             {
                 if (tex.StatusCode == System.Net.HttpStatusCode.Unauthorized)//登录超时
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (tex.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)//网关超时
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (WebException wex)
             {
                 if (wex.Status == WebExceptionStatus.ConnectFailure)//接続タイムアウトエラー
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (Exception ex)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {
@@ -114,7 +115,7 @@ namespace PocketDoctor
             Page++;
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 var message = await api.GetAfficeSystem(type, Page, AppGlobal.PageSize);
                 if (message != null && message.Result != null && message.MessageType == "0")
                 {
@@ -147,11 +148,11 @@ namespace PocketDoctor
             {
                 if (tex.StatusCode == System.Net.HttpStatusCode.Unauthorized)//登录超时
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (tex.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)//网关超时
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 Page--;
                 return false;
@@ -160,14 +161,14 @@ namespace PocketDoctor
             {
                 if (wex.Status == WebExceptionStatus.ConnectFailure)//接続タイムアウトエラー
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 Page--;
                 return false;
             }
             catch (Exception ex)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 Page--;
                 return false;
             }
@@ -182,7 +183,7 @@ namespace PocketDoctor
             ObservableCollection<AfficheEntity> refreshed = new ObservableCollection<AfficheEntity>();
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 var message = await api.GetAfficeSystem(type, Page, AppGlobal.PageSize);
                 if (message != null && message.Result != null && message.MessageType == "0")
                 {
@@ -207,31 +208,31 @@ namespace PocketDoctor
             {
                 if (tex.StatusCode == System.Net.HttpStatusCode.Unauthorized)//登录超时
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (tex.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)//网关超时
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (WebException wex)
             {
                 if (wex.Status == WebExceptionStatus.ConnectFailure)//接続タイムアウトエラー
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (Exception ex)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {
