@@ -1,5 +1,6 @@
 using Acr.UserDialogs;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using System;
 using System.Collections.ObjectModel;
 using System.Net;
@@ -30,7 +31,7 @@ namespace PocketDoctor
         {
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
 
                 using (var loadIndicator = UserDialogs.Instance.Loading("加载中"))
                 {
@@ -49,31 +50,31 @@ namespace PocketDoctor
             {
                 if (ex.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (ex.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (WebException exWeb)
             {
                 if (exWeb.Status == WebExceptionStatus.ConnectFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (Exception ex)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {

@@ -4,6 +4,7 @@ using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Ralnerex.Core;
 using XLabs.Forms.Controls;
 
@@ -60,7 +61,7 @@ namespace PocketDoctor
 
 		void Viewmodel_RefreshDataEvent()
         {
-			if (viewmodel.resultFlag == 0)
+			if (viewmodel.resultFlag == (int)ErrorCode.success)
 			{
 				if (viewmodel.schedus.Count != 0)
 				{
@@ -69,16 +70,16 @@ namespace PocketDoctor
 			}
 			else
 			{
-				if (viewmodel.resultFlag == 1)
+				if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
 				{
 					ShowToast(ToastNotificationType.Error, "用户登陆异常,请重新登陆");
 					Navigation.PushAsync(new LoginPage());
 				}
-				else if (viewmodel.resultFlag == 2)
+				else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
 				{
 					ShowToast(ToastNotificationType.Error, "网络请求超时");
 				}
-				else if (viewmodel.resultFlag == 3)
+				else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
 				{
 					ShowToast(ToastNotificationType.Error, "获取数据失败");
 				}

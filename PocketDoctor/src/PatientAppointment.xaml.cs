@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Ralnerex.Core;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Refit;
 using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
@@ -103,7 +104,7 @@ namespace PocketDoctor
 
         private void RefreshDataEventHandler()
         {
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
                 if (viewmodel.patients_appoint.Count != 0)
                 {
@@ -117,24 +118,24 @@ namespace PocketDoctor
             }
             else
             {
-                if (viewmodel.resultFlag == 1)
+                if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
                 {
                     ShowToast(ToastNotificationType.Warning, "用户未登录或授权过期");
                     Navigation.PushAsync(new LoginPage());
                 }
                 else
                 {
-                    if (viewmodel.resultFlag == 2)
+                    if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
                     {
                         ShowToast(ToastNotificationType.Warning, "网络超时");
                     }
                     else
                     {
-                        if (viewmodel.resultFlag == 3)
+                        if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
                         {
                             ShowToast(ToastNotificationType.Warning, "网络异常");
                         }
-                        else if (viewmodel.resultFlag == 4)
+                        else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
                         {
                             ShowToast(ToastNotificationType.Warning, "数据获取异常");
                         }

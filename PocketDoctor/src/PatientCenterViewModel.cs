@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using Newtonsoft.Json;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Acr.UserDialogs;
 using Refit;
 using Akavache;
@@ -81,7 +82,7 @@ namespace PocketDoctor
             clic_not = "2";//未就诊
             clic_yet = "3";//已就诊
 
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
 
             ysdm = userInfo.Code;
             switch (_type)
@@ -118,7 +119,7 @@ namespace PocketDoctor
             patientsin_all.Clear();
             patients_hosp.Clear();
 
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             try
             {
                 using (UserDialogs.Instance.Loading("加载中")) {
@@ -166,30 +167,30 @@ namespace PocketDoctor
             {
                 if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch(System.Net.WebException e1) {
                 if(e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (Exception e2)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {
@@ -203,7 +204,7 @@ namespace PocketDoctor
             currentOutPage = 0;
             currentOutCount = 0;
 
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             try
             {
 
@@ -257,31 +258,31 @@ namespace PocketDoctor
             {
                 if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (System.Net.WebException e1)
             {
                 if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (Exception e2)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {
@@ -324,7 +325,7 @@ namespace PocketDoctor
         {
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
 
                 using (UserDialogs.Instance.Loading("加载中")) { 
                     var sourceApi = await patientCenterApi.GetAppointment(doctorid, pagesize, page, AppGlobal.Token);
@@ -350,31 +351,31 @@ namespace PocketDoctor
             {
                 if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (System.Net.WebException e1)
             {
                 if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (Exception e2)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {
@@ -385,7 +386,7 @@ namespace PocketDoctor
         public async Task<Boolean> LoadNextOutPage(string type,string deptcode,string deptname)
         {
 
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
 
             if (type.Equals("outn"))
             {
@@ -436,11 +437,11 @@ namespace PocketDoctor
                 {
                     if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
-                        resultFlag = 1;
+                        resultFlag = (int)ErrorCode.unauthorized;
                     }
                     if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                     {
-                        resultFlag = 2;
+                        resultFlag = (int)ErrorCode.GatewayTimeout;
                     }
                     currentOutPage--;
                     return false;
@@ -450,14 +451,14 @@ namespace PocketDoctor
                 {
                     if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                     {
-                        resultFlag = 3;
+                        resultFlag = (int)ErrorCode.Other_Exception;
                     }
                     currentOutPage--;
                     return false;
                 }
                 catch (Exception e2)
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                     currentOutPage--;
                     return false;
                 }
@@ -521,11 +522,11 @@ namespace PocketDoctor
                     {
                         if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
-                            resultFlag = 1;
+                            resultFlag = (int)ErrorCode.unauthorized;
                         }
                         if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                         {
-                            resultFlag = 2;
+                            resultFlag = (int)ErrorCode.GatewayTimeout;
                         }
                         currentOutPage--;
                         return false;
@@ -535,14 +536,14 @@ namespace PocketDoctor
                     {
                         if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                         {
-                            resultFlag = 3;
+                            resultFlag = (int)ErrorCode.Other_Exception;
                         }
                         currentOutPage--;
                         return false;
                     }
                     catch (Exception e2)
                     {
-                        resultFlag = 4;
+                        resultFlag = (int)ErrorCode.General_Exception;
                         currentOutPage--;
                         return false;
                     }
@@ -560,7 +561,7 @@ namespace PocketDoctor
         public async Task<Boolean> LoadNextPage(string type,string deptcode,string deptname)
         {
 
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
 
             if (type.Equals("inh"))
             {
@@ -652,11 +653,11 @@ namespace PocketDoctor
                     {
                         if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
-                            resultFlag = 1;
+                            resultFlag = (int)ErrorCode.unauthorized;
                         }
                         if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                         {
-                            resultFlag = 2;
+                            resultFlag = (int)ErrorCode.GatewayTimeout;
                         }
                         currentOutPage--;
                         return false;
@@ -666,14 +667,14 @@ namespace PocketDoctor
                     {
                         if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                         {
-                            resultFlag = 3;
+                            resultFlag = (int)ErrorCode.Other_Exception;
                         }
                         currentOutPage--;
                         return false;
                     }
                     catch (Exception e2)
                     {
-                        resultFlag = 4;
+                        resultFlag = (int)ErrorCode.General_Exception;
                         currentOutPage--;
                         return false;
                     }
@@ -737,11 +738,11 @@ namespace PocketDoctor
                         {
                             if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                             {
-                                resultFlag = 1;
+                                resultFlag = (int)ErrorCode.unauthorized;
                             }
                             if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                             {
-                                resultFlag = 2;
+                                resultFlag = (int)ErrorCode.GatewayTimeout;
                             }
                             currentOutPage--;
                             return false;
@@ -751,14 +752,14 @@ namespace PocketDoctor
                         {
                             if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                             {
-                                resultFlag = 3;
+                                resultFlag = (int)ErrorCode.Other_Exception;
                             }
                             currentOutPage--;
                             return false;
                         }
                         catch (Exception e2)
                         {
-                            resultFlag = 4;
+                            resultFlag = (int)ErrorCode.General_Exception;
                             currentOutPage--;
                             return false;
                         }
@@ -802,11 +803,11 @@ namespace PocketDoctor
                             {
                                 if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                                 {
-                                    resultFlag = 1;
+                                    resultFlag = (int)ErrorCode.unauthorized;
                                 }
                                 if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                                 {
-                                    resultFlag = 2;
+                                    resultFlag = (int)ErrorCode.GatewayTimeout;
                                 }
                                 currentAppointPage--;
                                 return false;
@@ -816,14 +817,14 @@ namespace PocketDoctor
                             {
                                 if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                                 {
-                                    resultFlag = 3;
+                                    resultFlag = (int)ErrorCode.Other_Exception;
                                 }
                                 currentAppointPage--;
                                 return false;
                             }
                             catch (Exception e2)
                             {
-                                resultFlag = 4;
+                                resultFlag = (int)ErrorCode.General_Exception;
                                 currentAppointPage--;
                                 return false;
                             }
@@ -845,7 +846,7 @@ namespace PocketDoctor
         }
 
         public async void RefreshOutCurrent(string type, string deptcode,string deptname) {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             if (type == "outn")
             {
 
@@ -895,31 +896,31 @@ namespace PocketDoctor
                 {
                     if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
-                        resultFlag = 1;
+                        resultFlag = (int)ErrorCode.unauthorized;
                     }
                     else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                     {
-                        resultFlag = 2;
+                        resultFlag = (int)ErrorCode.GatewayTimeout;
                     }
                     else
                     {
-                        resultFlag = 4;
+                        resultFlag = (int)ErrorCode.General_Exception;
                     }
                 }
                 catch (System.Net.WebException e1)
                 {
                     if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                     {
-                        resultFlag = 3;
+                        resultFlag = (int)ErrorCode.Other_Exception;
                     }
                     else
                     {
-                        resultFlag = 4;
+                        resultFlag = (int)ErrorCode.General_Exception;
                     }
                 }
                 catch (Exception e2)
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
                 finally
                 {
@@ -976,31 +977,31 @@ namespace PocketDoctor
                 {
                     if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
-                        resultFlag = 1;
+                        resultFlag = (int)ErrorCode.unauthorized;
                     }
                     else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                     {
-                        resultFlag = 2;
+                        resultFlag = (int)ErrorCode.GatewayTimeout;
                     }
                     else
                     {
-                        resultFlag = 4;
+                        resultFlag = (int)ErrorCode.General_Exception;
                     }
                 }
                 catch (System.Net.WebException e1)
                 {
                     if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                     {
-                        resultFlag = 3;
+                        resultFlag = (int)ErrorCode.Other_Exception;
                     }
                     else
                     {
-                        resultFlag = 4;
+                        resultFlag = (int)ErrorCode.General_Exception;
                     }
                 }
                 catch (Exception e2)
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
                 finally
                 {
@@ -1013,7 +1014,7 @@ namespace PocketDoctor
 
         public async void RefreshCurrent(string type, string deptcode, string deptname) {
 
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             switch (type)
             {
                 case "in":
@@ -1067,31 +1068,31 @@ namespace PocketDoctor
                     {
                         if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
-                            resultFlag = 1;
+                            resultFlag = (int)ErrorCode.unauthorized;
                         }
                         else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                         {
-                            resultFlag = 2;
+                            resultFlag = (int)ErrorCode.GatewayTimeout;
                         }
                         else
                         {
-                            resultFlag = 4;
+                            resultFlag = (int)ErrorCode.General_Exception;
                         }
                     }
                     catch (System.Net.WebException e1)
                     {
                         if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                         {
-                            resultFlag = 3;
+                            resultFlag = (int)ErrorCode.Other_Exception;
                         }
                         else
                         {
-                            resultFlag = 4;
+                            resultFlag = (int)ErrorCode.General_Exception;
                         }
                     }
                     catch (Exception e2)
                     {
-                        resultFlag = 4;
+                        resultFlag = (int)ErrorCode.General_Exception;
                     }
                     finally
                     {
@@ -1117,31 +1118,31 @@ namespace PocketDoctor
                     {
                         if (e.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                         {
-                            resultFlag = 1;
+                            resultFlag = (int)ErrorCode.unauthorized;
                         }
                         else if (e.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                         {
-                            resultFlag = 2;
+                            resultFlag = (int)ErrorCode.GatewayTimeout;
                         }
                         else
                         {
-                            resultFlag = 4;
+                            resultFlag = (int)ErrorCode.General_Exception;
                         }
                     }
                     catch (System.Net.WebException e1)
                     {
                         if (e1.Status == System.Net.WebExceptionStatus.ConnectFailure)
                         {
-                            resultFlag = 3;
+                            resultFlag = (int)ErrorCode.Other_Exception;
                         }
                         else
                         {
-                            resultFlag = 4;
+                            resultFlag = (int)ErrorCode.General_Exception;
                         }
                     }
                     catch (Exception e2)
                     {
-                        resultFlag = 4;
+                        resultFlag = (int)ErrorCode.General_Exception;
                     }
                     finally
                     {

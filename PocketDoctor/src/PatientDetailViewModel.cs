@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 
 using Ralnerex.Framework.MedRecord;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 
 using ModernHttpClient;
 using Refit;
@@ -150,7 +151,7 @@ namespace PocketDoctor
 
         public PatientDetailViewModel(string _type,PatientInEntity entity)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             TagPatient = entity;
             if (_type=="zy")
             {
@@ -244,7 +245,7 @@ namespace PocketDoctor
 
         public PatientDetailViewModel(string _type, SpRecordCategory entity)//住院病历 在类别显示出来的类型 获取单个病历记录 
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             if (_type == "inrecorddetail")
             {
                 list_inrecordinfo = new ObservableCollection<PatientInRecordEntity>();
@@ -257,7 +258,7 @@ namespace PocketDoctor
 
         public PatientDetailViewModel(string _type, PatientOutEntity entity)//门诊居诊病人详细界面
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             if (_type == "outdetail")//详情
             {
                 outDetailModel = new PatientOutDetailEntity();
@@ -298,7 +299,7 @@ namespace PocketDoctor
 
         public async Task<string> GetVisitPatientToken()//获取就诊人token 通过用户guid获取
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             VisitPatientToken = "";
             try
             {
@@ -316,11 +317,11 @@ namespace PocketDoctor
             catch (Refit.ApiException e){ //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return VisitPatientToken;
@@ -331,13 +332,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                       resultFlag = 3;
+                       resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return VisitPatientToken;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return VisitPatientToken;
             }
 
@@ -348,7 +349,7 @@ namespace PocketDoctor
         {
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 string result = await patientCenterApi.PutVisitPatient(entity, AppGlobal.Token);
              
                 if (result != null)
@@ -362,11 +363,11 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return VisitPatientId;
@@ -377,13 +378,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return VisitPatientId;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return VisitPatientId;
             }
         }
@@ -391,7 +392,7 @@ namespace PocketDoctor
         public async void GetInTemperature(string date, string patId, string isweek)
          {
              try { 
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             dbApiMessage<List<ApiTemperature>> result = await patientCenterApi.GetInTemperature(date, patId, isweek, AppGlobal.Token);
         
             if (result != null && result.Result != null)
@@ -409,12 +410,12 @@ namespace PocketDoctor
              { //返回401（无效凭据） ／ 504（网关超时）
                  if (e.StatusCode == HttpStatusCode.Unauthorized)
                  {
-                     resultFlag = 1;
+                     resultFlag = (int)ErrorCode.unauthorized;
                      return;
                  }
                  else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                  {
-                     resultFlag = 2;
+                     resultFlag = (int)ErrorCode.GatewayTimeout;
                  }
 
                  return;//同样返回用于刷新页面
@@ -424,12 +425,12 @@ namespace PocketDoctor
              {
                  if (e.Status == WebExceptionStatus.Timeout)
                  {
-                     resultFlag = 3;
+                     resultFlag = (int)ErrorCode.Other_Exception;
                  }
              }
              catch (Exception e)//其他错误 解析错误/返回数据为空
              {
-                 resultFlag = 4;
+                 resultFlag = (int)ErrorCode.General_Exception;
              }
              finally
              {
@@ -445,7 +446,7 @@ namespace PocketDoctor
         /// <param name="outHosDate"></param>
         public async void GetInTemperatureOcc(string patId,string inHosDate,string outHosDate)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             if (string.IsNullOrEmpty(outHosDate))
             {
                 outHosDate = DateTime.Now.ToString("yyyyMMdd");
@@ -472,12 +473,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//返回用于刷新页面
@@ -487,13 +488,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -519,7 +520,7 @@ namespace PocketDoctor
             {
                 endDate = DateTime.Now.ToString("yyyyMMdd");
             }
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
 
             try
             {
@@ -571,12 +572,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -586,12 +587,12 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {
@@ -607,7 +608,7 @@ namespace PocketDoctor
         {
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 dbApiMessage<ApiHospLastSign> result = await patientCenterApi.GetLastSignBypatid(patId, hospLastValues, AppGlobal.Token);
             
                 if (result != null && result.Result != null)
@@ -694,12 +695,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -709,13 +710,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -729,7 +730,7 @@ namespace PocketDoctor
         {
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 dbApiMessage<List<ApiPatientSign>> result = await patientCenterApi.GetLastSignBypatidNew(patId, AppGlobal.Token);
 
                 if (result != null && result.Result != null)
@@ -755,12 +756,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -770,13 +771,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -801,7 +802,7 @@ namespace PocketDoctor
            
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 dbApiMessage<ApiHospLastSign> result = await patientCenterApi.GetSevenSignBypatid(patId, value, type, AppGlobal.Token);
             
                 if (result != null && result.Result != null)
@@ -848,12 +849,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -863,13 +864,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -890,7 +891,7 @@ namespace PocketDoctor
            
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 dbApiMessage<ApiPatientSignView> result = await patientCenterApi.GetSevenSignBypatidNew(patId, age, value, AppGlobal.Token);
 
                 if (result != null && result.Result != null)
@@ -904,12 +905,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -919,13 +920,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -942,7 +943,7 @@ namespace PocketDoctor
         {
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 dbApiMessage<List<ApiPatientHospAddInfo>> result = await patientCenterApi.GetPatientOtherInfoById(patId, AppGlobal.Token);
 
                 if (result != null && result.Result != null)
@@ -963,12 +964,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -978,13 +979,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -1046,7 +1047,7 @@ namespace PocketDoctor
         /// <param name="end"></param>
         public async void GetPatientInReport(string patientType, string patId, string types, int page, int pageSize, string begin, string end)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             patient_inreport_all.Clear();//清除缓存
 
             try
@@ -1071,12 +1072,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -1086,13 +1087,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -1114,7 +1115,7 @@ namespace PocketDoctor
         {
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 using (UserDialogs.Instance.Loading("加载中"))
                 {
                     dbApiMessage<List<ApiMedicalRecordIn>> result = await patientCenterApi.GetInMedicalRecordCourse(patid, code, name, page, max, AppGlobal.Token);
@@ -1135,12 +1136,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -1150,13 +1151,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -1177,7 +1178,7 @@ namespace PocketDoctor
 
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 using (UserDialogs.Instance.Loading("加载中"))
                 {
                     dbApiMessage<ApiClinicPatientDetail> result = await patientCenterApi.GetPatientOutDetail(clinicNo, registerNo, AppGlobal.Token);
@@ -1202,12 +1203,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -1217,13 +1218,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -1243,7 +1244,7 @@ namespace PocketDoctor
 
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 using (UserDialogs.Instance.Loading("加载中"))
                 {
                     dbApiMessage<List<ApiClinicAdvice>> result = await patientCenterApi.GetClinicPatientRecipe(ClinicNo, AppGlobal.Token);
@@ -1269,12 +1270,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -1284,13 +1285,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -1311,7 +1312,7 @@ namespace PocketDoctor
         {
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 using (UserDialogs.Instance.Loading("加载中"))
                 {
                     dbApiMessage<ApiPatientInMemoo> result = await patientCenterApi.GetPatientInMemo(filter, patId, AppGlobal.Token);
@@ -1335,12 +1336,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -1350,13 +1351,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -1370,7 +1371,7 @@ namespace PocketDoctor
         /// </summary>
         public async void RefreshCurrentInReport()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             ReportPage = 1;
             patient_inreport_all.Clear();//清除缓存
             ObservableCollection<ApiPatientInReport> data = new ObservableCollection<ApiPatientInReport>();
@@ -1428,12 +1429,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -1443,13 +1444,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -1553,7 +1554,7 @@ namespace PocketDoctor
         {
             MedicalPage = 0;
 
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
 
             ObservableCollection<MedicalRecordInEntity> data = new ObservableCollection<MedicalRecordInEntity>();
 
@@ -1584,12 +1585,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag =2 ;
+                    resultFlag =(int)ErrorCode.GatewayTimeout ;
                 }
 
                 return;//返回用于刷新页面
@@ -1599,13 +1600,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally
@@ -1623,7 +1624,7 @@ namespace PocketDoctor
         {
             MedicalPage++;
 
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
 
             try
             {
@@ -1646,11 +1647,11 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return false;//同样返回用于刷新页面
@@ -1659,13 +1660,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return false;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return false;
             }
             
@@ -1776,7 +1777,7 @@ namespace PocketDoctor
         {
             try
             {
-                resultFlag = 0;
+                resultFlag = (int)ErrorCode.success;
                 using (UserDialogs.Instance.Loading("加载中"))
                 {
                     dbApiMessage<List<ApiClinicObservation>> result = await patientCenterApi.GetClinicPatientObservation(mzh, type, page, pageSize, days, types, AppGlobal.Token);
@@ -1799,12 +1800,12 @@ namespace PocketDoctor
             { //返回401（无效凭据） ／ 504（网关超时）
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                     return;
                 }
                 else if (e.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
 
                 return;//同样返回用于刷新页面
@@ -1814,13 +1815,13 @@ namespace PocketDoctor
             {
                 if (e.Status == WebExceptionStatus.Timeout)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 return;
             }
             catch (Exception e)//其他错误 解析错误/返回数据为空
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
                 return;
             }
             finally

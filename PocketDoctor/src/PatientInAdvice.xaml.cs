@@ -3,6 +3,7 @@ using Xamarin.Forms.Xaml;
 using XLabs.Forms.Controls;
 using System.Collections.Generic;
 using Ralnerex.Core;
+using Ralnerex.Framework.Model;
 
 namespace PocketDoctor
 {
@@ -294,7 +295,7 @@ namespace PocketDoctor
 
 		void RefreshHandler()
 		{
-			if (viewmodel.resultFlag == 0)
+			if (viewmodel.resultFlag == (int)ErrorCode.success)
 			{
 				if (viewmodel.patient_advicedis.Count != 0)
 				{
@@ -303,20 +304,20 @@ namespace PocketDoctor
 					listview_advice.ItemsSource = viewmodel.patient_advicedis;
 				}
 			}
-			else if (viewmodel.resultFlag == 1)
+			else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
 			{
 				ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "用户未登录或授权过期");
 				Navigation.PushAsync(new LoginPage());
 			}
-			else if (viewmodel.resultFlag == 2)
+			else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
 			{
 				ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络超时");
 			}
-			else if (viewmodel.resultFlag == 3)
+			else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
 			{
 				ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络异常");
 			}
-			else if (viewmodel.resultFlag == 4)
+			else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
 			{
 				ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "数据获取异常");
 			}

@@ -4,6 +4,7 @@ using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Ralnerex.Core;
 using XLabs.Forms.Controls;
 
@@ -196,7 +197,7 @@ namespace PocketDoctor
             switch (viewmodel.patientType)
             {
                 case "patientin":
-                    if (viewmodel.resultFlag == 0)
+                    if (viewmodel.resultFlag == (int)ErrorCode.success)
                     {
                         if (viewmodel.patients_hosp.Count != 0)
                         {
@@ -205,20 +206,20 @@ namespace PocketDoctor
                     }
                     else
                     {
-                        if (viewmodel.resultFlag == 1)
+                        if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
                         {
                             ShowToast(ToastNotificationType.Error, "用户未登录或授权过期");
                             Navigation.PushAsync(new LoginPage());
                         }
-                        else if (viewmodel.resultFlag == 2)
+                        else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
                         {
                             ShowToast(ToastNotificationType.Error, "网络超时");
                         }
-                        else if (viewmodel.resultFlag == 3)
+                        else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
                         {
                             ShowToast(ToastNotificationType.Error, "网络异常");
                         }
-                        else if (viewmodel.resultFlag == 4)
+                        else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
                         {
                             ShowToast(ToastNotificationType.Error, "数据获取异常");
                         }

@@ -8,6 +8,7 @@ using XLabs.Forms.Controls;
 using ImageButton = XLabs.Forms.Controls.ImageButton;
 using Ralnerex.Core.Json;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Acr.UserDialogs;
 
 
@@ -285,7 +286,7 @@ namespace PocketDoctor
 
         private void RefreshHandler()
         {
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
 
                 switch (viewmodel.refreshType)
@@ -363,24 +364,24 @@ namespace PocketDoctor
                         break;
                 }
             }
-            else if (viewmodel.resultFlag == 1)
+            else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
             {
                 ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "用户未登录或授权过期");
 
                 this.Navigation.PushAsync(new LoginPage());
 
             }
-            else if (viewmodel.resultFlag == 2)
+            else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
             {
                 ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络超时");
 
             }
-            else if (viewmodel.resultFlag == 3)
+            else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
             {
                 ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络异常");
 
             }
-            else if (viewmodel.resultFlag == 4)
+            else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
             {
                 ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "数据获取异常");
 

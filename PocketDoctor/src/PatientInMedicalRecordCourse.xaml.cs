@@ -1,5 +1,6 @@
 using Ralnerex.Core;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using System;
 using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
@@ -115,7 +116,7 @@ namespace PocketDoctor
 
         void Viewmodel_RefreshDataEvent()
         {
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
                 if (viewmodel.patient_inmedicalcourse != null && viewmodel.patient_inmedicalcourse.Count != 0)
                 {
@@ -123,22 +124,22 @@ namespace PocketDoctor
                 }
 
             }
-            else if (viewmodel.resultFlag == 1)
+            else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
             {
                 ShowToast(ToastNotificationType.Error, "用户未登录或授权过期");
 
                 Navigation.PushAsync(new LoginPage());
 
             }
-            else if (viewmodel.resultFlag == 2)
+            else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
             {
                 ShowToast(ToastNotificationType.Error, "网络超时");
             }
-            else if (viewmodel.resultFlag == 3)
+            else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "网络异常");
             }
-            else if (viewmodel.resultFlag == 4)
+            else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "数据获取异常");
 

@@ -1,4 +1,5 @@
 using Ralnerex.Core;
+using Ralnerex.Framework.Model;
 using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -53,7 +54,7 @@ namespace PocketDoctor
 
         void Viewmodel_RefreshDataEvent()
         {
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
 
                 if (viewmodel.listEmrElement != null&&viewmodel.listEmrElement.Count!=0)
@@ -62,22 +63,22 @@ namespace PocketDoctor
                 }
 
             }
-            else if (viewmodel.resultFlag == 1)
+            else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
             {
                 ShowToast(ToastNotificationType.Error, "用户未登录或授权过期", 0.5);
 
                 Navigation.PushAsync(new LoginPage());
 
             }
-            else if (viewmodel.resultFlag == 2)
+            else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
             {
                 ShowToast(ToastNotificationType.Error, "网络超时", 0.5);
             }
-            else if (viewmodel.resultFlag == 3)
+            else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "网络异常", 0.5);
             }
-            else if (viewmodel.resultFlag == 4)
+            else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
             {
                 ShowToast(ToastNotificationType.Error, "数据获取异常", 0.5);
 
