@@ -12,8 +12,8 @@ namespace PocketDoctor
 {
 	public partial class PatientAppointment : ContentPage
 	{
-        List<dbUserInfo> UserInfoo;
-        dbUserInfo userInfoo;
+        List<dbUserInfo> UserInfo;
+        dbUserInfo userInfo;
 
         string ysdm;
 
@@ -35,10 +35,10 @@ namespace PocketDoctor
 
             this.Title = "我的预约";
 
-            UserInfoo = App.Database.GetUserInfo();
-            userInfoo = UserInfoo[0];
+            UserInfo = App.Database.GetUserInfo();
+            userInfo = UserInfo[0];
 
-            ysdm = userInfoo.Code;
+            ysdm = userInfo.Code;
 
             this.tool_Statistics = new ToolbarItem
             {
