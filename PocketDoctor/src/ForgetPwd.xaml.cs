@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Toasts.Forms.Plugin.Abstractions;
+using Ralnerex.Framework.Model;
 
 namespace PocketDoctor
 {
@@ -33,7 +34,7 @@ namespace PocketDoctor
 		}
         private void Viewmodel_RefreshDataEvent()
         {
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
                 if (currentStatus.Equals("validcode"))
                 {

@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using Ralnerex.NetImageView;
 using Acr.UserDialogs;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 
 namespace PocketDoctor
 {
@@ -240,7 +241,7 @@ namespace PocketDoctor
         IEmployTrainApi employTrainApi = RestService.For<IEmployTrainApi>(AppGlobal.GetHttpclient());
         public ApplicationService applicationService = new ApplicationService();
 
-        public int resultFlag = 0;
+        public int resultFlag = (int)ErrorCode.success;
 
         public QuestionFeedBackViewModel()
         {
@@ -265,7 +266,7 @@ namespace PocketDoctor
 
         public async void GetSuggestion(int page, int pagesize)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             currentSuggestPage = page;
             NeedLoadMore = true;
             using (UserDialogs.Instance.Loading("加载中"))
@@ -286,20 +287,20 @@ namespace PocketDoctor
                 {
                     if (refiterrorex.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
-                        resultFlag = 1;
+                        resultFlag = (int)ErrorCode.unauthorized;
                     }
                     else if (refiterrorex.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                     {
-                        resultFlag = 2;
+                        resultFlag = (int)ErrorCode.GatewayTimeout;
                     }
                     else
                     {
-                        resultFlag = 4;
+                        resultFlag = (int)ErrorCode.General_Exception;
                     }
                 }
                 catch (Exception ex)
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 finally
                 {
@@ -310,7 +311,7 @@ namespace PocketDoctor
 
         public async Task<bool> AddSuggestion(ApiSuggestion entity)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             try
             {
                 var result = await employTrainApi.AddNewSuggestion(entity, AppGlobal.Token);
@@ -332,7 +333,7 @@ namespace PocketDoctor
         /// <param name="entity"></param>
         public async Task<dbApiMessage<int>> UpdateSuggestion(ApiSuggestion entity)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             try
             {
                 return await employTrainApi.UpdateSuggestion(entity, AppGlobal.Token);
@@ -375,7 +376,7 @@ namespace PocketDoctor
         /// </summary>
         public async Task<bool> LoadNextPage()
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             currentSuggestPage++;
             try
             {
@@ -399,18 +400,18 @@ namespace PocketDoctor
             {
                 if (refiterrorex.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (refiterrorex.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 currentSuggestPage--;
                 return false;
             }
             catch (Exception ex)
             {
-                resultFlag = 3;
+                resultFlag = (int)ErrorCode.Other_Exception;
                 currentSuggestPage--;
                 return false;
             }
@@ -471,29 +472,29 @@ namespace PocketDoctor
         }
         private void Viewmodel_RefreshDataEvent()
         {
-            if (viewmodel.resultFlag == 0)
+            if (viewmodel.resultFlag == (int)ErrorCode.success)
             {
                 if (viewmodel.listSuggest == null || viewmodel.listSuggest.Count != 0)
                 {
                     listQuestion.ItemsSource = viewmodel.listSuggest;
                 }
             }
-            else if (viewmodel.resultFlag == 1)
+            else if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
             {
                 //请重新登录
                 ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "用户未登录或授权过期", 0.5);
                 AppGlobal.LoginStatus = false;
                 this.Navigation.PushAsync(new LoginPage());
             }
-            else if (viewmodel.resultFlag == 2)
+            else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
             {
                 ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络超时", 0.5);
             }
-            else if (viewmodel.resultFlag == 3)
+            else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
             {
                 ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "网络异常", 0.5);
             }
-            else if (viewmodel.resultFlag == 4)
+            else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
             {
                 ShowToast(Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Error, "数据获取异常", 0.5);
             }

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Toasts.Forms.Plugin.Abstractions;
 using Acr.UserDialogs;
 using Refit;
@@ -42,7 +43,7 @@ namespace PocketDoctor
         /// <summary>
         /// 请求结果标志位
         /// </summary>
-        public int resultFlag = 0;
+        public int resultFlag = (int)ErrorCode.success;
 
         public SettingModuleViewModel()
         {
@@ -142,31 +143,31 @@ namespace PocketDoctor
                     // resultFlag codes for RefreshDataEvent handlers: 0 success (also when the
                     // reply or its Result is null), 1 unauthorized, 2 gateway timeout, 3
                     // WebException, 4 any other exception.
-                    this.resultFlag = 0;
+                    this.resultFlag = (int)ErrorCode.success;
                 }
                 catch (ApiException apie)
                 {
                     // Any other HTTP status counts as any other exception (4).
                     if (apie.StatusCode == HttpStatusCode.Unauthorized)
                     {
-                        this.resultFlag = 1;
+                        this.resultFlag = (int)ErrorCode.unauthorized;
                     }
                     else if (apie.StatusCode == HttpStatusCode.GatewayTimeout)
                     {
-                        this.resultFlag = 2;
+                        this.resultFlag = (int)ErrorCode.GatewayTimeout;
                     }
                     else
                     {
-                        this.resultFlag = 4;
+                        this.resultFlag = (int)ErrorCode.General_Exception;
                     }
                 }
                 catch (WebException ex)
                 {
-                    this.resultFlag = 3;
+                    this.resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 catch (Exception ex)
                 {
-                    this.resultFlag = 4;
+                    this.resultFlag = (int)ErrorCode.General_Exception;
 
                 }
                 finally
@@ -216,31 +217,31 @@ namespace PocketDoctor
                         }
                     }
 
-                    this.resultFlag = 0;
+                    this.resultFlag = (int)ErrorCode.success;
                 }
                 catch (ApiException apie)
                 {
                     if (apie.StatusCode == HttpStatusCode.Unauthorized)
                     {
-                        this.resultFlag = 1;
+                        this.resultFlag = (int)ErrorCode.unauthorized;
                         this.RefreshDataEvent();
                     }
                     else if (apie.StatusCode == HttpStatusCode.GatewayTimeout)
                     {
-                        this.resultFlag = 2;
+                        this.resultFlag = (int)ErrorCode.GatewayTimeout;
                     }
                     else
                     {
-                        this.resultFlag = 4;
+                        this.resultFlag = (int)ErrorCode.General_Exception;
                     }
                 }
                 catch (WebException ex)
                 {
-                    this.resultFlag = 3;
+                    this.resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 catch (Exception ex)
                 {
-                    this.resultFlag = 4;
+                    this.resultFlag = (int)ErrorCode.General_Exception;
 
                 }
                 finally

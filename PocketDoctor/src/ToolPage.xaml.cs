@@ -1,5 +1,6 @@
 using Akavache;
 using Ralnerex.Core;
+using Ralnerex.Framework.Model;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
@@ -94,21 +95,21 @@ namespace PocketDoctor
         /// </summary>
         private void Viewmodel_RefreshDataEvent()
         {
-            if (viewmodel.resultFlag != 0)
+            if (viewmodel.resultFlag != (int)ErrorCode.success)
             {
-                if (viewmodel.resultFlag == 1)
+                if (viewmodel.resultFlag == (int)ErrorCode.unauthorized)
                 {
                     ShowToast(ToastNotificationType.Error, "用户未登录或授权过期");
                 }
-                else if (viewmodel.resultFlag == 2)
+                else if (viewmodel.resultFlag == (int)ErrorCode.GatewayTimeout)
                 {
                     ShowToast(ToastNotificationType.Error, "网络超时");
                 }
-                else if (viewmodel.resultFlag == 3)
+                else if (viewmodel.resultFlag == (int)ErrorCode.Other_Exception)
                 {
                     ShowToast(ToastNotificationType.Error, "网络异常");
                 }
-                else if (viewmodel.resultFlag == 4)
+                else if (viewmodel.resultFlag == (int)ErrorCode.General_Exception)
                 {
                     ShowToast(ToastNotificationType.Error, "数据获取异常");
                 }

@@ -10,6 +10,7 @@ using Acr.UserDialogs;
 using Acr.Settings;
 using ModernHttpClient;
 using Ralnerex.Framework.Response;
+using Ralnerex.Framework.Model;
 using System.Net;
 namespace PocketDoctor
 {
@@ -33,7 +34,7 @@ namespace PocketDoctor
         // 1未认证
         // 2超时
         // 4其他网络错误
-        public int resultFlag = 0;
+        public int resultFlag = (int)ErrorCode.success;
         // 声明一个RefreshDataDelegate类型的事件RefreshDataEvent
         // 事件是一种特殊类型的委托、
         public event RefreshDataDelegate RefreshDataEvent; 
@@ -56,7 +57,7 @@ namespace PocketDoctor
         //发送
         public async Task<bool> UploadFile( string filename,string filepath,System.IO.Stream stream)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             bool result = false;
             try
             {
@@ -68,11 +69,11 @@ namespace PocketDoctor
             {
                 if (apiex.StatusCode==HttpStatusCode.Unauthorized)
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 if (apiex.StatusCode == HttpStatusCode.GatewayTimeout)
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
             }
             catch (WebException we)
@@ -80,11 +81,11 @@ namespace PocketDoctor
 
                 var ce = we.Status;
              
-                resultFlag = 3;
+                resultFlag = (int)ErrorCode.Other_Exception;
             }
             catch (Exception e)
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {

@@ -1,5 +1,6 @@
 using System;
 using Ralnerex.Framework;
+using Ralnerex.Framework.Model;
 using Refit;
 using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
@@ -10,7 +11,7 @@ namespace PocketDoctor
         IOAuth20Api loginapi = RestService.For<IOAuth20Api>(AppGlobal.GetHttpclient());
         public string validcodeStatus { get; set; }
 
-        public int resultFlag = 0;
+        public int resultFlag = (int)ErrorCode.success;
         public ApplicationService applicationService = new ApplicationService();
         public UserLoginViewModel() { }
         public event RefreshDataDelegate RefreshDataEvent;
@@ -21,7 +22,7 @@ namespace PocketDoctor
         /// <param name="username">手机号</param>
         public async void ForgetPasswordValid(string username,bool flag)
         {
-            resultFlag = 0;
+            resultFlag = (int)ErrorCode.success;
             validcodeStatus = "";
             try
             {
@@ -41,7 +42,7 @@ namespace PocketDoctor
                     }
                     else//异常信息
                     {
-                        resultFlag = 4;
+                        resultFlag = (int)ErrorCode.General_Exception;
                         ShowToast(ToastNotificationType.Error, result.ErrorMessage ?? "");
                     }
                 }
@@ -50,35 +51,35 @@ namespace PocketDoctor
             {
                 if (ex.StatusCode == System.Net.HttpStatusCode.Unauthorized)//授权过期重新登录
                 {
-                    resultFlag = 1;
+                    resultFlag = (int)ErrorCode.unauthorized;
                 }
                 else if (ex.StatusCode == System.Net.HttpStatusCode.GatewayTimeout)//连接超时
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 else if (ex.StatusCode == System.Net.HttpStatusCode.InternalServerError)//后台异常
                 {
-                    resultFlag = 2;
+                    resultFlag = (int)ErrorCode.GatewayTimeout;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (WebException ex)
             {
                 if (ex.Status == WebExceptionStatus.ConnectFailure)//网络错误
                 {
-                    resultFlag = 3;
+                    resultFlag = (int)ErrorCode.Other_Exception;
                 }
                 else
                 {
-                    resultFlag = 4;
+                    resultFlag = (int)ErrorCode.General_Exception;
                 }
             }
             catch (Exception ex)//异常错误
             {
-                resultFlag = 4;
+                resultFlag = (int)ErrorCode.General_Exception;
             }
             finally
             {
