@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using Refit;
+using Ralnerex.Framework.Model;
 
 namespace PocketDoctor
 {
@@ -12,8 +13,8 @@ namespace PocketDoctor
         public static int Of(Exception ex)
         {
             if (ex is ApiException api)
-                return api.StatusCode == HttpStatusCode.Unauthorized ? 1 : api.StatusCode == HttpStatusCode.GatewayTimeout ? 2 : 4;
-            return ex is WebException web && web.Status == WebExceptionStatus.ConnectFailure ? 3 : 4;
+                return api.StatusCode == HttpStatusCode.Unauthorized ? (int)ErrorCode.unauthorized : api.StatusCode == HttpStatusCode.GatewayTimeout ? (int)ErrorCode.GatewayTimeout : (int)ErrorCode.General_Exception;
+            return ex is WebException web && web.Status == WebExceptionStatus.ConnectFailure ? (int)ErrorCode.Other_Exception : (int)ErrorCode.General_Exception;
         }
     }
 }
