@@ -8,10 +8,10 @@ namespace PocketDoctor.TDroid
     /// </summary>
     public class SystemSms_Android : ISystemSms
     {
-        public void SendSms(string num, string context)
+        public void SendSms(string num, string body)
         {
             var intent = new Intent(Intent.ActionSendto, Android.Net.Uri.Parse("smsto:" + num));
-            intent.PutExtra("sms_body", context);
+            intent.PutExtra("sms_body", body);
             Forms.Context.StartActivity(intent);
         }
     }

@@ -2,6 +2,6 @@ namespace PocketDoctor
 {
     public interface ISystemSms
     {
-        void SendSms(string num, string context);
+        void SendSms(string num, string body);
     }
 }
