@@ -117,6 +117,8 @@ namespace PocketDoctor.Tests.Jobs
                 Assert.Contains("手机号格式不正确", s.Tap("获取验证"));
                 s.Type("手机号", "13800000002");
                 Assert.Contains("验证码已发送到微信企业号", s.Tap("获取验证"));
+                System.Threading.Thread.Sleep(1100);   // the countdown shows from its first tick, a second later
+                s.Do("screen");
                 Assert.DoesNotContain("验证码已发送", s.Tap("秒"));   // counting down: no second request
                 s.Type("验证码", "000000");
                 Assert.Contains("验证码错误或已过期", s.Tap("下一步"));
